@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no behavior of its own.
+/// </summary>
+public class DebugMainMenuPrintButton : MonoBehaviour {
+	
+}

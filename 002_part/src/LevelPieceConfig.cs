@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+
+// Part config
+[Serializable]
+public class LevelPieceConfig : MonoBehaviour {
+
+}

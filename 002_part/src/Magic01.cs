@@ -1,0 +1,97 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+
+[System.Serializable]
+public class Magic01 : MonoBehaviour
+{
+	public Magic01()
+	{
+		magiclHit = 100;
+		manaCost = 100;
+	}
+
+	public int magiclHit;
+	public int manaCost;
+	public float magicDuration;
+	private float magicStart;
+	public float yOffset;
+
+	public virtual void Start()
+	{
+		gameObject.active = false;
+	}
+
+	/// <summary>
+	/// Width and depth grow by 0.5 per frame from the scale of 1 that Init sets, reaching 6 after
+	/// 10 frames, so the growth rate depends on frame rate.
+	/// </summary>
+	public virtual void Update()
+	{
+		float num;
+		Vector3 vector;
+		float num2;
+		Vector3 vector2;
+		if (!(transform.localScale.x >= 6))
+		{
+			num = transform.localScale.x + 0.5f;
+			vector = transform.localScale;
+			vector.x = num;
+			transform.localScale = vector;
+			num2 = transform.localScale.z + 0.5f;
+			vector2 = transform.localScale;
+			vector2.z = num2;
+			transform.localScale = vector2;
+		}
+		// magicDuration is set only in the inspector.
+		if (!(Time.time - magicStart <= magicDuration))
+		{
+			gameObject.active = false;
+		}
+	}
+
+	public virtual void OnTriggerEnter(Collider other)
+	{
+		if (other.gameObject.tag == "Enemy")
+		{
+			// No per-enemy record is kept, so an enemy is hit again each time it re-enters.
+			other.SendMessage("Hit", magiclHit, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	/// <summary>
+	/// Rejected while active. Scale is reset to 1 so the area grows again from small on each cast.
+	/// </summary>
+	public virtual bool Init(Vector3 pos, Quaternion rot)
+	{
+		if (gameObject.active)
+		{
+			return false;
+		}
+		else
+		{
+			transform.position = pos;
+			float num;
+			float num2;
+			float num3;
+			num = transform.position.y - yOffset;
+			Vector3 vector = transform.position;
+			vector.y = num;
+			transform.position = vector;
+			transform.rotation = rot;
+			num2 = 1;
+			Vector3 vector2 = transform.localScale;
+			vector2.x = num2;
+			transform.localScale = vector2;
+			num3 = 1;
+			Vector3 vector3 = transform.localScale;
+			vector3.z = num3;
+			transform.localScale = vector3;
+			gameObject.active = true;
+			magicStart = Time.time;
+			gameObject.particleEmitter.Emit();
+			gameObject.audio.Play();
+			return true;
+		}
+	}
+}
