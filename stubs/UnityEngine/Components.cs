@@ -1,0 +1,452 @@
+// Stand-in for the engine's built-in components and assets. Rendering, physics and sound are not
+// rebuilt: renderers keep their materials and count as visible while enabled and active,
+// character controllers move their transform, audio sources keep their state, animations keep
+// named states with a placeholder length of one second.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Texture : Object { public int width = 1, height = 1; }
+	public class Texture2D : Texture { }
+
+	public class RenderTexture : Texture
+	{
+		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+	}
+
+	public class Shader : Object
+	{
+		public bool isSupported { get { return EngineHost.supportsImageEffects; } }
+		public static Shader Find(string name) { Shader s = new Shader(); s.name = name; return s; }
+	}
+
+	public class Material : Object
+	{
+		public Shader shader;
+		public Color color = Color.white;
+		public Texture mainTexture;
+		public Vector2 mainTextureOffset;
+		Dictionary<string, object> m_Properties = new Dictionary<string, object>();
+
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { shader = source.shader; color = source.color; m_Properties = new Dictionary<string, object>(source.m_Properties); }
+		public void SetTexture(string propertyName, Texture texture) { m_Properties[propertyName] = texture; }
+		public void SetFloat(string propertyName, float value) { m_Properties[propertyName] = value; }
+		public void SetColor(string propertyName, Color value) { m_Properties[propertyName] = value; }
+		public Texture GetTexture(string propertyName) { object v; return m_Properties.TryGetValue(propertyName, out v) ? v as Texture : null; }
+		public float GetFloat(string propertyName) { object v; return m_Properties.TryGetValue(propertyName, out v) && v is float ? (float)v : 0f; }
+		public bool HasProperty(string propertyName) { return m_Properties.ContainsKey(propertyName); }
+	}
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0];
+		public Vector3[] normals = new Vector3[0];
+		public Vector2[] uv = new Vector2[0];
+		List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
+
+		public int subMeshCount
+		{
+			get { return m_SubMeshes.Count; }
+			set { while (m_SubMeshes.Count < value) m_SubMeshes.Add(new int[0]); if (m_SubMeshes.Count > value) m_SubMeshes.RemoveRange(value, m_SubMeshes.Count - value); }
+		}
+
+		public int[] triangles
+		{
+			get { List<int> all = new List<int>(); foreach (int[] s in m_SubMeshes) all.AddRange(s); return all.ToArray(); }
+			set { m_SubMeshes = new List<int[]> { value }; }
+		}
+
+		public int[] GetTriangles(int submesh) { return m_SubMeshes[submesh]; }
+		public void SetTriangles(int[] triangles, int submesh) { subMeshCount = Math.Max(subMeshCount, submesh + 1); m_SubMeshes[submesh] = triangles; }
+		public void RecalculateBounds() { }
+		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; m_SubMeshes = new List<int[]> { new int[0] }; }
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh sharedMesh;
+		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material[] sharedMaterials = new Material[0];
+		public Material sharedMaterial { get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; } set { sharedMaterials = new Material[] { value }; } }
+		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
+		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+	}
+
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { }
+	public class TrailRenderer : Renderer { }
+	public class ParticleRenderer : Renderer { }
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+		public bool isTrigger;
+		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+	}
+
+	public class CapsuleCollider : Collider { public float radius = 0.5f, height = 2f; }
+
+	/// <summary>Moves its transform directly; velocity is the last move per second.</summary>
+	public class CharacterController : Collider
+	{
+		public bool detectCollisions = true;
+		public float radius = 0.5f, height = 2f;
+		public Vector3 center;
+		public Vector3 velocity;
+		public bool isGrounded = true;
+
+		public CollisionFlags Move(Vector3 motion)
+		{
+			transform.position += motion;
+			velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
+			return CollisionFlags.None;
+		}
+
+		public bool SimpleMove(Vector3 speed)
+		{
+			speed.y = 0;
+			transform.position += speed * Time.deltaTime;
+			velocity = Time.deltaTime > 0 ? speed : Vector3.zero;
+			return true;
+		}
+	}
+
+	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+	public class ControllerColliderHit
+	{
+		public Collider collider;
+		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+		public Vector3 point, normal;
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity;
+		public bool detectCollisions = true;
+		public bool isKinematic;
+		public bool useGravity = true;
+		public float mass = 1f;
+
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (mode == ForceMode.Impulse) velocity += force / mass;
+			else if (mode == ForceMode.VelocityChange) velocity += force;
+			else velocity += force * Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1f);
+		}
+	}
+
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60f;
+		public float depth;
+		float m_Aspect = -1f;
+
+		public float aspect
+		{
+			get { return m_Aspect > 0 ? m_Aspect : Screen.width / (float)Screen.height; }
+			set { m_Aspect = value; }
+		}
+
+		public static Camera main
+		{
+			get
+			{
+				foreach (GameObject go in Engine.SceneObjects())
+				{
+					if (go.tag != "MainCamera" || !go.activeInHierarchy) continue;
+					Camera c = go.GetComponent<Camera>();
+					if (c != null && c.enabled) return c;
+				}
+				return null;
+			}
+		}
+
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 local = transform.InverseTransformPoint(position);
+			float z = Mathf.Max(local.z, 0.01f);
+			float half = z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			return new Vector3(0.5f + local.x / (2f * half * aspect), 0.5f + local.y / (2f * half), local.z);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 v = WorldToViewportPoint(position);
+			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+		}
+	}
+
+	public class Light : Behaviour { public float intensity = 1f; public Color color = Color.white; }
+
+	public class AudioClip : Object
+	{
+		public float length = 1f;
+	}
+
+	public class AudioListener : Behaviour
+	{
+		public static float volume = 1f;
+		public static bool pause;
+	}
+
+	/// <summary>Plays nothing; keeps what it was told so callers can read it back.</summary>
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public float pitch = 1f;
+		public bool loop;
+		public bool mute;
+		public bool playOnAwake = true;
+		[NonSerialized] double m_Started = -1;
+		[NonSerialized] public AudioClip lastOneShot;
+
+		public bool isPlaying
+		{
+			get
+			{
+				if (m_Started < 0 || clip == null) return false;
+				return loop || Engine.s_Time - m_Started < clip.length;
+			}
+		}
+
+		public void Play() { m_Started = Engine.s_Time; }
+		public void Stop() { m_Started = -1; }
+		public void Pause() { m_Started = -1; }
+		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+	}
+
+	public class AnimationClip : Object
+	{
+		public float length = 1f;
+		public WrapMode wrapMode;
+	}
+
+	public class AnimationState
+	{
+		internal Animation m_Owner;
+		internal double m_Start;
+		public string name;
+		public float speed = 1f;
+		public WrapMode wrapMode = WrapMode.Default;
+		public int layer;
+		public float length = 1f;
+		public float weight;
+		public bool enabled;
+		public AnimationClip clip;
+
+		internal WrapMode Wrap
+		{
+			get
+			{
+				WrapMode w = wrapMode != WrapMode.Default ? wrapMode : m_Owner.wrapMode;
+				return w == WrapMode.Default ? WrapMode.Once : w;
+			}
+		}
+
+		public float time
+		{
+			get { return (float)(Engine.s_Time - m_Start) * Math.Abs(speed); }
+			set { m_Start = Engine.s_Time - value / Math.Max(Math.Abs(speed), 1e-6f); }
+		}
+
+		public float normalizedTime { get { return time / length; } set { time = value * length; } }
+
+		/// <summary>A Once clip ends after its length divided by its speed.</summary>
+		internal bool Running
+		{
+			get
+			{
+				if (!enabled) return false;
+				if (Wrap == WrapMode.Once && time >= length - 1e-5f) { enabled = false; return false; }
+				return true;
+			}
+		}
+	}
+
+	public class Animation : Behaviour, IEnumerable
+	{
+		public AnimationClip clip;
+		public WrapMode wrapMode;
+		public bool playAutomatically = true;
+		[NonSerialized] Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
+		[NonSerialized] List<AnimationState> m_Queue = new List<AnimationState>();
+
+		internal override void OnCloned(Component clone, Dictionary<object, object> map)
+		{
+			Animation a = (Animation)clone;
+			foreach (AnimationState s in m_States.Values)
+			{
+				AnimationState c = a[s.name];
+				c.speed = s.speed; c.wrapMode = s.wrapMode; c.layer = s.layer; c.length = s.length;
+			}
+		}
+
+		/// <summary>States are made on first use, one second long.</summary>
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState s;
+				if (!m_States.TryGetValue(name, out s))
+				{
+					s = new AnimationState();
+					s.m_Owner = this;
+					s.name = name;
+					m_States[name] = s;
+				}
+				return s;
+			}
+		}
+
+		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_States.Values).GetEnumerator(); }
+
+		void RunQueue()
+		{
+			while (m_Queue.Count > 0)
+			{
+				AnimationState next = m_Queue[0];
+				foreach (AnimationState s in m_States.Values)
+					if (s != next && s.layer == next.layer && s.Running) return;
+				m_Queue.RemoveAt(0);
+				Start(next);
+			}
+		}
+
+		void Start(AnimationState state)
+		{
+			foreach (AnimationState s in m_States.Values)
+				if (s != state && s.layer == state.layer) s.enabled = false;
+			if (!state.Running) state.m_Start = Engine.s_Time;
+			state.enabled = true;
+			state.weight = 1f;
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				RunQueue();
+				foreach (AnimationState s in m_States.Values) if (s.Running) return true;
+				return false;
+			}
+		}
+
+		public bool IsPlaying(string name) { RunQueue(); return m_States.ContainsKey(name) && m_States[name].Running; }
+
+		public bool Play()
+		{
+			if (clip != null) return Play(clip.name);
+			foreach (AnimationState s in m_States.Values) return Play(s.name);
+			return false;
+		}
+
+		public bool Play(string animation) { Start(this[animation]); return true; }
+		public bool Play(string animation, PlayMode mode) { if (mode == PlayMode.StopAll) Stop(); return Play(animation); }
+		public void CrossFade(string animation) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
+		public AnimationState CrossFadeQueued(string animation) { return CrossFadeQueued(animation, 0.3f, QueueMode.CompleteOthers); }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return CrossFadeQueued(animation, fadeLength, QueueMode.CompleteOthers); }
+
+		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
+		{
+			AnimationState state = this[animation];
+			if (queue == QueueMode.PlayNow) Start(state);
+			else { m_Queue.Add(state); RunQueue(); }
+			return state;
+		}
+
+		public void Rewind(string animation) { this[animation].time = 0; }
+		public void Rewind() { foreach (AnimationState s in m_States.Values) s.time = 0; }
+		public void Stop() { m_Queue.Clear(); foreach (AnimationState s in m_States.Values) s.enabled = false; }
+		public void Stop(string animation) { this[animation].enabled = false; }
+	}
+
+	public class ParticleEmitter : Component
+	{
+		public bool emit = true;
+		public bool enabled = true;
+		public float minSize = 0.1f, maxSize = 0.1f;
+		[NonSerialized] public int particleCount;
+		public void Emit() { particleCount++; }
+		public void Emit(int count) { particleCount += count; }
+		public void ClearParticles() { particleCount = 0; }
+	}
+
+	public class ParticleAnimator : Component
+	{
+		public Color[] colorAnimation = new Color[5];
+		public bool autodestruct;
+	}
+
+	public class ParticleSystem : Component
+	{
+		public float duration = 1f;
+		public bool loop;
+		[NonSerialized] bool m_Playing;
+		public bool isPlaying { get { return m_Playing; } }
+		public void Play() { m_Playing = true; }
+		public void Play(bool withChildren) { m_Playing = true; }
+		public void Stop() { m_Playing = false; }
+		public void Pause() { m_Playing = false; }
+		public void Clear() { }
+		public void Simulate(float t) { }
+		public void Simulate(float t, bool withChildren) { }
+		public void Emit(int count) { }
+	}
+
+	public class GUIElement : Behaviour { }
+
+	public class GUITexture : GUIElement
+	{
+		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+		public Texture texture;
+		public Rect pixelInset;
+	}
+
+	public class GUIText : GUIElement
+	{
+		public string text = string.Empty;
+		public Color color = Color.white;
+	}
+
+	public class ScriptableObject : Object { }
+	public class GUISkin : ScriptableObject { }
+
+	public class TextAsset : Object
+	{
+		byte[] m_Bytes;
+		public TextAsset() { m_Bytes = new byte[0]; }
+		internal TextAsset(byte[] bytes, string name) { m_Bytes = bytes; this.name = name; }
+		public byte[] bytes { get { return m_Bytes; } }
+		public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
+	}
+}
