@@ -123,8 +123,7 @@ public class DungeonManager : MonoBehaviour {
 						
 					}
 				}
-				// The boss room is only passed on when no match was found, which passes null.
-				if(bossRoom == null) {
+				if(bossRoom != null) {
 					GetComponent<coDungeonImplementorDinky>().BossRoom = bossRoom;
 				}
 				

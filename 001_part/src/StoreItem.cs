@@ -540,8 +540,7 @@ public class StoreItem : MonoBehaviour {
 			} else if (type == ItemType.Gold) {
 				Profile.AddGold(goldAmount, true);
 			} else if (type == ItemType.Gem) {
-				// Gem packs are credited through AddGold with gemAmount.
-				Profile.AddGold(gemAmount, true);
+				Profile.AddGem(gemAmount, true);
 			} else {
 				PlayerPrefs.SetString(itemID, State.Owned+"");
 				currentState = State.Owned;

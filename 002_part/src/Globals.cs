@@ -1299,10 +1299,8 @@ Destroy(destroyWarrior);
 		ShowLoading(loadingUI, true);
 		Time.timeScale = 1.0f;
 		yield return new WaitForSeconds(0.6f);
-		// This switches the mode to tournament in both this class and Constants before reloading
-		// the first dungeon scene.
-		gameMode = GAME_MODE.TOURNAMENT;
-		Constants.gameMode = Constants.GAME_MODE.TOURNAMENT;
+		gameMode = GAME_MODE.DUNGEON;
+		Constants.gameMode = Constants.GAME_MODE.Story;
 		Application.LoadLevel("dungeon 1");//back to first level
 	}
 	

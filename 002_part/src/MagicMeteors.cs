@@ -12,14 +12,14 @@ public class MagicMeteors : Magic
     public ParticleEmitter emitterSky;
     public ParticleEmitter sparks;
 
-    public override void Start()
+    public void Start()
     {
         emitterFloor.emit = false;
         emitterSky.emit = false;
         gameObject.active = false;
     }
 
-    public override void Update()
+    public void Update()
     {
         // Grows 0.5 per frame, not per second, until x reaches 6. From scale 1 that takes 10
         // frames. Only x is checked and z grows in step. y is never changed.
@@ -43,7 +43,7 @@ public class MagicMeteors : Magic
         }
     }
 
-    public override void OnTriggerEnter(Collider other)
+    public void OnTriggerEnter(Collider other)
     {
         if (other.gameObject.tag == "Enemy")
             other.SendMessage("Hit", GetMagicHit(), SendMessageOptions.DontRequireReceiver);

@@ -7,14 +7,16 @@ public enum NPNotificationPosition
 	NPNotificationPosition_TOP_RIGHT,
 	NPNotificationPosition_BOTTOM_RIGHT,
 	NPNotificationPosition_LEFT,
-	NPNotificationPosition_RIGHT
+	NPNotificationPosition_RIGHT,
+	BottomCenter = NPNotificationPosition_BOTTOM
 }
 
 
 public enum NPRankingDisplayAlignment
 {
 	Horizontal,
-	Vertical
+	Vertical,
+	Bottom
 }
 
 
@@ -29,7 +31,8 @@ public enum NPRankingDisplayAnimationStyle
 public enum NPRankingDisplayStyle
 {
 	List,
-	Solo
+	Solo,
+	Invisible
 }
 
 

@@ -14,7 +14,18 @@ public enum StatModifierType
 	Additive,
 	AdditivePerSecond,
 	AdditiveMaxValue,
-	Instant
+	Instant,
+	Percent,
+	FlatBonus = Additive,
+	Fixed = Additive,
+	PerSecond = AdditivePerSecond,
+	OverTime = AdditivePerSecond,
+	Max = AdditiveMaxValue,
+	MaxCap = AdditiveMaxValue,
+	Permanent = AdditiveMaxValue,
+	Value = Instant,
+	STATIC = Instant,
+	VAMPIRISM = Percent
 }
 
 
@@ -25,5 +36,14 @@ public enum StatType
 	Damage,
 	Armor,
 	SkillPower,
-	MovementSpeed
+	MovementSpeed,
+	HP = Hp,
+	LIFE = Hp,
+	MaxHitpoints = Hp,
+	MANA = Mana,
+	DAMAGE = Damage,
+	ATTACK = Damage,
+	ARMOR = Armor,
+	SKILLPOWER = SkillPower,
+	DMG_BOOST = SkillPower
 }
