@@ -1,4 +1,5 @@
 using UnityEngine;
+using Prime31;
 
 /// <summary>
 /// Counts progress toward the play services' challenges by kind (1 kills, 2 boss kills, 4 potions,

@@ -97,7 +97,8 @@ public class StoreItem : MonoBehaviour {
 		Available,
 		Owned,
 		Equipped,
-		Locked
+		Locked,
+		Default = Available
 	}
 	
 	private StatModifierByLevel[] buffs;

@@ -102,11 +102,36 @@ namespace UnityEngine
 		static Component CreateRaw(GameObject go, Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
+			if (type.Namespace != "UnityEngine") InitSerialized(c, 0);
 			c.m_GameObject = go;
 			go.m_Components.Add(c);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && !go.m_IsAsset) s_Behaviours.Add(mb);
 			return c;
+		}
+
+		/// <summary>
+		/// As the engine's serializer does, serialized strings, lists, arrays and serializable class
+		/// fields are never null: empty ones are made for those the constructor left null.
+		/// </summary>
+		static void InitSerialized(object obj, int depth)
+		{
+			for (Type t = obj.GetType(); t != null && t.Namespace != "UnityEngine" && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					if (f.IsNotSerialized || f.IsInitOnly || !Serialized(f) || f.GetValue(obj) != null) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(obj, string.Empty);
+					else if (ft.IsArray) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(obj, Activator.CreateInstance(ft));
+					else if (depth < 3 && ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false))
+					{
+						object value = ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+							? Activator.CreateInstance(ft, true) : RuntimeHelpers.GetUninitializedObject(ft);
+						InitSerialized(value, depth + 1);
+						f.SetValue(obj, value);
+					}
+				}
 		}
 
 		static void Awake(MonoBehaviour mb)

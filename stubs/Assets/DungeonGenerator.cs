@@ -1,0 +1,75 @@
+// Stand-in for the third-party dungeon generator package: the generator's size setting, the
+// "Dinky" implementor's room prefabs, and the runtime generator that lays rooms out in a row.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class coDungeonGenerator : MonoBehaviour
+{
+	public enum enDungeonSize { Tiny, Small, Medium, Large, Huge }
+
+	public enDungeonSize size;
+}
+
+public class coDungeonImplementorDinky : MonoBehaviour
+{
+	public GameObject Exit;
+	// An object already in the scene, moved and activated by the generator.
+	public GameObject BossRoom;
+	public GameObject[] Rooms = new GameObject[0];
+	public float RoomSpacing = 30f;
+}
+
+public class csRuntimeGenerator : MonoBehaviour
+{
+	coDungeonGenerator m_Generator;
+	coDungeonImplementorDinky m_Implementor;
+	List<GameObject> m_Instances = new List<GameObject>();
+
+	public void Initialize()
+	{
+		m_Generator = GetComponent<coDungeonGenerator>();
+		m_Implementor = GetComponent<coDungeonImplementorDinky>();
+		Debug.Log("Dungeon generator initialized");
+	}
+
+	/// <summary>
+	/// Replaces the last generation: size + 2 rooms (Tiny 2 .. Huge 6) along +z from the origin, the
+	/// exit after them and the boss room one spacing further.
+	/// </summary>
+	public void GenerateRuntimeDungeon()
+	{
+		if (m_Generator == null || m_Implementor == null) Initialize();
+		if (m_Generator == null || m_Implementor == null)
+		{
+			Debug.LogWarning("Dungeon generator needs a coDungeonGenerator and a coDungeonImplementorDinky on " + name);
+			return;
+		}
+		foreach (GameObject go in m_Instances) Object.Destroy(go);
+		m_Instances.Clear();
+
+		coDungeonImplementorDinky impl = m_Implementor;
+		int count = (int)m_Generator.size + 2;
+		int made = 0;
+		for (int i = 0; i < count && impl.Rooms.Length > 0; i++)
+		{
+			GameObject prefab = impl.Rooms[i % impl.Rooms.Length];
+			if (prefab == null) continue;
+			Place(prefab, i);
+			made++;
+		}
+		if (impl.Exit != null) Place(impl.Exit, count);
+		if (impl.BossRoom != null)
+		{
+			impl.BossRoom.transform.position = new Vector3(0f, 0f, (count + 1) * impl.RoomSpacing);
+			impl.BossRoom.SetActive(true);
+		}
+		Debug.Log("Dungeon generated: " + made + " rooms, exit " + (impl.Exit != null ? impl.Exit.name : "none")
+			+ ", boss room " + (impl.BossRoom != null ? impl.BossRoom.name : "none"));
+	}
+
+	void Place(GameObject prefab, int slot)
+	{
+		Vector3 pos = new Vector3(0f, 0f, slot * m_Implementor.RoomSpacing);
+		m_Instances.Add((GameObject)Object.Instantiate(prefab, pos, prefab.transform.rotation));
+	}
+}

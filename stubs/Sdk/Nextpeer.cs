@@ -1,0 +1,95 @@
+// Stand-in for the Nextpeer tournaments SDK: there is no tournament server. LaunchDashboard() opens
+// and closes the dashboard at once (DashboardWillAppear, DashboardDidAppear, DashboardWillDisappear,
+// DashboardDidDisappear); no tournament starts unless a test raises one. IsCurrentlyInTournament() is
+// true from RaiseTournamentStart until ReportControlledTournamentOverWithScore,
+// ReportForfeitForCurrentTournament or RaiseTournamentResults. The local player is "local". Calls
+// other than the two queries are kept in Nextpeer.Requests and logged; scores also in ReportedScores
+// and LastReportedScore.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Nextpeer {
+	public static readonly List<string> Requests = new List<string>();
+	public static readonly List<uint> ReportedScores = new List<uint>();
+	public static uint LastReportedScore;
+	static bool inTournament;
+
+	public static event Action DashboardWillAppear;
+	public static event Action DashboardDidAppear;
+	public static event Action DashboardWillDisappear;
+	public static event Action DashboardDidDisappear;
+	public static event Action DashboardDidReturnToGame;
+	public static event Action<NPTournamentStartDataContainer> WillTournamentStartWithDetails;
+	public static event Action<NPTournamentStartDataContainer> DidTournamentStartWithDetails;
+	public static event Action<NPTournamentCustomMessageContainer> DidReceiveTournamentCustomMessage;
+	public static event Action<NPTournamentStatusInfo> DidReceiveTournamentStatus;
+	public static event Action DidTournamentEnd;
+	public static event Action<NPTournamentEndDataContainer> DidReceiveTournamentResults;
+
+	public static void Init(string gameKey) { Record("Init"); }
+	public static void Init(string gameKey, NPGameSettings settings) { Record("Init with settings"); }
+
+	public static void LaunchDashboard() {
+		Record("LaunchDashboard");
+		DashboardWillAppear?.Invoke();
+		DashboardDidAppear?.Invoke();
+		DashboardWillDisappear?.Invoke();
+		DashboardDidDisappear?.Invoke();
+	}
+
+	public static bool IsCurrentlyInTournament() { return inTournament; }
+
+	public static NPGamePlayerContainer GetCurrentPlayerDetails() {
+		return new NPGamePlayerContainer { PlayerId = "local", PlayerName = "Player", ProfileImageURL = string.Empty };
+	}
+
+	public static void ReportScoreForCurrentTournament(uint score) { ReportScore("ReportScoreForCurrentTournament", score); }
+
+	public static void ReportControlledTournamentOverWithScore(uint score) {
+		ReportScore("ReportControlledTournamentOverWithScore", score);
+		inTournament = false;
+	}
+
+	public static void ReportForfeitForCurrentTournament() {
+		Record("ReportForfeitForCurrentTournament");
+		inTournament = false;
+	}
+
+	static void ReportScore(string call, uint score) {
+		Record(call + " " + score);
+		ReportedScores.Add(score);
+		LastReportedScore = score;
+	}
+
+	static void Record(string call) {
+		Requests.Add(call);
+		Debug.Log("Nextpeer: " + call);
+	}
+
+	// Test hooks.
+	public static void RaiseTournamentStart(NPTournamentStartDataContainer startInfo) {
+		inTournament = true;
+		WillTournamentStartWithDetails?.Invoke(startInfo);
+		DidTournamentStartWithDetails?.Invoke(startInfo);
+	}
+
+	public static void RaiseTournamentStatus(NPTournamentStatusInfo status) { DidReceiveTournamentStatus?.Invoke(status); }
+
+	// Ends the tournament: DidTournamentEnd, then the results.
+	public static void RaiseTournamentResults(NPTournamentEndDataContainer endInfo) {
+		inTournament = false;
+		DidTournamentEnd?.Invoke();
+		DidReceiveTournamentResults?.Invoke(endInfo);
+	}
+
+	public static void RaiseCustomMessage(NPTournamentCustomMessageContainer message) { DidReceiveTournamentCustomMessage?.Invoke(message); }
+	public static void RaiseDashboardDidReturnToGame() { DashboardDidReturnToGame?.Invoke(); }
+}
+
+// A message another tournament player sent.
+public struct NPTournamentCustomMessageContainer {
+	public string PlayerName;
+	public string ProfileImageUrl;
+	public byte[] Message;
+}

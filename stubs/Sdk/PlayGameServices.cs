@@ -1,0 +1,50 @@
+// Stand-in for Prime31's Google Play Game Services plug-in (PlayGameServices, GPGManager and the
+// quest/event data): nobody is signed in (isSignedIn() is false) and no event or quest ever arrives
+// by itself; loadAllEvents() only records and is kept in PlayGameServices.Requests and logged.
+// Tests raise every GPGManager event with GPGManager.Raise*.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Prime31 {
+	public static class PlayGameServices {
+		public static readonly List<string> Requests = new List<string>();
+
+		public static bool isSignedIn() { return false; }
+
+		public static void loadAllEvents() {
+			Requests.Add("loadAllEvents");
+			Debug.Log("PlayGameServices: loadAllEvents");
+		}
+	}
+
+	public static class GPGManager {
+		public static event Action<List<GPGEvent>> allEventsLoadedEvent;
+		public static event Action<GPGQuest> questListLauncherAcceptedQuestEvent;
+		public static event Action<GPGQuest> questCompletedEvent;
+		public static event Action<GPGQuestMilestone> questClaimedRewardsForQuestMilestoneEvent;
+
+		// Test hooks, one per event.
+		public static void RaiseAllEventsLoaded(List<GPGEvent> events) { allEventsLoadedEvent?.Invoke(events); }
+		public static void RaiseQuestListLauncherAcceptedQuest(GPGQuest quest) { questListLauncherAcceptedQuestEvent?.Invoke(quest); }
+		public static void RaiseQuestCompleted(GPGQuest quest) { questCompletedEvent?.Invoke(quest); }
+		public static void RaiseQuestClaimedRewardsForQuestMilestone(GPGQuestMilestone milestone) { questClaimedRewardsForQuestMilestoneEvent?.Invoke(milestone); }
+	}
+
+	public class GPGEvent {
+		public string eventId;
+		public string name;
+		public long count;
+	}
+
+	public class GPGQuest {
+		public string questId;
+		public string name;
+		public GPGQuestMilestone currentMilestone;
+	}
+
+	public class GPGQuestMilestone {
+		// The reward as text; the game reads a gold amount from it with Convert.ToInt32.
+		public string rewardData;
+	}
+}

@@ -1,0 +1,49 @@
+// Stand-in for Samsung in-app purchase (IAPSamsung, IAPSamsungManager, IAPSamsungItem): the store
+// answers, but nothing is ever paid. requestProductData raises retrieveItemInfoFailureEvent and
+// purchaseProduct raises purchasedItemFailureEvent; initIAP and showProgressDialog only record. Calls
+// are kept in IAPSamsung.Requests and logged. Tests raise every event with IAPSamsungManager.Raise*.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class IAPSamsung {
+	public static readonly List<string> Requests = new List<string>();
+
+	public static void initIAP(string itemGroupId, int mode, bool showSuccessDialog) { Record("initIAP " + itemGroupId + " mode " + mode); }
+	public static void showProgressDialog(bool show) { Record("showProgressDialog " + show); }
+
+	public static void requestProductData(int itemCount) {
+		Record("requestProductData " + itemCount);
+		IAPSamsungManager.RaiseRetrieveItemInfoFailure("store gave no item list");
+	}
+
+	public static void purchaseProduct(string productId) {
+		Record("purchaseProduct " + productId);
+		IAPSamsungManager.RaisePurchasedItemFailure("store did not take payment for " + productId);
+	}
+
+	static void Record(string call) {
+		Requests.Add(call);
+		Debug.Log("IAPSamsung: " + call);
+	}
+}
+
+public static class IAPSamsungManager {
+	public static event Action<List<IAPSamsungItem>> retrieveItemInfoSuccessEvent;
+	public static event Action<string> retrieveItemInfoFailureEvent;
+	public static event Action<List<IAPSamsungItem>> retrievePurchasedItemInfoSuccessEvent;
+	public static event Action<string> retrievePurchasedItemInfoFailureEvent;
+	public static event Action<string> purchasedItemSuccessEvent;
+	public static event Action<string> purchasedItemFailureEvent;
+
+	// Test hooks, one per event.
+	public static void RaiseRetrieveItemInfoSuccess(List<IAPSamsungItem> items) { retrieveItemInfoSuccessEvent?.Invoke(items); }
+	public static void RaiseRetrieveItemInfoFailure(string error) { retrieveItemInfoFailureEvent?.Invoke(error); }
+	public static void RaiseRetrievePurchasedItemInfoSuccess(List<IAPSamsungItem> items) { retrievePurchasedItemInfoSuccessEvent?.Invoke(items); }
+	public static void RaiseRetrievePurchasedItemInfoFailure(string error) { retrievePurchasedItemInfoFailureEvent?.Invoke(error); }
+	public static void RaisePurchasedItemSuccess(string productId) { purchasedItemSuccessEvent?.Invoke(productId); }
+	public static void RaisePurchasedItemFailure(string error) { purchasedItemFailureEvent?.Invoke(error); }
+}
+
+// A store item; the game reads none of its members.
+public class IAPSamsungItem { }

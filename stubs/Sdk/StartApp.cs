@@ -1,0 +1,31 @@
+// Stand-in for the StartApp ads SDK: its ad is blank. showAd(listener) displays it and closes it at
+// once (listener.adDisplayed() then listener.adHidden()); loadAd() and showAd() only record. Calls
+// are kept in StartAppWrapper.Requests and logged.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace StartApp {
+	public static class StartAppWrapper {
+		public interface AdDisplayListener {
+			void adHidden();
+			void adDisplayed();
+			void adClicked();
+		}
+
+		public static readonly List<string> Requests = new List<string>();
+
+		public static void loadAd() { Record("loadAd"); }
+		public static void showAd() { Record("showAd"); }
+
+		public static void showAd(AdDisplayListener listener) {
+			Record("showAd with listener");
+			listener.adDisplayed();
+			listener.adHidden();
+		}
+
+		static void Record(string call) {
+			Requests.Add(call);
+			Debug.Log("StartApp: " + call);
+		}
+	}
+}
