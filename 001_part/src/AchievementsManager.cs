@@ -35,7 +35,6 @@ public class AchievementsManager
 				counters[kv[0]] = int.Parse(kv[1]);
 			}
 		}
-		Debug.Log("Achievements initialized: " + counters.Count + " counters");
 	}
 
 	public int GetKey(string key)

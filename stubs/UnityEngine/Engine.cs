@@ -50,6 +50,25 @@ namespace UnityEngine
 
 		internal static GameObject[] SceneObjects() { return s_Objects.ToArray(); }
 
+		internal static GameObject FindPath(string path, bool activeOnly)
+		{
+			bool rooted = path.StartsWith("/");
+			string[] parts = path.Trim('/').Split('/');
+			foreach (GameObject go in s_Objects)
+			{
+				if ((activeOnly && !go.activeInHierarchy) || go.name != parts[parts.Length - 1]) continue;
+				Transform t = go.m_Transform;
+				bool ok = true;
+				for (int i = parts.Length - 2; i >= 0 && ok; i--)
+				{
+					t = t.m_Parent;
+					ok = t != null && t.m_GameObject.name == parts[i];
+				}
+				if (ok && (!rooted || t.m_Parent == null)) return go;
+			}
+			return null;
+		}
+
 		internal static void Register(GameObject go)
 		{
 			if (go.m_IsAsset) return;

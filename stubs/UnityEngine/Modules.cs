@@ -170,6 +170,7 @@ namespace UnityEngine
 		}
 
 		internal static void Reset() { s_Values = null; }
+		internal static Dictionary<string, object> All() { return new Dictionary<string, object>(Values); }
 	}
 
 	public static class Resources
@@ -382,6 +383,11 @@ namespace UnityEngine
 		}
 
 		public static void PressKey(KeyCode key) { Input.Press(key); }
+
+		/// <summary>A scene object by name or path a/b/c, inactive ones included.</summary>
+		public static GameObject Find(string path) { return Engine.FindPath(path, false); }
+
+		public static Dictionary<string, object> Prefs() { return PlayerPrefs.All(); }
 		public static int blitCount { get { return Graphics.s_Blits; } }
 
 		/// <summary>Calls a script method the way the engine does (trigger contacts, clicks).</summary>

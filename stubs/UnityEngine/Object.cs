@@ -201,24 +201,7 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		/// <summary>Active objects only; a name with '/' is matched as the end of a hierarchy path.</summary>
-		public static GameObject Find(string name)
-		{
-			bool rooted = name.StartsWith("/");
-			string[] parts = name.Trim('/').Split('/');
-			foreach (GameObject go in Engine.SceneObjects())
-			{
-				if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
-				Transform t = go.m_Transform;
-				bool ok = true;
-				for (int i = parts.Length - 2; i >= 0 && ok; i--)
-				{
-					t = t.m_Parent;
-					ok = t != null && t.m_GameObject.name == parts[i];
-				}
-				if (ok && (!rooted || t.m_Parent == null)) return go;
-			}
-			return null;
-		}
+		public static GameObject Find(string name) { return Engine.FindPath(name, true); }
 
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 

@@ -1,0 +1,165 @@
+using UnityEngine;
+
+/// <summary>
+/// The prefabs the scripts load from Resources (Prefabs/...) and the ones scene fields point at:
+/// enemies named in the world data, the archer's arrow, chests, the enemy life bar, dungeon rooms,
+/// the world card and the survival room. Blank art.
+/// </summary>
+public static class Prefabs
+{
+	public static void Register()
+	{
+		EngineHost.RegisterPrefab("Prefabs/enemy01", () => Enemy("enemy01", ENEMY_TYPE.SKELETON, 20, 2));
+		EngineHost.RegisterPrefab("Prefabs/archer01", () => Enemy("archer01", ENEMY_TYPE.GOBLIN_ARCHER, 15, 3));
+		EngineHost.RegisterPrefab("Prefabs/boss01", () => Enemy("boss01", ENEMY_TYPE.OGRE, 60, 5));
+		EngineHost.RegisterPrefab("Prefabs/arrow", Arrow);
+		EngineHost.RegisterPrefab("Prefabs/chest", () => Chest("chest", 10));
+		EngineHost.RegisterPrefab("Prefabs/chest_Boss", () => Chest("chest_Boss", 100));
+		EngineHost.RegisterPrefab("Prefabs/EnemyLifeBar", LifeBar);
+	}
+
+	public static GameObject Asset(System.Func<GameObject> build) { return EngineHost.BuildAsset(build); }
+
+	static GameObject Enemy(string name, ENEMY_TYPE type, float health, float damage)
+	{
+		GameObject go = B.Tagged(B.Go(name), "Enemy");
+		go.AddComponent<CharacterController>();
+		Animation animation = go.AddComponent<Animation>();
+		go.AddComponent<AudioSource>();
+		EnemyConfig conf = go.AddComponent<EnemyConfig>();
+		conf.health = health;
+		conf.damage = damage;
+		conf.attackSpeed = 1f;
+		conf.attackDelay = 0.5f;
+		conf.armor = 0f;
+		EnemyBehaviour behaviour = go.AddComponent<EnemyBehaviour>();
+		behaviour.behaviourType = ENEMY_BEHAVIOUR_TYPE.NORMAL;
+		behaviour.speed = 3f;
+		behaviour.fleeSpeed = 4f;
+		behaviour.fleeTimer = 1f;
+		enemy01 enemy = go.AddComponent<enemy01>();
+		enemy.enemyType = type;
+		enemy.myAnimation = animation;
+		enemy.attacksSoundDelay = new float[] { 0.2f, 0.2f, 0.2f };
+		enemy.mainRenderer = B.Add<MeshRenderer>("body", go);
+		enemy.mainMat = B.Mat(name + "_body");
+		enemy.mainHitMat = B.Mat(name + "_hit");
+		enemy.mapIndicator = B.Go("MapIndicator", go);
+		enemy.launchPoint = new LaunchPoint();
+		enemy.projectileLaunchPoint = B.Go("LaunchPoint", go).transform;
+		enemy.projectileLaunchPoint.localPosition = new Vector3(0, 1, 1);
+		EnemyWeaponCollision weapon = B.Add<EnemyWeaponCollision>("Weapon", go);
+		weapon.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		weapon.damage = damage;
+		return go;
+	}
+
+	static GameObject Arrow()
+	{
+		GameObject go = B.Go("arrow");
+		go.AddComponent<SphereCollider>().isTrigger = true;
+		go.AddComponent<AudioSource>();
+		Arrow arrow = go.AddComponent<Arrow>();
+		arrow.core = B.Particles("core", go).gameObject;
+		arrow.sparks = B.Particles("sparks", go).gameObject;
+		arrow.dragonCoreR = B.Particles("dragonCoreR", go).gameObject;
+		arrow.dragonSparksR = B.Particles("dragonSparksR", go).gameObject;
+		arrow.dragonCoreG = B.Particles("dragonCoreG", go).gameObject;
+		arrow.dragonSparksG = B.Particles("dragonSparksG", go).gameObject;
+		arrow.dragonCoreB = B.Particles("dragonCoreB", go).gameObject;
+		arrow.dragonSparksB = B.Particles("dragonSparksB", go).gameObject;
+		arrow.dragonCoreY = B.Particles("dragonCoreY", go).gameObject;
+		arrow.dragonSparksY = B.Particles("dragonSparksY", go).gameObject;
+		return go;
+	}
+
+	static GameObject Chest(string name, int gold)
+	{
+		GameObject go = B.Go(name);
+		go.AddComponent<BoxCollider>().isTrigger = true;
+		go.AddComponent<Rigidbody>();
+		Pickup pickup = go.AddComponent<Pickup>();
+		pickup.pickupType = PickupType.Gold;
+		pickup.m_amount = gold;
+		pickup.meshRenderer = B.Add<MeshRenderer>("mesh", go);
+		pickup.pickupParticlesFxPos = B.Go("FxPos", go);
+		return go;
+	}
+
+	static GameObject LifeBar()
+	{
+		GameObject go = B.Go("EnemyLifeBar");
+		go.AddComponent<GUITexture>();
+		EnemyLifeBar bar = go.AddComponent<EnemyLifeBar>();
+		bar.lifeBar = B.Add<GUITexture>("Bar", go);
+		bar.backgroundBar = B.Add<GUITexture>("Background", go);
+		return go;
+	}
+
+	/// <summary>A room with its map tile, a spawn room trigger with two spawn points, and a waypoint.</summary>
+	public static GameObject Room(string name, int enemies, bool archers)
+	{
+		GameObject room = B.Go(name);
+		B.Add<MeshRenderer>("_map", room);
+		GameObject trigger = B.Go("SpawnRoom", room);
+		SphereCollider sphere = trigger.AddComponent<SphereCollider>();
+		sphere.isTrigger = true;
+		sphere.radius = 8f;
+		EnemySpawnPoint spawn = trigger.AddComponent<EnemySpawnPoint>();
+		spawn.enemyQt = enemies;
+		spawn.enemyType1 = true;
+		spawn.enemyType2 = archers;
+		GameObject a = B.Go("SpawnA", trigger), b = B.Go("SpawnB", trigger);
+		a.transform.localPosition = new Vector3(-3, 0, 3);
+		b.transform.localPosition = new Vector3(3, 0, 3);
+		spawn.spawnPoints = new GameObject[] { a, b };
+		GameObject waypoint = B.Go("WayPoint", room);
+		waypoint.AddComponent<BoxCollider>().isTrigger = true;
+		waypoint.AddComponent<WayPoint>();
+		return room;
+	}
+
+	/// <summary>The exit room: a spawn room, the stairs door and the teleport to the boss room.</summary>
+	public static GameObject ExitRoom()
+	{
+		GameObject room = Room("ExitRoom", 2, false);
+		GameObject stairs = B.Go("Stairs", room);
+		stairs.AddComponent<BoxCollider>().isTrigger = true;
+		stairs.AddComponent<StairsExit>().door = stairs.AddComponent<Animation>();
+		GameObject teleport = B.Go("Teleport", room);
+		teleport.AddComponent<BoxCollider>().isTrigger = true;
+		teleport.AddComponent<BossTeleport>();
+		return room;
+	}
+
+	/// <summary>A world card for the world select grid.</summary>
+	public static GameObject WorldCard()
+	{
+		GameObject card = B.Go("WorldCard");
+		card.AddComponent<BoxCollider>();
+		card.AddComponent<UIButtonScale>();
+		card.AddComponent<UIButtonMessage>().functionName = "SelectedCard";
+		WorldCard2 world = card.AddComponent<WorldCard2>();
+		GameObject face = B.Go("Card", card);
+		B.Label("label_world_name", face);
+		world.border = B.Sprite("border", card).gameObject;
+		world.background = B.Sprite("background", card).gameObject;
+		world.lockedSprite = B.Sprite("sprite_locked", card, "icon_lock");
+		world.lockedText = B.Label("label_locked", card);
+		world.starSprite = B.Sprite("sprite_star", card, "icon_star");
+		world.lockedBar = B.Sprite("sprite_locked_bar", card);
+		world.totalStarsLabel = B.Label("label_stars", card);
+		return card;
+	}
+
+	/// <summary>The survival arena: enemy spawn points, the boss's and the player's.</summary>
+	public static GameObject SurvivalRoom()
+	{
+		GameObject room = B.Go("SurvivalRoom");
+		GameObject spawns = B.Go("EnemySpawn", room);
+		for (int i = 0; i < 4; i++) B.Go("Spawn" + i, spawns).transform.localPosition = new Vector3(i % 2 == 0 ? -6 : 6, 0, i < 2 ? -6 : 6);
+		B.Go("BossSpawnPoint", room).transform.localPosition = new Vector3(0, 0, 8);
+		B.Go("PlayerSpawnPoint", room);
+		return room;
+	}
+}

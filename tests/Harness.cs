@@ -1,0 +1,41 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts every test from a clean engine with the example's scenes and prefabs registered, and
+/// drives the game through the example's typed commands.
+/// </summary>
+public abstract class GameTest
+{
+	protected readonly Driver game = new Driver();
+	protected readonly StringWriter log = new StringWriter();
+
+	protected GameTest()
+	{
+		EngineHost.Reset();
+		EngineHost.dataRoot = Scenes.DataRoot();
+		EngineHost.prefsFile = null;
+		EngineHost.log = (type, text) => log.WriteLine(text);
+		game.output = log;
+		Scenes.Register();
+	}
+
+	protected void Run(params string[] lines)
+	{
+		foreach (string line in lines) game.Run(line);
+	}
+
+	/// <summary>Boots to the main menu, as the example does.</summary>
+	protected void Boot()
+	{
+		EngineHost.LoadLevelNow("boot");
+		Run("tick 3");
+	}
+
+	protected T Get<T>(string path) where T : Component { return EngineHost.Find(path).GetComponent<T>(); }
+
+	protected string Text(string path) { return Get<UILabel>(path).text; }
+}
