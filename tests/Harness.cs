@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +23,11 @@ public abstract class GameTest
 		EngineHost.log = (type, text) => log.WriteLine(text);
 		game.output = log;
 		Scenes.Register();
+		Globals.gameMode = GAME_MODE.DUNGEON;
+		Constants.gameMode = Constants.GAME_MODE.Story;
+		foreach (Type sdk in new Type[] { typeof(Prime31.GPGManager), typeof(UpsightManager), typeof(GoogleIABManager), typeof(IAPSamsungManager), typeof(Nextpeer) })
+			foreach (FieldInfo f in sdk.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 	}
 
 	protected void Run(params string[] lines)
