@@ -275,7 +275,12 @@ public static class DungeonScene
 		for (int i = 0; i < 3; i++)
 		{
 			screen.stars[i] = B.Sprite("Star" + (i + 1), screen.starsGO, "star");
+			TweenColor show = screen.stars[i].gameObject.AddComponent<TweenColor>();
+			show.from = Color.clear;
+			show.duration = 0.5f;
+			show.enabled = false;
 			TweenScale tween = screen.stars[i].gameObject.AddComponent<TweenScale>();
+			tween.from = Vector3.one * 2;
 			tween.enabled = false;
 			tween.duration = 0.5f;
 			tween.eventReceiver = end;

@@ -96,7 +96,8 @@ public static class Prefabs
 		return go;
 	}
 
-	/// <summary>A room with its map tile, a spawn room trigger with two spawn points, and a waypoint.</summary>
+	/// <summary>A room with its map tile, a spawn room trigger with two spawn points (skeletons, or
+	/// archers), and a waypoint.</summary>
 	public static GameObject Room(string name, int enemies, bool archers)
 	{
 		GameObject room = B.Go(name);
@@ -107,7 +108,7 @@ public static class Prefabs
 		sphere.radius = 8f;
 		EnemySpawnPoint spawn = trigger.AddComponent<EnemySpawnPoint>();
 		spawn.enemyQt = enemies;
-		spawn.enemyType1 = true;
+		spawn.enemyType1 = !archers;
 		spawn.enemyType2 = archers;
 		GameObject a = B.Go("SpawnA", trigger), b = B.Go("SpawnB", trigger);
 		a.transform.localPosition = new Vector3(-3, 0, 3);

@@ -1054,9 +1054,7 @@ Destroy(destroyWarrior);
 					//rotate towards player
 					Vector3 dir = enemies[i].transform.InverseTransformPoint(thePlayer.transform.position);
 					float angle = Mathf.Atan2 (dir.x, dir.z ) * Mathf.Rad2Deg;
-					// Atan2(x, z) in the enemy's local space is the angle to the player. The extra
-					// 180 degrees makes up for the model's facing.
-					enemies[i].transform.Rotate(0, 180 + angle, 0);
+					enemies[i].transform.Rotate(0, angle, 0);
 					enemiesActive++;
 					break;
 				}
@@ -1099,7 +1097,7 @@ Destroy(destroyWarrior);
 		//rotate towards player
 		Vector3 dir = enemy.transform.InverseTransformPoint(thePlayer.transform.position);
 		float angle = Mathf.Atan2 (dir.x, dir.z ) * Mathf.Rad2Deg;
-		enemy.transform.Rotate(0, 180 + angle, 0);
+		enemy.transform.Rotate(0, angle, 0);
 		
 		thePlayer.SendMessage("BossReceiver", enemy);
 		

@@ -27,6 +27,7 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal bool m_Awoken;
 		[NonSerialized] internal bool m_Started;
+		[NonSerialized] internal bool m_StartQueued;
 		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }

@@ -22,6 +22,7 @@ namespace UnityEngine
 
 		static List<GameObject> s_Objects = new List<GameObject>();
 		static List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
+		static List<MonoBehaviour> s_StartQueue = new List<MonoBehaviour>();
 		static List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static List<KeyValuePair<Object, double>> s_DestroyQueue = new List<KeyValuePair<Object, double>>();
 		static int s_HoldDepth;
@@ -36,7 +37,7 @@ namespace UnityEngine
 		internal static void ResetAll()
 		{
 			foreach (GameObject go in s_Objects) MarkDestroyed(go);
-			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_DestroyQueue.Clear(); s_Held.Clear();
+			s_Objects.Clear(); s_Behaviours.Clear(); s_StartQueue.Clear(); s_Coroutines.Clear(); s_DestroyQueue.Clear(); s_Held.Clear();
 			s_HoldDepth = 0; s_Scenes.Clear(); s_PendingLevel = null; s_LoadedLevelName = string.Empty; s_LoadedLevel = -1;
 			s_Time = s_RealTime = s_DeltaTime = s_FixedAccum = s_LevelLoadTime = 0; s_TimeScale = 1f; s_FrameCount = 0;
 			mode = Mode.Live;
@@ -113,7 +114,7 @@ namespace UnityEngine
 			if (mb != null && !Quiet(go) && go.activeInHierarchy)
 			{
 				Awake(mb);
-				if (mb.m_Enabled && go.activeInHierarchy && !mb.m_Destroyed) Call(mb, "OnEnable", null, false);
+				if (mb.m_Enabled && go.activeInHierarchy && !mb.m_Destroyed) Enable(mb);
 			}
 			return c;
 		}
@@ -198,8 +199,19 @@ namespace UnityEngine
 				if (mb == null || mb.m_Destroyed) continue;
 				if (!go.activeInHierarchy) return;
 				if (!mb.m_Awoken) Awake(mb);
-				if (mb.m_Enabled && go.activeInHierarchy && !mb.m_Destroyed) Call(mb, "OnEnable", null, false);
+				if (mb.m_Enabled && go.activeInHierarchy && !mb.m_Destroyed) Enable(mb);
 			}
+		}
+
+		/// <summary>OnEnable; a behaviour not started yet joins the Start queue in enabling order.</summary>
+		static void Enable(MonoBehaviour mb)
+		{
+			if (!mb.m_Started && !mb.m_StartQueued)
+			{
+				mb.m_StartQueued = true;
+				s_StartQueue.Add(mb);
+			}
+			Call(mb, "OnEnable", null, false);
 		}
 
 		static void Deactivate(GameObject go)
@@ -217,7 +229,8 @@ namespace UnityEngine
 		{
 			MonoBehaviour mb = b as MonoBehaviour;
 			if (mb == null || !mb.m_Awoken || Quiet(b.gameObject) || !b.gameObject.activeInHierarchy) return;
-			Call(mb, b.m_Enabled ? "OnEnable" : "OnDisable", null, false);
+			if (b.m_Enabled) Enable(mb);
+			else Call(mb, "OnDisable", null, false);
 		}
 
 		// ---------------------------------------------------------------- messages
@@ -440,19 +453,17 @@ namespace UnityEngine
 					Call(mb, name, null, false);
 		}
 
+		/// <summary>Start, before the first Update, in the order the behaviours were enabled.</summary>
 		static void RunStarts()
 		{
-			for (int pass = 0; pass < 10; pass++)
+			while (s_StartQueue.Count > 0)
 			{
-				bool any = false;
-				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-					if (!mb.m_Destroyed && mb.m_Awoken && !mb.m_Started && mb.m_Enabled && mb.gameObject.activeInHierarchy)
-					{
-						mb.m_Started = true;
-						any = true;
-						Call(mb, "Start", null, false);
-					}
-				if (!any) return;
+				MonoBehaviour mb = s_StartQueue[0];
+				s_StartQueue.RemoveAt(0);
+				mb.m_StartQueued = false;
+				if (mb.m_Destroyed || mb.m_Started || !mb.m_Enabled || !mb.gameObject.activeInHierarchy) continue;
+				mb.m_Started = true;
+				Call(mb, "Start", null, false);
 			}
 		}
 
