@@ -69,11 +69,15 @@ public class Driver
 		return value;
 	}
 
-	/// <summary>A trigger contact: each side's scripts get OnTriggerEnter with the other's collider.</summary>
+	/// <summary>
+	/// A trigger contact: OTHER enters PATH's trigger. A root object that enters is placed at the
+	/// trigger; each side's scripts get OnTriggerEnter with the other's collider.
+	/// </summary>
 	public void Enter(string path, string other)
 	{
 		GameObject a = Active(path), b = Active(other);
 		if (a == null || b == null) return;
+		if (b.transform.parent == null) b.transform.position = a.transform.position;
 		Contact(a, b.GetComponent<Collider>());
 		Contact(b, a.GetComponent<Collider>());
 	}

@@ -39,6 +39,7 @@ public static class Prefabs
 		behaviour.fleeTimer = 1f;
 		enemy01 enemy = go.AddComponent<enemy01>();
 		enemy.enemyType = type;
+		if (type == ENEMY_TYPE.GOBLIN_ARCHER) enemy.attackDistance = 8;
 		enemy.myAnimation = animation;
 		enemy.attacksSoundDelay = new float[] { 0.2f, 0.2f, 0.2f };
 		enemy.mainRenderer = B.Add<MeshRenderer>("body", go);

@@ -145,6 +145,39 @@ public class DungeonTests : GameTest
 	}
 
 	[Fact]
+	public void ArchersShieldStairsWaypointsHitFlashAndShake()
+	{
+		WorldSelect();
+		StartLevel(1);
+		PlayerController player = Globals.thePlayerController;
+		Run("enter ArcherRoom(Clone)/SpawnRoom warrior_opt", "wait 3");
+		enemy01 archer = Get<enemy01>("archer01(Clone)");
+		Assert.Equal(ENEMY_TYPE.GOBLIN_ARCHER, archer.enemyType);
+		for (int i = 0; i < 300 && !GameObject.Find("arrow(Clone)"); i++) Run("tick 1");
+		Run("enter arrow(Clone) warrior_opt");
+		Assert.Equal(98, player.life.CurrentValue);
+		Assert.Same(EngineHost.Find("barbarian_set_01").GetComponent<Armor>().hitMaterial, EngineHost.Find("barbarian_set_01").renderer.material);
+		Run("wait 0.2");
+		Assert.Same(EngineHost.Find("barbarian_set_01").GetComponent<Armor>().armorMaterial, EngineHost.Find("barbarian_set_01").renderer.material);
+
+		Run("enter SpawnRoom warrior_opt", "wait 2");
+		enemy01 enemy = Get<enemy01>("enemy01(Clone)");
+		for (int i = 0; i < 300 && !enemy.attackStarted; i++) Run("tick 1");
+		Run("wait 0.5", "key S");
+		Assert.Equal(STATE.DEFEND, player.state);
+		Run("enter Weapon Shield");
+		Assert.Equal(STATE.ATTACK_DEFENDED, player.state);
+		Assert.Equal(98, player.life.CurrentValue);
+
+		Run("enter WayPoint warrior_opt");
+		Assert.True(enemy.goingToWayPoint);
+		Run("enter Stairs warrior_opt");
+		Assert.StartsWith("Kill ", Text("OverlayLabel"));
+		Run("wait 1", "key A", "tick 2", "enter weapons.001 enemy01(Clone)");
+		Assert.True(Globals.m_instance.cameraShaking);
+	}
+
+	[Fact]
 	public void BossLevelTeleportsAndTheBossKillOpensThePortal()
 	{
 		WorldSelect();
