@@ -120,11 +120,13 @@ public static class StoreScene
 		for (int i = 0; i < Constants.MAX_ITEM_LEVEL; i++) B.Sprite("Star" + i, item.starGridGO, "star").alpha = 0;
 	}
 
-	static void LockedPanel(StoreItem item, GameObject parent)
+	/// <summary>The locked overlay: a skill card holds its own, an equipment card clones it from a prefab.</summary>
+	static GameObject LockedPanel(GameObject parent)
 	{
-		item.panelLocked = B.Off(B.Go("panel_locked", parent));
-		B.Label("label_level_required", item.panelLocked);
-		B.Sprite("sprite_locked_bg", item.panelLocked).alpha = 0;
+		GameObject panel = B.Go("panel_locked", parent);
+		B.Label("label_level_required", panel);
+		B.Sprite("sprite_locked_bg", panel).alpha = 0;
+		return panel;
 	}
 
 	static GameObject Equipment(GameObject cards, string name, StoreItem.ItemType type, string id, int index, GameObject itemObject, int cost, int stars)
@@ -137,7 +139,7 @@ public static class StoreScene
 		item.starsToUnlock = stars;
 		Costs(item, cost);
 		StarGrid(item, inner);
-		LockedPanel(item, inner);
+		item.panelLocked = Prefabs.Asset(() => LockedPanel(null));
 		item.iconArmor = B.Sprite("icon_armor", inner, "stats_armor").gameObject;
 		item.iconHp = B.Sprite("icon_hp", inner, "stats_hp").gameObject;
 		item.iconDamage = B.Sprite("icon_damage", inner, "stats_damage").gameObject;
@@ -262,8 +264,7 @@ public static class StoreScene
 			item.statsToShow = new ItemUpgrade.UpgradeType[] { ItemUpgrade.UpgradeType.SkillDamage, ItemUpgrade.UpgradeType.SkillManaCost, ItemUpgrade.UpgradeType.SkillDuration };
 			item.itemImageTarget = B.Sprite("sprite_skill", card);
 			StarGrid(item, card);
-			LockedPanel(item, card);
-			item.panelLocked.SetActive(true);
+			item.panelLocked = LockedPanel(card);
 			item.selectedGlowSprite = B.Sprite("sprite_selected", card);
 			item.equippedGlowSprite = B.Sprite("sprite_equipped", card);
 			item.selectedGlowSprite.alpha = item.equippedGlowSprite.alpha = 0;
