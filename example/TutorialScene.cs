@@ -21,25 +21,39 @@ public static class TutorialScene
 		tutorial.textBoxNext = B.Sprite("Next", tutorial.textBox, "arrow_next");
 		tutorial.button = B.Button("Button", tutorial.tutorialPanel, go, "TutorialButtonClicked");
 
-		string[] targets = {
-			"HUD/btnAttack", "HUD/btnAttack", "HUD/btnDefence", "HUD/Skill1", "HUD/StoreButton",
-			"000Consumable01/card_item_potion/Button_buy", "ItemSlots/SlotsGrid/Slot1", "ItemSlots/SlotsGrid/Slot1",
-			"WorldSelect/ButtonPlay", "00Weapon01/card_item_armor/Button_buy", "00Weapon01/card_item_armor/Button_buy", "Store/ButtonNext",
-			"HUD/GoldLabel", "01Armor01/card_item_armor/Button_buy", "02Accessory01/card_item_accessory/Button_buy", "ButtonsGrid/ButtonSkills"
+		// Step: arrow target, finished by pressing the target (forwarded to it), chains the next,
+		// resumes play. 4 opens the store, 9 plays the chosen level; 13 grants gold and gems when
+		// shown, 14 gives forge stones.
+		object[,] steps = {
+			{ "warrior_opt", false, true, true },
+			{ "HUD/btnAttack", false, false, true },
+			{ "HUD/btnDefence", false, false, true },
+			{ "HUD/StoreButton", true, true, false },
+			{ "000Consumable01/card_item_potion/Button_buy", false, true, false },
+			{ "000Consumable01/card_item_potion/Button_buy", true, true, false },
+			{ "000Consumable01/card_item_potion/Button_buy", true, true, false },
+			{ "ItemSlots/SlotsGrid/Slot1", true, false, false },
+			{ "WorldSelect/ButtonPlay", true, true, false },
+			{ "00Weapon01/card_item_armor/Button_buy", false, true, false },
+			{ "00Weapon01/card_item_armor/Button_buy", true, true, false },
+			{ "ItemForge", false, true, false },
+			{ "HUD/GoldLabel", false, true, false },
+			{ "01Armor01/card_item_armor/Button_buy", false, true, false },
+			{ "02Accessory01/card_item_accessory/Button_buy", false, true, false },
+			{ "ButtonsGrid/ButtonSkills", false, false, false }
 		};
-		tutorial.tutorialSteps = new TutorialStep[targets.Length];
-		for (int i = 0; i < targets.Length; i++)
+		tutorial.tutorialSteps = new TutorialStep[steps.GetLength(0)];
+		for (int i = 0; i < tutorial.tutorialSteps.Length; i++)
 		{
-			int number = i + 1;
-			TutorialStep step = new TutorialStep(EngineHost.Find(targets[i]).transform, ARROW_DIRECTION.DOWN);
-			step.stepNumber = number;
+			TutorialStep step = new TutorialStep(EngineHost.Find((string)steps[i, 0]).transform, ARROW_DIRECTION.DOWN);
+			step.stepNumber = i + 1;
 			step.showTextBox = true;
 			step.textBoxPos = TUTORIAL_TEXTBOX_POS.CENTER;
-			step.inGameStep = number <= 4 || number == 8;
-			step.requireButtonPressToFinish = number == 6 || number == 8 || number == 11;
-			step.callNextStepOnFinish = number == 5 || number == 6 || number == 7 || number == 9 || number == 10 || number == 11 || number == 12 || number == 13 || number == 14 || number == 15;
+			step.requireButtonPressToFinish = (bool)steps[i, 1];
+			step.callNextStepOnFinish = (bool)steps[i, 2];
+			step.inGameStep = (bool)steps[i, 3];
 			step.currencyAddedOnClick = new ItemCost(0, ItemCost.CURRENCY_TYPE.GOLD);
-			if (number == 14)
+			if (step.stepNumber == 14)
 			{
 				step.materialAddedOnClick = ItemForgeCost.UPGRADE_MATERIAL.Red;
 				step.materialQtAddedOnClick = 3;

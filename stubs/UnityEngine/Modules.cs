@@ -375,11 +375,11 @@ namespace UnityEngine
 
 		public static void RunFrames(int n) { for (int i = 0; i < n && !quitRequested; i++) RunFrame(); }
 
-		/// <summary>Runs frames until this much game time has passed (or 30000 frames while time is stopped).</summary>
+		/// <summary>Runs frames until this much game time has passed (or 3000 frames while time is stopped).</summary>
 		public static void RunSeconds(float seconds)
 		{
 			double end = Engine.s_Time + seconds - 1e-6;
-			for (int i = 0; Engine.s_Time < end && i < 30000 && !quitRequested; i++) RunFrame();
+			for (int i = 0; Engine.s_Time < end && i < 3000 && !quitRequested; i++) RunFrame();
 		}
 
 		public static void PressKey(KeyCode key) { Input.Press(key); }
