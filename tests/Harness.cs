@@ -25,6 +25,8 @@ public abstract class GameTest
 		Scenes.Register();
 		Globals.gameMode = GAME_MODE.DUNGEON;
 		Constants.gameMode = Constants.GAME_MODE.Story;
+		Profile.currentWeapon = Profile.currentArmor = 0;
+		Profile.levelHasStarted = false;
 		foreach (Type sdk in new Type[] { typeof(Prime31.GPGManager), typeof(UpsightManager), typeof(GoogleIABManager), typeof(IAPSamsungManager), typeof(Nextpeer) })
 			foreach (FieldInfo f in sdk.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);

@@ -172,6 +172,7 @@ public class TournamentStore : MonoBehaviour
 			globals.SendMessage ("ShowItemSlots", true);
 			
 			switch (Constants.gameMode) {
+			case Constants.GAME_MODE.SURVIVAL:
 			case Constants.GAME_MODE.TOURNAMENT:
 				survivalMgr.Init ();
 				break;
