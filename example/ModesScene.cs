@@ -89,7 +89,13 @@ public static class ModesScene
 		draw.tournamentStore = store;
 		draw.weapons = StoreScene.weaponCards.ToArray();
 		draw.armors = StoreScene.armorCards.ToArray();
-		draw.consumables = StoreScene.potionCards.ToArray();
+		// The draw's potions are its own cards, which start while the draw shows; the store's
+		// cards start only when the store is opened.
+		GameObject pool = B.Go("DrawPotions", drawTab);
+		draw.consumables = new GameObject[] {
+			StoreScene.Potion(pool, "DrawPotion01", "cons_potion_hp", new StatModifier(StatType.Hp, StatModifierType.Instant, 30), 0, true),
+			StoreScene.Potion(pool, "DrawPotion02", "cons_potion_mana", new StatModifier(StatType.Mana, StatModifierType.Instant, 30), 0, true)
+		};
 		draw.skills = StoreScene.skillCards.ToArray();
 		GameObject drawButton = B.Button("DrawButton", drawTab, drawTab, "DrawButton");
 		store.drawButton = drawButton.transform;

@@ -153,7 +153,7 @@ public static class StoreScene
 		return button.transform.parent.parent.gameObject;
 	}
 
-	static GameObject Potion(GameObject cards, string name, string id, StatModifier modifier, float duration, bool potion)
+	public static GameObject Potion(GameObject cards, string name, string id, StatModifier modifier, float duration, bool potion)
 	{
 		StoreItem item;
 		GameObject button = Card(cards, name, "card_item_potion", StoreItem.ItemType.Consumable, id, out item);

@@ -134,7 +134,7 @@ public class DungeonTests : GameTest
 		Assert.Equal(99, player.life.CurrentValue);
 
 		int gold = Profile.gold;
-		for (int i = 0; i < 2; i++) Run("key A", "tick 2", "enter weapons.001 enemy01(Clone)", "wait 0.6");
+		for (int i = 0; i < 2; i++) Strike("enemy01(Clone)");
 		Assert.Equal(1, Globals.levelKills);
 		Run("wait 2");
 		GameObject chest = GameObject.Find("chest(Clone)");
@@ -163,7 +163,8 @@ public class DungeonTests : GameTest
 		Run("enter SpawnRoom warrior_opt", "wait 2");
 		enemy01 enemy = Get<enemy01>("enemy01(Clone)");
 		for (int i = 0; i < 300 && !enemy.attackStarted; i++) Run("tick 1");
-		Run("wait 0.5", "key S");
+		Run("wait 0.5");
+		Press("S", STATE.DEFEND);
 		Assert.Equal(STATE.DEFEND, player.state);
 		Run("enter Weapon Shield");
 		Assert.Equal(STATE.ATTACK_DEFENDED, player.state);
@@ -173,7 +174,9 @@ public class DungeonTests : GameTest
 		Assert.True(enemy.goingToWayPoint);
 		Run("enter Stairs warrior_opt");
 		Assert.StartsWith("Kill ", Text("OverlayLabel"));
-		Run("wait 1", "key A", "tick 2", "enter weapons.001 enemy01(Clone)");
+		Run("wait 1");
+		Press("A", STATE.ATTACK);
+		Run("tick 1", "enter weapons.001 enemy01(Clone)");
 		Assert.True(Globals.m_instance.cameraShaking);
 	}
 
@@ -192,7 +195,7 @@ public class DungeonTests : GameTest
 		enemy01 boss = Globals.m_instance.bossPool.GetComponent<enemy01>();
 		Assert.True(boss.gameObject.activeSelf);
 		Assert.True(boss.isBoss);
-		for (int i = 0; i < 12 && boss.life > 0; i++) Run("key A", "tick 2", "enter weapons.001 boss01(Clone)", "wait 0.6");
+		for (int i = 0; i < 12 && boss.life > 0; i++) Strike("boss01(Clone)");
 		Assert.Equal(STATE.DYING, boss.state);
 		Assert.True(Get<NextLevel>("_portal").door.IsPlaying("Open"));
 	}

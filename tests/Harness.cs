@@ -44,6 +44,19 @@ public abstract class GameTest
 		Run("tick 3");
 	}
 
+	/// <summary>Presses a key until the player takes the state (a frame that refreshes the bars reads no input).</summary>
+	protected void Press(string key, STATE state)
+	{
+		for (int i = 0; i < 5 && Globals.thePlayerController.state != state; i++) Run("key " + key);
+	}
+
+	/// <summary>One sword swing that lands on the target.</summary>
+	protected void Strike(string target)
+	{
+		Press("A", STATE.ATTACK);
+		Run("tick 1", "enter " + Globals.thePlayerController.activeWeapon.name + " " + target, "wait 0.6");
+	}
+
 	protected T Get<T>(string path) where T : Component { return EngineHost.Find(path).GetComponent<T>(); }
 
 	protected string Text(string path) { return Get<UILabel>(path).text; }

@@ -22,8 +22,9 @@ public class SurvivalTests : GameTest
 		{
 			GameObject enemy = GameObject.Find("enemy01(Clone)") ?? GameObject.Find("archer01(Clone)");
 			if (enemy == null) { Run("wait 0.5"); continue; }
-			string weapon = Globals.thePlayerController.activeWeapon.name;
-			Run("key A", "tick 2", "enter " + weapon + " " + enemy.name, "wait 0.6", "key A", "tick 2", "enter " + weapon + " " + enemy.name, "wait 1.5");
+			Strike(enemy.name);
+			Strike(enemy.name);
+			Run("wait 1");
 		}
 	}
 
@@ -125,8 +126,7 @@ public class SurvivalTests : GameTest
 		for (int i = 0; i < 300 && !EngineHost.Find("EndSurvivalScreen").activeSelf; i++)
 		{
 			GameObject boss = GameObject.Find("boss01(Clone)");
-			string weapon = Globals.thePlayerController.activeWeapon.name;
-			if (boss != null) Run("key A", "tick 2", "enter " + weapon + " boss01(Clone)", "wait 0.6");
+			if (boss != null) Strike("boss01(Clone)");
 			else Run("tick 5");
 		}
 		Assert.Equal("You completed every wave!", Text("EndSurvivalScreen/Title"));

@@ -7,9 +7,9 @@ using System;
 public class Constants
 {
 	/// <summary>
-	/// Spellings that callers use for one mode are aliases: the offline tournament is the
-	/// tournament, drawn and played cooperatively; the Nextpeer tournament is the duel, played
-	/// competitively; infinite play is survival.
+	/// Spellings that callers use for one mode are aliases. The tournament is played with drawn
+	/// gear, offline or started by Nextpeer, and its kills are reported as a competitive score; the
+	/// Nextpeer tournament is the duel, which opens the Nextpeer dashboard; infinite play is survival.
 	/// </summary>
 	public enum GAME_MODE
 	{
@@ -24,7 +24,7 @@ public class Constants
 		TOURNAMENT_OFFLINE = TOURNAMENT,
 		TOURNAMENT_COOPERATIVE = TOURNAMENT,
 		TOURNAMENT_DRAW = TOURNAMENT,
-		TOURNAMENT_COMPETITIVE = TOURNAMENT_NEXTPEER,
+		TOURNAMENT_COMPETITIVE = TOURNAMENT,
 		DUEL = TOURNAMENT_NEXTPEER
 	}
 

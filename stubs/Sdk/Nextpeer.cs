@@ -1,6 +1,6 @@
 // Stand-in for the Nextpeer tournaments SDK: there is no tournament server. LaunchDashboard() opens
-// and closes the dashboard at once (DashboardWillAppear, DashboardDidAppear, DashboardWillDisappear,
-// DashboardDidDisappear); no tournament starts unless a test raises one. IsCurrentlyInTournament() is
+// the dashboard (DashboardWillAppear, DashboardDidAppear), which closes on the next frame
+// (DashboardWillDisappear, DashboardDidDisappear); no tournament starts unless a test raises one. IsCurrentlyInTournament() is
 // true from RaiseTournamentStart until ReportControlledTournamentOverWithScore,
 // ReportForfeitForCurrentTournament or RaiseTournamentResults. The local player is "local". Calls
 // other than the two queries are kept in Nextpeer.Requests and logged; scores also in ReportedScores
@@ -34,8 +34,16 @@ public static class Nextpeer {
 		Record("LaunchDashboard");
 		DashboardWillAppear?.Invoke();
 		DashboardDidAppear?.Invoke();
-		DashboardWillDisappear?.Invoke();
-		DashboardDidDisappear?.Invoke();
+		new GameObject("NextpeerDashboard").AddComponent<Dashboard>();
+	}
+
+	/// <summary>The open dashboard, which closes on its first frame.</summary>
+	class Dashboard : MonoBehaviour {
+		void Update() {
+			Destroy(gameObject);
+			DashboardWillDisappear?.Invoke();
+			DashboardDidDisappear?.Invoke();
+		}
 	}
 
 	public static bool IsCurrentlyInTournament() { return inTournament; }

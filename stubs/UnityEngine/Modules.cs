@@ -327,6 +327,7 @@ namespace UnityEngine
 			Input.BeginFrame();
 			Input.EndFrame();
 			LightmapSettings.lightmaps = new LightmapData[0];
+			Random.seed = 0;
 			Graphics.s_Blits = 0;
 			quitRequested = false;
 			errors.Clear();

@@ -1,0 +1,156 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>J22: the tournament store, its draw and upgrades, the waves, the rewards and the Nextpeer path.</summary>
+public class TournamentTests : GameTest
+{
+	EquipDraw Draw { get { return Get<EquipDraw>("DrawTab"); } }
+
+	void OpenTournament(Constants.GAME_MODE mode)
+	{
+		Boot();
+		PlayerPrefs.SetInt(Constants.TUTORIAL_KEY, 20);
+		Run("play tournament");
+		Constants.gameMode = mode;
+		Run("tick 3", "click TournamentStore/ButtonPlay", "tick 2");
+	}
+
+	void Die()
+	{
+		Globals.thePlayerController.ApplyDamage(new DamageInfo(200, DamageInfo.ATTACK_TYPE.HIT));
+		Run("tick 60");
+	}
+
+	[Fact]
+	public void OfflineTournamentDrawsPlaysWavesAndPaysAtTheEnd()
+	{
+		OpenTournament(Constants.GAME_MODE.TOURNAMENT);
+		Profile.SetGold(100);
+		Assert.False(EngineHost.Find("TournamentStore/ButtonPlay").activeSelf);
+		Run("click DrawButton", "wait 0.5");
+		Assert.Equal(100, Profile.gold);
+		Assert.True(EngineHost.Find("CardWeapon/ItemCard").activeSelf);
+		Assert.NotEqual("", Text("CardWeapon/Name"));
+		Assert.True(EngineHost.Find("TournamentStore/ButtonPlay").activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt(Constants.TOURNAMENT_DRAW_LOCKED_KEY));
+		Run("click DrawButton", "wait 0.5");
+		Assert.Equal(75, Profile.gold);
+		Run("click CardWeapon/ButtonUpgrade", "click CardWeapon/ButtonUpgrade");
+		Assert.Equal(25, Profile.gold);
+		Assert.Equal("UPGRADED", Text("CardWeapon/ButtonUpgrade/Label"));
+		Run("click DrawButton", "wait 0.5");
+		Assert.Equal(25, Profile.gold);
+
+		Run("click TournamentStore/ButtonPlay", "tick 2");
+		SurvivalManager survival = Get<SurvivalManager>("Survival");
+		Assert.False(EngineHost.Find("TournamentStore").activeSelf);
+		Assert.Equal(Constants.TOURNAMENT_STARTING_WAVE, survival.currentWaveIndex);
+		Assert.Equal(Draw.itemCards[0].itemNameLabel.text, Localization.instance.Get(Globals.thePlayerController.activeWeapon.name == "weapons.001" ? "STR_ITEM_WEAPONS.001" : "STR_ITEM_" + Globals.thePlayerController.activeWeapon.name.ToUpper()));
+		Run("wait 6");
+		GameObject enemy = GameObject.Find("enemy01(Clone)") ?? GameObject.Find("archer01(Clone)");
+		Strike(enemy.name);
+		Strike(enemy.name);
+		Run("wait 1");
+		Assert.Equal(10, survival.totalEnemiesKilled);
+		Die();
+		Assert.Equal("Tournament over. You received 100 gold.", Text("PopUp/Text"));
+		Assert.Equal(125, Profile.gold);
+		Assert.Equal(1, PlayerPrefs.GetInt(Constants.TOURNAMENT_COMPLETED_GAMES_KEY));
+		Assert.Equal(0, PlayerPrefs.GetInt(Constants.TOURNAMENT_DRAW_LOCKED_KEY));
+		Assert.True(EngineHost.Find("RewardsTab").activeInHierarchy);
+		Assert.Equal("Special reward: 1 of 5 games played", Text("RewardsTab/TournamentRewards/SpecialTitle"));
+	}
+
+	[Fact]
+	public void RedrawRefusedWhenShortUpgradesRefundedOnBackAndTheLockKept()
+	{
+		OpenTournament(Constants.GAME_MODE.TOURNAMENT);
+		Profile.SetGold(60);
+		Run("click DrawButton", "wait 0.5");
+		int[] drawn = new int[4];
+		for (int i = 0; i < 4; i++) drawn[i] = PlayerPrefs.GetInt(Constants.TOURNAMENT_DRAWN_ITEM_BASE_KEY + i);
+		Run("click CardArmor/ButtonUpgrade");
+		Assert.Equal(10, Profile.gold);
+		Run("click CardSkill/ButtonUpgrade");
+		Assert.Equal(10, Profile.gold);
+		Assert.False(Draw.upgrades[3]);
+
+		Draw.upgrades[1] = false;
+		Profile.SetGold(10);
+		Draw.PrepareDraw();
+		Draw.hasDrawn = true;
+		Run("click DrawButton", "wait 0.5");
+		Assert.Equal(10, Profile.gold);
+		for (int i = 0; i < 4; i++) Assert.Equal(drawn[i], PlayerPrefs.GetInt(Constants.TOURNAMENT_DRAWN_ITEM_BASE_KEY + i));
+
+		Profile.SetGold(100);
+		Run("click CardWeapon/ButtonUpgrade", "click TournamentStore/ButtonBack", "tick 40");
+		Assert.Equal(100, Profile.gold);
+		Assert.Equal("menu_new", Application.loadedLevelName);
+
+		Run("play tournament", "tick 3", "click TournamentStore/ButtonPlay", "tick 2");
+		Assert.True(Draw.hasDrawn);
+		Assert.True(EngineHost.Find("TournamentStore/ButtonPlay").activeSelf);
+		Assert.Equal(Text("CardArmor/Name"), Draw.itemCards[1].itemNameLabel.text);
+		Assert.Equal(100, Profile.gold);
+	}
+
+	[Fact]
+	public void SpecialRewardOnlyWhenDue()
+	{
+		PlayerPrefs.SetInt(Constants.TOURNAMENT_COMPLETED_GAMES_KEY, 4);
+		OpenTournament(Constants.GAME_MODE.TOURNAMENT);
+		Run("click TournamentStore/TabButtons/TabRewards");
+		Profile.SetGem(0);
+		Assert.False(EngineHost.Find("RewardsTab/TournamentRewards/ButtonSpecial").activeSelf);
+		EngineHost.Find("RewardsTab").SendMessage("SpecialButton");
+		Assert.Equal(0, Profile.gem);
+		Get<TournamentManager>("Tournament").SetCompletedGames(5);
+		Run("click TournamentStore/TabButtons/TabRewards");
+		Assert.Equal("Collect your special reward!", Text("RewardsTab/TournamentRewards/SpecialTitle"));
+		Run("click RewardsTab/TournamentRewards/ButtonSpecial");
+		Assert.Equal(10, Profile.gem);
+		Assert.Equal(0, PlayerPrefs.GetInt(Constants.TOURNAMENT_COMPLETED_GAMES_KEY));
+
+		TournamentRewards rewards = Get<TournamentRewards>("RewardsTab/TournamentRewards");
+		rewards.Init();
+		Assert.Equal("Special reward: 0 of 5 games played", Text("RewardsTab/TournamentRewards/SpecialTitle"));
+		rewards.gameObject.SendMessage("SpecialButton");
+		Assert.Equal(10, Profile.gem);
+	}
+
+	[Fact]
+	public void NextpeerPathDashboardScoresResultsAndARaisedStart()
+	{
+		OpenTournament(Constants.GAME_MODE.DUEL);
+		Assert.Equal("Tournament rewards", Text("RewardsTab/Title"));
+		Run("click DrawButton", "wait 0.5", "click TournamentStore/ButtonPlay", "tick 2");
+		Assert.Contains("LaunchDashboard", Nextpeer.Requests);
+		Assert.True(EngineHost.Find("TournamentStore").activeSelf);
+		Assert.False(EngineHost.Find("TournamentStore/Loading").activeSelf);
+		Assert.True(EngineHost.Find("RewardsTab").activeInHierarchy);
+
+		NPTournamentStatusInfo status = new NPTournamentStatusInfo();
+		NPTournamentPlayerResults winner = new NPTournamentPlayerResults();
+		winner.Player.PlayerId = Nextpeer.GetCurrentPlayerDetails().PlayerId;
+		status.SortedResults = new NPTournamentPlayerResults[] { winner };
+		Nextpeer.RaiseTournamentStatus(status);
+		Profile.SetGold(0);
+		Nextpeer.RaiseTournamentResults(new NPTournamentEndDataContainer());
+		Assert.Equal(500, Profile.gold);
+		Assert.Equal("You won the tournament! You received 500 gold.", Text("PopUp/Text"));
+
+		Nextpeer.RaiseTournamentStart(new NPTournamentStartDataContainer());
+		Assert.True(EngineHost.Find("TournamentStore").activeSelf);
+		Constants.gameMode = Constants.GAME_MODE.TOURNAMENT;
+		Nextpeer.RaiseTournamentStart(new NPTournamentStartDataContainer());
+		Run("wait 1");
+		Assert.False(EngineHost.Find("TournamentStore").activeSelf);
+		Run("wait 5");
+		GameObject enemy = GameObject.Find("enemy01(Clone)") ?? GameObject.Find("archer01(Clone)");
+		Strike(enemy.name);
+		Strike(enemy.name);
+		Run("wait 1");
+		Assert.Equal(10u, Nextpeer.LastReportedScore);
+	}
+}
