@@ -26,6 +26,7 @@ public static class BootScene
 		share.AddComponent<ShareManager>();
 		share.AddComponent<Diffusion>();
 		B.Add<PushNotificationsAndroid>("Pushwoosh", null);
+		B.Add<DebugZenneliaManager>("DebugZenneliaManager", null);
 	}
 
 	static PromoProduct Promo(string productID, string id, int qt)

@@ -58,6 +58,7 @@ public static class DungeonScene
 		go.AddComponent<CharacterController>();
 		Animation animation = go.AddComponent<Animation>();
 		go.AddComponent<AudioSource>();
+		go.AddComponent<RotationFix>();
 		CameraRelativeControl control = go.AddComponent<CameraRelativeControl>();
 		PlayerController player = go.AddComponent<PlayerController>();
 		go.AddComponent<SkillController>();
@@ -181,9 +182,22 @@ public static class DungeonScene
 	static void Hud(Globals globals, PlayerController player)
 	{
 		GameObject hud = B.Go("HUD", ui);
+		hud.AddComponent<Gui>();
+		B.Add<FPS>("FPS", hud);
+		B.Go("LoadCurtain", ui).AddComponent<HideAfterLoad>();
 		B.Add<UISlider>("PlayerLifeBar", hud);
 		B.Add<UISlider>("PlayerManaBar", hud);
 		B.Sprite("DamageScreenEffect", hud).alpha = 0;
+		player.specialButtons = new GameObject[4];
+		player.specialsManaRequired = new int[] { 10, 20, 30, 40 };
+		for (int i = 0; i < 4; i++)
+		{
+			ButtonCallFunc special = B.Add<ButtonCallFunc>("Special" + (i + 1), hud);
+			special.gameObject.AddComponent<GUITexture>();
+			special.isClickReceiverPlayer = true;
+			special.clickReceiverMethod = "ChangeSpecial" + (i + 1);
+			player.specialButtons[i] = special.gameObject;
+		}
 		CameraRelativeControl control = player.GetComponent<CameraRelativeControl>();
 		control.btnAttack = B.Add<Button>("btnAttack", hud);
 		control.btnAttack.gameObject.AddComponent<GUITexture>();
@@ -249,6 +263,8 @@ public static class DungeonScene
 		GameObject portal = B.Go("_portal", boss);
 		portal.AddComponent<BoxCollider>().isTrigger = true;
 		portal.AddComponent<NextLevel>().door = portal.AddComponent<Animation>();
+		portal.AddComponent<LevelInfo>();
+		B.Go("Glow", portal).AddComponent<FuelCellGlowLookAt>();
 		manager.exitRooms = new GameObject[] { exit };
 		manager.bossRooms = new GameObject[] { boss };
 		manager.exitRoom = exit;
@@ -290,6 +306,7 @@ public static class DungeonScene
 		}
 		screen.effectsCamera = B.Off(B.Go("EffectsCamera", end));
 		B.Button("ButtonNext", end, end, "ButtonPress");
+		B.Set(B.Add<TextCorrectorapFont>("TitleRefresh", end), "go", screen.title.gameObject);
 		B.Button("ButtonMainMenu", end, globals.gameObject, "LoadMainMenu");
 		globals.endLevel = end;
 

@@ -83,6 +83,7 @@ public static class Prefabs
 		pickup.pickupType = PickupType.Gold;
 		pickup.m_amount = gold;
 		pickup.meshRenderer = B.Add<MeshRenderer>("mesh", go);
+		pickup.meshRenderer.gameObject.AddComponent<ObjectRotator>();
 		pickup.pickupParticlesFxPos = B.Go("FxPos", go);
 		return go;
 	}
@@ -118,7 +119,33 @@ public static class Prefabs
 		GameObject waypoint = B.Go("WayPoint", room);
 		waypoint.AddComponent<BoxCollider>().isTrigger = true;
 		waypoint.AddComponent<WayPoint>();
+		GameObject props = B.Go("Props", room);
+		props.AddComponent<CombineChildren>();
+		Material atlas = B.Mat("atlas");
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject crate = B.Go("Crate" + i, props);
+			crate.transform.localPosition = new Vector3(4 * i - 2, 0, -4);
+			crate.AddComponent<MeshFilter>().sharedMesh = Quad();
+			crate.AddComponent<MeshRenderer>().sharedMaterial = atlas;
+		}
+		GameObject fence = B.Go("Fence", room);
+		fence.AddComponent<MeshRenderer>().sharedMaterial = B.Mat("fence");
+		fence.AddComponent<FenceTextureOffset>();
+		GameObject wall = B.Go("Wall", room);
+		wall.AddComponent<BoxCollider>().isTrigger = true;
+		wall.AddComponent<CheckPlayerBehind>();
+		B.Add<MeshRenderer>("WallMesh", wall).sharedMaterial = atlas;
 		return room;
+	}
+
+	/// <summary>A blank one-unit square, the placeholder for the props' art.</summary>
+	public static Mesh Quad()
+	{
+		Mesh mesh = new Mesh();
+		mesh.vertices = new Vector3[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(0, 1, 0), new Vector3(1, 1, 0) };
+		mesh.triangles = new int[] { 0, 2, 1, 2, 3, 1 };
+		return mesh;
 	}
 
 	/// <summary>The exit room: a spawn room, the stairs door and the teleport to the boss room.</summary>
