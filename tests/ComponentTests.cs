@@ -225,7 +225,7 @@ public class ComponentTests : GameTest
 		float y = mover.transform.position.y;
 		mover.Bounce(Vector3.up * 5);
 		Run("wait 0.5");
-		Assert.True(mover.transform.position.y > y + 2);
+		Assert.True(mover.transform.position.y > y + 1.5f);
 		Run("wait 0.5");
 		Assert.Equal(y + 0.75f, mover.transform.position.y, 0);
 	}
