@@ -1012,14 +1012,9 @@ Destroy(destroyWarrior);
 			{
 				if ( (enemies[i] == null || !enemies[i].active))
 				{
-					// Integer Random.Range excludes the upper bound, so with two or more types the
-					// last entry of enemyType is never picked. With a single type the call is
-					// Range(0,0), which returns 0.
-					int randomIndex = Random.Range(0, enemyType.Count - 1);
+					int randomIndex = Random.Range(0, enemyType.Count);
 					int index = enemyType[randomIndex];
-					// Same exclusive upper bound as above, so the last prefab list in this pool
-					// entry is never chosen when there is more than one.
-					int poolIndex = Random.Range(0, m_instance.enemiesPool[index].Count - 1); 
+					int poolIndex = Random.Range(0, m_instance.enemiesPool[index].Count); 
 					int enemyIndex = 0;
 					// Only the first maxTotalEnemiesScreen instances of the chosen pool are
 					// searched, although PreloadEnemies creates maxTotalEnemies of them.
