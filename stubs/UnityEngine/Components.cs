@@ -37,7 +37,6 @@ namespace UnityEngine
 		public void SetColor(string propertyName, Color value) { m_Properties[propertyName] = value; }
 		public Texture GetTexture(string propertyName) { object v; return m_Properties.TryGetValue(propertyName, out v) ? v as Texture : null; }
 		public float GetFloat(string propertyName) { object v; return m_Properties.TryGetValue(propertyName, out v) && v is float ? (float)v : 0f; }
-		public bool HasProperty(string propertyName) { return m_Properties.ContainsKey(propertyName); }
 	}
 
 	public class Mesh : Object
@@ -61,8 +60,6 @@ namespace UnityEngine
 
 		public int[] GetTriangles(int submesh) { return m_SubMeshes[submesh]; }
 		public void SetTriangles(int[] triangles, int submesh) { subMeshCount = Math.Max(subMeshCount, submesh + 1); m_SubMeshes[submesh] = triangles; }
-		public void RecalculateBounds() { }
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; m_SubMeshes = new List<int[]> { new int[0] }; }
 	}
 
 	public class MeshFilter : Component
@@ -105,8 +102,6 @@ namespace UnityEngine
 		public Vector3 size = Vector3.one;
 	}
 
-	public class CapsuleCollider : Collider { public float radius = 0.5f, height = 2f; }
-
 	/// <summary>Moves its transform directly; velocity is the last move per second.</summary>
 	public class CharacterController : Collider
 	{
@@ -116,11 +111,10 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public bool isGrounded = true;
 
-		public CollisionFlags Move(Vector3 motion)
+		public void Move(Vector3 motion)
 		{
 			transform.position += motion;
 			velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
-			return CollisionFlags.None;
 		}
 
 		public bool SimpleMove(Vector3 speed)
@@ -131,8 +125,6 @@ namespace UnityEngine
 			return true;
 		}
 	}
-
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
 	public class ControllerColliderHit
 	{
@@ -145,8 +137,6 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public bool detectCollisions = true;
-		public bool isKinematic;
-		public bool useGravity = true;
 		public float mass = 1f;
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
@@ -192,15 +182,7 @@ namespace UnityEngine
 			float half = z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector3(0.5f + local.x / (2f * half * aspect), 0.5f + local.y / (2f * half), local.z);
 		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 v = WorldToViewportPoint(position);
-			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-		}
 	}
-
-	public class Light : Behaviour { public float intensity = 1f; public Color color = Color.white; }
 
 	public class AudioClip : Object
 	{
@@ -218,10 +200,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 		[NonSerialized] double m_Started = -1;
 		[NonSerialized] public AudioClip lastOneShot;
 
@@ -236,7 +215,6 @@ namespace UnityEngine
 
 		public void Play() { m_Started = Engine.s_Time; }
 		public void Stop() { m_Started = -1; }
-		public void Pause() { m_Started = -1; }
 		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
@@ -258,7 +236,6 @@ namespace UnityEngine
 		public WrapMode wrapMode = WrapMode.Default;
 		public int layer;
 		public float length = 1f;
-		public float weight;
 		public bool enabled;
 		public AnimationClip clip;
 
@@ -277,7 +254,6 @@ namespace UnityEngine
 			set { m_Start = Engine.s_Time - value / Math.Max(Math.Abs(speed), 1e-6f); }
 		}
 
-		public float normalizedTime { get { return time / length; } set { time = value * length; } }
 
 		/// <summary>A Once clip ends after its length divided by its speed.</summary>
 		internal bool Running
@@ -295,7 +271,6 @@ namespace UnityEngine
 	{
 		public AnimationClip clip;
 		public WrapMode wrapMode;
-		public bool playAutomatically = true;
 		[NonSerialized] Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 		[NonSerialized] List<AnimationState> m_Queue = new List<AnimationState>();
 
@@ -346,7 +321,6 @@ namespace UnityEngine
 				if (s != state && s.layer == state.layer) s.enabled = false;
 			if (!state.Running) state.m_Start = Engine.s_Time;
 			state.enabled = true;
-			state.weight = 1f;
 		}
 
 		public bool isPlaying
@@ -369,10 +343,8 @@ namespace UnityEngine
 		}
 
 		public bool Play(string animation) { Start(this[animation]); return true; }
-		public bool Play(string animation, PlayMode mode) { if (mode == PlayMode.StopAll) Stop(); return Play(animation); }
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 		public AnimationState CrossFadeQueued(string animation) { return CrossFadeQueued(animation, 0.3f, QueueMode.CompleteOthers); }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return CrossFadeQueued(animation, fadeLength, QueueMode.CompleteOthers); }
 
@@ -385,9 +357,6 @@ namespace UnityEngine
 		}
 
 		public void Rewind(string animation) { this[animation].time = 0; }
-		public void Rewind() { foreach (AnimationState s in m_States.Values) s.time = 0; }
-		public void Stop() { m_Queue.Clear(); foreach (AnimationState s in m_States.Values) s.enabled = false; }
-		public void Stop(string animation) { this[animation].enabled = false; }
 	}
 
 	public class ParticleEmitter : Component
@@ -397,14 +366,12 @@ namespace UnityEngine
 		public float minSize = 0.1f, maxSize = 0.1f;
 		[NonSerialized] public int particleCount;
 		public void Emit() { particleCount++; }
-		public void Emit(int count) { particleCount += count; }
 		public void ClearParticles() { particleCount = 0; }
 	}
 
 	public class ParticleAnimator : Component
 	{
 		public Color[] colorAnimation = new Color[5];
-		public bool autodestruct;
 	}
 
 	public class ParticleSystem : Component
@@ -416,11 +383,8 @@ namespace UnityEngine
 		public void Play() { m_Playing = true; }
 		public void Play(bool withChildren) { m_Playing = true; }
 		public void Stop() { m_Playing = false; }
-		public void Pause() { m_Playing = false; }
 		public void Clear() { }
-		public void Simulate(float t) { }
 		public void Simulate(float t, bool withChildren) { }
-		public void Emit(int count) { }
 	}
 
 	public class GUIElement : Behaviour { }
@@ -438,8 +402,7 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
-	public class ScriptableObject : Object { }
-	public class GUISkin : ScriptableObject { }
+	public class GUISkin : Object { }
 
 	public class TextAsset : Object
 	{

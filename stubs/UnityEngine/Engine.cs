@@ -16,7 +16,7 @@ namespace UnityEngine
 		internal static Mode mode = Mode.Live;
 
 		internal const float FrameTime = 0.02f;
-		internal static double s_Time, s_RealTime, s_DeltaTime, s_FixedAccum, s_LevelLoadTime;
+		internal static double s_Time, s_DeltaTime, s_FixedAccum;
 		internal static float s_TimeScale = 1f;
 		internal static int s_FrameCount;
 
@@ -39,7 +39,7 @@ namespace UnityEngine
 			foreach (GameObject go in s_Objects) MarkDestroyed(go);
 			s_Objects.Clear(); s_Behaviours.Clear(); s_StartQueue.Clear(); s_Coroutines.Clear(); s_DestroyQueue.Clear(); s_Held.Clear();
 			s_HoldDepth = 0; s_Scenes.Clear(); s_PendingLevel = null; s_LoadedLevelName = string.Empty; s_LoadedLevel = -1;
-			s_Time = s_RealTime = s_DeltaTime = s_FixedAccum = s_LevelLoadTime = 0; s_TimeScale = 1f; s_FrameCount = 0;
+			s_Time = s_DeltaTime = s_FixedAccum = 0; s_TimeScale = 1f; s_FrameCount = 0;
 			mode = Mode.Live;
 		}
 
@@ -472,7 +472,6 @@ namespace UnityEngine
 			s_FrameCount++;
 			s_DeltaTime = FrameTime * s_TimeScale;
 			s_Time += s_DeltaTime;
-			s_RealTime += FrameTime;
 			RunStarts();
 			s_FixedAccum += s_DeltaTime;
 			while (s_FixedAccum >= FrameTime - 1e-7)
@@ -584,7 +583,6 @@ namespace UnityEngine
 				if (!go.m_Destroyed && go.transform.m_Parent == null && !go.m_Persistent) DestroyNow(go);
 			s_LoadedLevelName = name;
 			s_LoadedLevel = index;
-			s_LevelLoadTime = s_Time;
 			BeginHold();
 			try { s_Scenes[index].Value(); }
 			finally { EndHold(); }

@@ -13,7 +13,6 @@ namespace UnityEngine
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum QueueMode { CompleteOthers, PlayNow }
-	public enum PlayMode { StopSameLayer, StopAll }
 	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -45,8 +44,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return (float)Engine.s_DeltaTime; } }
 		public static float fixedDeltaTime { get { return Engine.FrameTime; } }
 		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-		public static float realtimeSinceStartup { get { return (float)Engine.s_RealTime; } }
-		public static float timeSinceLevelLoad { get { return (float)(Engine.s_Time - Engine.s_LevelLoadTime); } }
 		public static int frameCount { get { return Engine.s_FrameCount; } }
 
 		public static float timeScale
@@ -72,10 +69,6 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage { get { return EngineHost.systemLanguage; } }
 		public static NetworkReachability internetReachability { get { return EngineHost.internetReachability; } }
 		public static string streamingAssetsPath { get { return Path.Combine(EngineHost.dataRoot, "StreamingAssets"); } }
-		public static string persistentDataPath { get { return EngineHost.dataRoot; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 
 		public static void Quit()
 		{
@@ -198,7 +191,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { EngineHost.Write(LogType.Log, message); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { EngineHost.Write(LogType.Warning, message); }
@@ -206,7 +198,6 @@ namespace UnityEngine
 		public static void LogError(object message) { EngineHost.Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { EngineHost.Write(LogType.Exception, e); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
 	public static class Input
@@ -227,11 +218,6 @@ namespace UnityEngine
 		/// <summary>A key pressed by the host stays down for exactly one frame.</summary>
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static float GetAxis(string axisName) { return 0f; }
-		public static int touchCount { get { return 0; } }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool GetMouseButtonDown(int button) { return false; }
 	}
 
 	public static class Screen
@@ -260,7 +246,6 @@ namespace UnityEngine
 		public static Color color { get; set; }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawIcon(Vector3 center, string name) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}
 
 	/// <summary>Draws nothing; counts the blits so a caller can see that an effect ran.</summary>

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public HideFlags hideFlags;
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public int GetInstanceID() { return m_InstanceID; }
 
 		internal static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -42,7 +41,6 @@ namespace UnityEngine
 			return clone;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t); }
@@ -103,7 +101,6 @@ namespace UnityEngine
 		}
 
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
-		public bool CompareTag(string t) { return m_Tag == t; }
 		public Transform transform { get { return m_Transform; } }
 		public GameObject gameObject { get { return this; } }
 
@@ -210,13 +207,6 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.SceneObjects()) if (go.activeInHierarchy && go.m_Tag == tag) return go;
 			return null;
 		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> r = new List<GameObject>();
-			foreach (GameObject go in Engine.SceneObjects()) if (go.activeInHierarchy && go.m_Tag == tag) r.Add(go);
-			return r.ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -230,7 +220,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_GameObject.m_Transform; } }
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-		public bool CompareTag(string t) { return m_GameObject.CompareTag(t); }
 
 		/// <summary>Old API: the owning object's active flag.</summary>
 		public bool active { get { return m_GameObject.active; } set { m_GameObject.active = value; } }
@@ -330,8 +319,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
@@ -358,20 +345,12 @@ namespace UnityEngine
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
 
 		public int childCount { get { return m_Children.Count; } }
 		public int GetChildCount() { return m_Children.Count; }
 		public Transform GetChild(int index) { return m_Children[index]; }
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true;
-			return false;
-		}
 
 		/// <summary>A name or a relative path a/b/c; inactive children are found too.</summary>
 		public Transform Find(string name)
