@@ -25,6 +25,7 @@ public class Driver
 			case "click": Click(rest); break;
 			case "send": Send(words); break;
 			case "enter": Enter(words[1], words[2]); break;
+			case "exit": Exit(words[1], words[2]); break;
 			case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); EngineHost.RunFrame(); break;
 			case "show": Show(rest); break;
 			case "prefs": Prefs(); break;
@@ -78,17 +79,26 @@ public class Driver
 		GameObject a = Active(path), b = Active(other);
 		if (a == null || b == null) return;
 		if (b.transform.parent == null) b.transform.position = a.transform.position;
-		Contact(a, b.GetComponent<Collider>());
-		Contact(b, a.GetComponent<Collider>());
+		Contact(a, b.GetComponent<Collider>(), "OnTriggerEnter");
+		Contact(b, a.GetComponent<Collider>(), "OnTriggerEnter");
 	}
 
-	static void Contact(GameObject go, Collider other)
+	/// <summary>OTHER leaves PATH's trigger; each side's scripts get OnTriggerExit with the other's collider.</summary>
+	public void Exit(string path, string other)
+	{
+		GameObject a = Active(path), b = Active(other);
+		if (a == null || b == null) return;
+		Contact(a, b.GetComponent<Collider>(), "OnTriggerExit");
+		Contact(b, a.GetComponent<Collider>(), "OnTriggerExit");
+	}
+
+	static void Contact(GameObject go, Collider other, string method)
 	{
 		if (other == null) return;
-		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) EngineHost.Call(mb, "OnTriggerEnter", other);
+		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) EngineHost.Call(mb, method, other);
 	}
 
-	/// <summary>Prints the object and the labels and sprites of it and its children.</summary>
+	/// <summary>Prints the object (its material too) and the labels and sprites of it and its children.</summary>
 	public void Show(string path)
 	{
 		GameObject go = EngineHost.Find(path.Replace('+', ' '));
@@ -114,6 +124,8 @@ public class Driver
 		if (label != null) text += " label \"" + label.text + "\"";
 		UISprite sprite = go.GetComponent<UISprite>();
 		if (sprite != null) text += " sprite " + sprite.spriteName + " alpha " + sprite.alpha.ToString("0.##", CultureInfo.InvariantCulture);
+		Renderer renderer = go.GetComponent<Renderer>();
+		if (renderer != null && renderer.sharedMaterial != null) text += " material " + renderer.sharedMaterial.name;
 		UISlider slider = go.GetComponent<UISlider>();
 		if (slider != null) text += " slider " + slider.sliderValue.ToString("0.##", CultureInfo.InvariantCulture);
 		return text;

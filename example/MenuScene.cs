@@ -22,7 +22,12 @@ public static class MenuScene
 
 		GameObject about = B.Off(B.Go("Panel_about"));
 		B.Label("AboutText", about).gameObject.AddComponent<AboutText>();
-		B.Tagged(B.Button("ButtonAboutBack", about, null, string.Empty), "BackButton");
+		// The back button (a tap or the back key's Send) clicks the panel, which switches itself off.
+		UIButtonActivate close = about.AddComponent<UIButtonActivate>();
+		close.target = about;
+		close.state = false;
+		B.Tagged(B.Button("ButtonAboutBack", about, about, "OnClick"), "BackButton");
+		B.Button("ButtonAbout", null, null, string.Empty).AddComponent<UIButtonActivate>().target = about;
 
 		PlayServicesButton("ButtonChallenges", PlayServicesMenuButton.ButtonType.Challenges);
 		PlayServicesButton("ButtonAchievements", PlayServicesMenuButton.ButtonType.Achievements);

@@ -144,7 +144,7 @@ public static class ModesScene
 		GameObject gemsTab = B.Go("GemsTab", go);
 		store.IAPCards = new GameObject[] {
 			B.Button("GoldPack1", goldTab, globals.gameObject, "PurchasePack1"), B.Button("GoldPack2", goldTab, globals.gameObject, "PurchasePack2"),
-			B.Button("GoldPack3", goldTab, globals.gameObject, "PurchasePack3"), B.Button("GemPack1", gemsTab, null, string.Empty)
+			B.Button("GoldPack3", goldTab, globals.gameObject, "PurchasePack3"), StoreScene.Pack(gemsTab, "GemPack1", StoreItem.ItemType.Gem, 0)
 		};
 		store.storeTabs = new GameObject[] { rewards, drawTab, goldTab, gemsTab };
 		return store;

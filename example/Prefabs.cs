@@ -16,6 +16,8 @@ public static class Prefabs
 		EngineHost.RegisterPrefab("Prefabs/chest", () => Chest("chest", 10));
 		EngineHost.RegisterPrefab("Prefabs/chest_Boss", () => Chest("chest_Boss", 100));
 		EngineHost.RegisterPrefab("Prefabs/EnemyLifeBar", LifeBar);
+		foreach (string material in new string[] { "atlas", "atlas_transparent", "_map_cleared" })
+			EngineHost.RegisterAsset("Artwork/dungeon/Materials/" + material, B.Mat(material));
 	}
 
 	public static GameObject Asset(System.Func<GameObject> build) { return EngineHost.BuildAsset(build); }
@@ -167,8 +169,9 @@ public static class Prefabs
 		GameObject card = B.Go("WorldCard");
 		card.AddComponent<BoxCollider>();
 		card.AddComponent<UIButtonScale>();
-		card.AddComponent<UIButtonMessage>().functionName = "SelectedCard";
+		// WorldCard2's OnClick resets the level choice before SelectedCard reads it.
 		WorldCard2 world = card.AddComponent<WorldCard2>();
+		card.AddComponent<UIButtonMessage>().functionName = "SelectedCard";
 		GameObject face = B.Go("Card", card);
 		B.Label("label_world_name", face);
 		world.border = B.Sprite("border", card).gameObject;

@@ -186,7 +186,7 @@ public static class StoreScene
 		StarGrid(item, button.transform.parent.gameObject);
 	}
 
-	static GameObject Pack(GameObject cards, string name, StoreItem.ItemType type, int index)
+	public static GameObject Pack(GameObject cards, string name, StoreItem.ItemType type, int index)
 	{
 		StoreItem item;
 		GameObject button = Card(cards, name, type == StoreItem.ItemType.Gold ? "card_item_gold" : "card_item_gem", type, (type == StoreItem.ItemType.Gold ? "gold_pack_" : "gem_pack_") + (index + 1), out item);

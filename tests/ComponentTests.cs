@@ -34,9 +34,7 @@ public class ComponentTests : GameTest
 	[Fact]
 	public void CombineChildrenMergesMeshesByMaterialInTheParentsSpace()
 	{
-		Boot();
-		PlayerPrefs.SetInt(Constants.TUTORIAL_KEY, 20);
-		Run("play dungeon", "tick 3", "click 01.levelButton_01/Button", "tick 2");
+		OpenStore();
 		GameObject props = EngineHost.Find("Room(Clone)/Props");
 		Mesh combined = props.GetComponent<MeshFilter>().sharedMesh;
 		Assert.Equal(8, combined.vertices.Length);
@@ -112,9 +110,8 @@ public class ComponentTests : GameTest
 	[Fact]
 	public void LegacyControlsTintAndTheHudShowsFramesAndEnemyLife()
 	{
-		Boot();
-		PlayerPrefs.SetInt(Constants.TUTORIAL_KEY, 20);
-		Run("play dungeon", "tick 3", "click 01.levelButton_01/Button", "tick 20", "click Store/ButtonNext", "tick 2", "click Store/ButtonNext", "tick 2");
+		OpenStore();
+		StartPlay();
 		Button attack = Get<Button>("btnAttack");
 		attack.SetColor(1, 0, 0);
 		Assert.Equal(new Color(1, 0, 0, 0.5f), attack.guiTexture.color);
@@ -145,9 +142,9 @@ public class ComponentTests : GameTest
 	[Fact]
 	public void LegacySpellsGrowFlyAndHitEnemies()
 	{
-		Boot();
-		PlayerPrefs.SetInt(Constants.TUTORIAL_KEY, 20);
-		Run("play dungeon", "tick 3", "click 01.levelButton_01/Button", "tick 20", "click Store/ButtonNext", "tick 2", "click Store/ButtonNext", "tick 2", "enter SpawnRoom warrior_opt", "wait 3");
+		OpenStore();
+		StartPlay();
+		Run("enter SpawnRoom warrior_opt", "wait 3");
 		enemy01 enemy = Get<enemy01>("enemy01(Clone)");
 		Magic01 wave = null; Fireball1 fireball = null; Magic02 orbit = null; Magic04 floor = null; Magic05 bolts = null; Magic05_old rain = null; DroppableMover mover = null;
 		EngineHost.Build(() => {
@@ -235,8 +232,8 @@ public class ComponentTests : GameTest
 	{
 		Boot();
 		Assert.Null(GameObject.Find("DebugZenneliaManager"));
-		PlayerPrefs.SetInt(Constants.TUTORIAL_KEY, 20);
-		Run("play dungeon", "tick 3", "click 01.levelButton_01/Button", "tick 20", "click Store/ButtonNext", "tick 2", "click Store/ButtonNext", "tick 2");
+		OpenStore();
+		StartPlay();
 		Assert.Same(EngineHost.Find("_portal"), Globals.portal);
 		Run("wait 1.1");
 		Assert.False(EngineHost.Find("LoadCurtain").activeSelf);
@@ -253,12 +250,11 @@ public class ComponentTests : GameTest
 		Run("wait 1");
 		Assert.Equal((yaw + 45) % 360, chest.transform.eulerAngles.y, 0);
 
-		CheckPlayerBehind wall = Get<CheckPlayerBehind>("Room(Clone)/Wall");
+		Renderer wall = EngineHost.Find("Room(Clone)/Wall/WallMesh").renderer;
 		Run("enter Room(Clone)/Wall warrior_opt");
-		Assert.True(wall.transparent);
-		Assert.Equal(1, wall.itemsBehind);
-		wall.SendMessage("OnTriggerExit", Globals.thePlayer.collider);
-		Assert.False(wall.transparent);
+		Assert.Equal("atlas_transparent", wall.material.name);
+		Run("exit Room(Clone)/Wall warrior_opt");
+		Assert.Equal("atlas", wall.material.name);
 
 		UILabel title = Get<UILabel>("EndLevel/Title");
 		title.gameObject.AddComponent<UILocalize>().key = "STR_VICTORY";

@@ -4,19 +4,18 @@ using Xunit;
 /// <summary>J9 to J13: world select, level start, combat, level end, pause and options.</summary>
 public class DungeonTests : GameTest
 {
-	/// <summary>Boots, skips the tutorial, chooses dungeon mode and reaches the world select.</summary>
+	/// <summary>A saved player at the world select.</summary>
 	void WorldSelect()
 	{
-		Boot();
-		PlayerPrefs.SetInt(Constants.TUTORIAL_KEY, 20);
-		Run("play dungeon", "tick 3");
+		Play("dungeon");
+		Run("tick 3");
 	}
 
 	/// <summary>From the world select: a level, the item store, the skill store, play.</summary>
 	void StartLevel(int level)
 	{
-		Run("click 0" + level + ".levelButton_0" + level + "/Button", "tick 1", "click 0" + level + ".levelButton_0" + level + "/Button", "tick 2",
-			"click Store/ButtonNext", "tick 2", "click Store/ButtonNext", "tick 2");
+		OpenLevel(level);
+		StartPlay();
 	}
 
 	static void Stars(int world, int level, int stars) { PlayerPrefs.SetInt("level_0" + level + "_world_w" + world, stars); }
@@ -24,11 +23,9 @@ public class DungeonTests : GameTest
 	[Fact]
 	public void WorldSelectLocksWorldsAndLevelsByStars()
 	{
-		Boot();
-		PlayerPrefs.SetInt(Constants.TUTORIAL_KEY, 20);
 		for (int level = 0; level < 4; level++) Stars(0, level, 3);
 		PlayerPrefs.SetInt("world0_stars", 12);
-		Run("play dungeon", "tick 3");
+		WorldSelect();
 		WorldCard2 second = Get<WorldCard2>("02.WorldCard"), third = Get<WorldCard2>("03.WorldCard");
 		Assert.NotNull(EngineHost.Find("05.WorldCard"));
 		Assert.Null(EngineHost.Find("06.WorldCard"));
@@ -48,6 +45,9 @@ public class DungeonTests : GameTest
 		Assert.Equal(2, DungeonManager.indexOfDungeon);
 		Run("click 06.levelButton_06/Button");
 		Assert.Equal(2, PlayerPrefs.GetInt("lastLevelIndex"));
+
+		Run("load dungeon 1", "tick 3", "click 02.WorldCard");
+		Assert.Equal(0, Get<WorldGrid>("01PanelWorlds/UIGrid").selectedLevelIndex);
 	}
 
 	[Fact]
@@ -97,7 +97,7 @@ public class DungeonTests : GameTest
 		Run("tick 1", "click 08.levelButton_08/Button", "tick 1", "click 08.levelButton_08/Button", "tick 1");
 		Globals globals = Globals.m_instance;
 		Assert.Equal(7, DungeonManager.indexOfDungeon);
-		Assert.NotNull(EngineHost.Find("Room(Clone)"));
+		Assert.Contains("Dungeon generated: 5 rooms", log.ToString());
 		Assert.NotNull(EngineHost.Find("ExitRoom(Clone)"));
 		Assert.True(EngineHost.Find("BossRoom").activeSelf);
 		Assert.Equal(2, globals.enemiesPool.Count);
@@ -198,6 +198,9 @@ public class DungeonTests : GameTest
 		for (int i = 0; i < 12 && boss.life > 0; i++) Strike("boss01(Clone)");
 		Assert.Equal(STATE.DYING, boss.state);
 		Assert.True(Get<NextLevel>("_portal").door.IsPlaying("Open"));
+		Run("enter _portal warrior_opt", "wait 5", "click EndLevel/ButtonNext", "tick 40");
+		Assert.True(Get<NextLevel>("_portal").door.IsPlaying("Close"));
+		Assert.Empty(EngineHost.errors);
 	}
 
 	[Fact]

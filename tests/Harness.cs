@@ -44,6 +44,35 @@ public abstract class GameTest
 		Run("tick 3");
 	}
 
+	/// <summary>Boots a saved player (first game played, tutorial done) and makes the menu's mode choice.</summary>
+	protected void Play(string mode)
+	{
+		Boot();
+		PlayerPrefs.SetInt(Constants.TUTORIAL_KEY, 20);
+		PlayerPrefs.SetInt(Constants.FIRST_GAME_KEY, 1);
+		Run("play " + mode);
+	}
+
+	/// <summary>From the world select: a click selects the level, a second loads it; then its item store.</summary>
+	protected void OpenLevel(int level)
+	{
+		string button = "click 0" + level + ".levelButton_0" + level + "/Button";
+		Run(button, "tick 1");
+		if (EngineHost.Find("WorldSelect").activeSelf) Run(button);
+		Run("tick 20");
+	}
+
+	/// <summary>A saved player in the first level's item store.</summary>
+	protected void OpenStore()
+	{
+		Play("dungeon");
+		Run("tick 3");
+		OpenLevel(1);
+	}
+
+	/// <summary>The store's Next twice: the skill store, then play.</summary>
+	protected void StartPlay() { Run("click Store/ButtonNext", "tick 2", "click Store/ButtonNext", "tick 2"); }
+
 	/// <summary>Presses a key until the player takes the state (a frame that refreshes the bars reads no input).</summary>
 	protected void Press(string key, STATE state)
 	{

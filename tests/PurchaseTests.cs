@@ -5,13 +5,6 @@ using Xunit;
 /// <summary>J23 and J24: purchases through IAP and the billing stand-in; ads, free gold and quitting.</summary>
 public class PurchaseTests : GameTest
 {
-	void OpenStore()
-	{
-		Boot();
-		PlayerPrefs.SetInt(Constants.TUTORIAL_KEY, 20);
-		Run("play dungeon", "tick 3", "click 01.levelButton_01/Button", "tick 20");
-	}
-
 	[Fact]
 	public void PackPurchasesAreAnsweredUnpaidAndOnlyATestsSuccessCredits()
 	{
@@ -33,10 +26,21 @@ public class PurchaseTests : GameTest
 		Assert.Equal(gems, Profile.gem);
 		GoogleIABManager.RaisePurchaseSucceeded("pvp_dd_gems_pack_01", "order", "receipt", "signature");
 		Assert.Equal(gems + Constants.IAP_GEM_PACK_VALUE[0], Profile.gem);
+	}
 
-		Globals.m_instance.PurchasePack2();
-		Assert.Contains("purchaseProduct " + Constants.IAP_GOLD_PACK2, GoogleIAB.Requests);
+	[Fact]
+	public void TournamentStorePacksAskBillingAndAGoldPackCreditsOnlyItsValue()
+	{
+		Play("tournament");
+		Run("tick 3", "click TabGems", "tick 1", "click GemPack1/card_item_gem/Button_buy");
+		Assert.Contains("purchaseProduct pvp_dd_gems_pack_01", GoogleIAB.Requests);
 		Assert.Equal("Purchase failed", Text("PopUp/Title"));
+		int gold = Profile.gold, gems = Profile.gem;
+		Run("click PopUp/ButtonOk", "click TabGold", "click GoldPack1");
+		Assert.Equal("Purchase failed", Text("PopUp/Title"));
+		GoogleIABManager.RaisePurchaseSucceeded(Constants.IAP_GOLD_PACK1, "order", "receipt", "signature");
+		Assert.Equal(gold + Constants.IAP_GOLD_PACK_VALUE[0], Profile.gold);
+		Assert.Equal(gems, Profile.gem);
 	}
 
 	[Fact]
@@ -67,7 +71,9 @@ public class PurchaseTests : GameTest
 		Assert.Equal("No video is available right now. Try again later.", Text("PopUp/Text"));
 		Assert.Equal(gold, Profile.gold);
 
-		Run("click PopUp/ButtonOk", "click Store/ButtonNext", "tick 2", "click Store/ButtonNext", "tick 2", "click ButtonFreeGoldInGame", "click PopUp/ButtonCancel");
+		Run("click PopUp/ButtonOk");
+		StartPlay();
+		Run("click ButtonFreeGoldInGame", "click PopUp/ButtonCancel");
 		Assert.Equal(AdsManager.Type.freegold, AdsManager.type);
 		HZVideoAd.RaiseDisplay("hide", "default");
 		Assert.Equal(gold + Constants.VUNGLE_GOLD_REWARD, Profile.gold);

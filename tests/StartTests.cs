@@ -49,16 +49,18 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void AboutTextIsFormattedOnce()
+	public void AboutOpensFormattedOnceAndTheBackKeyClosesIt()
 	{
 		Boot();
-		GameObject about = EngineHost.Find("Panel_about");
-		about.SetActive(true);
-		Assert.Equal("Demons and Dungeons, version 1.6.1 (MP). Made by its developers.", Text("AboutText"));
+		Run("click ButtonAbout");
+		Assert.Equal("version 1.6.1 (MP)", Text("AboutText"));
 		Get<UILabel>("AboutText").text = "changed";
-		about.SetActive(false);
-		about.SetActive(true);
+		Run("key Escape");
+		Assert.False(EngineHost.Find("Panel_about").activeSelf);
+		Run("click ButtonAbout");
 		Assert.Equal("changed", Text("AboutText"));
+		Run("click ButtonAboutBack");
+		Assert.False(EngineHost.Find("Panel_about").activeSelf);
 	}
 
 	[Fact]
@@ -76,9 +78,8 @@ public class StartTests : GameTest
 		Run("click PopUp/ButtonOk");
 		Assert.Contains("ListFiles - start", log.ToString());
 
-		Boot();
-		PlayerPrefs.SetInt(Constants.TUTORIAL_KEY, 20);
-		Run("play dungeon", "tick 3", "click 01.levelButton_01/Button", "tick 2", "click Store/ButtonNext", "tick 2", "click Store/ButtonNext", "tick 2");
+		OpenStore();
+		StartPlay();
 		Assert.Equal(1f, Time.timeScale);
 		Run("key Escape");
 		Assert.True(EngineHost.Find("PauseMenu").activeSelf);
@@ -128,17 +129,18 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void ModeChoiceSetsBothModesAndStartsThatMode()
+	public void ModeChoiceStartsThatModesSetUp()
 	{
-		Boot();
-		Run("play survival", "tick 2");
-		Assert.Equal(GAME_MODE.SURVIVAL, Globals.gameMode);
-		Assert.Equal(Constants.GAME_MODE.SURVIVAL, Constants.gameMode);
+		Play("survival");
+		Run("tick 2");
 		Assert.True(EngineHost.Find("RewardsTab").activeInHierarchy);
+		Assert.Equal("Survival rewards", Text("RewardsTab/Title"));
+		Run("play tournament", "tick 2");
+		Assert.Equal("Tournament rewards", Text("RewardsTab/Title"));
 
 		Run("play dungeon", "tick 2");
 		Assert.Equal("dungeon 1", Application.loadedLevelName);
-		Assert.Equal(Constants.GAME_MODE.Story, Constants.gameMode);
+		Assert.False(EngineHost.Find("TournamentStore").activeSelf);
 		Assert.True(EngineHost.Find("WorldSelect").activeSelf);
 		Assert.Equal(0f, Time.timeScale);
 	}

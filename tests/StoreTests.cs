@@ -4,18 +4,7 @@ using Xunit;
 /// <summary>J14 to J19: the item store, item slots, forge, stat upgrade, skill store and skills in play.</summary>
 public class StoreTests : GameTest
 {
-	StatController stats;
-
-	/// <summary>Boots and opens the item store of the first level, tutorial done.</summary>
-	void OpenStore()
-	{
-		Boot();
-		PlayerPrefs.SetInt(Constants.TUTORIAL_KEY, 20);
-		Run("play dungeon", "tick 3", "click 01.levelButton_01/Button", "tick 20");
-		stats = Globals.thePlayer.GetComponent<StatController>();
-	}
-
-	void Play() { Run("click Store/ButtonNext", "tick 2", "click Store/ButtonNext", "tick 2"); }
+	StatController Stats { get { return Globals.thePlayer.GetComponent<StatController>(); } }
 
 	StoreItem Item(string card) { return EngineHost.Find(card).GetComponentsInChildren<StoreItem>(true)[0]; }
 
@@ -29,13 +18,13 @@ public class StoreTests : GameTest
 		Assert.Equal(200, Profile.gold);
 		Assert.Equal(StoreItem.State.Owned, Item("00Weapon01").currentState);
 		Assert.Equal("Equip", Text("00Weapon01/card_item_armor/Button_buy/Label"));
-		Assert.Equal(10, stats.GetStatValue(StatType.Damage));
+		Assert.Equal(10, Stats.GetStatValue(StatType.Damage));
 		Buy("00Weapon01");
-		Assert.Equal(14, stats.GetStatValue(StatType.Damage));
+		Assert.Equal(14, Stats.GetStatValue(StatType.Damage));
 		Assert.Equal(StoreItem.State.Owned, Item("00Weapon00").currentState);
 		Assert.Equal(1, Profile.currentWeapon);
 		Buy("00Weapon00");
-		Assert.Equal(10, stats.GetStatValue(StatType.Damage));
+		Assert.Equal(10, Stats.GetStatValue(StatType.Damage));
 		Assert.Equal(StoreItem.State.Owned, Item("00Weapon01").currentState);
 
 		Assert.Equal(StoreItem.State.Locked, Item("00Weapon02").currentState);
@@ -55,7 +44,8 @@ public class StoreTests : GameTest
 
 		PlayerPrefs.SetInt("level_00_world_w0", 3);
 		PlayerPrefs.SetInt("level_01_world_w0", 3);
-		Run("click WorldSelect/ButtonBack", "tick 40", "play dungeon", "tick 3", "click 01.levelButton_01/Button", "tick 2");
+		Run("click WorldSelect/ButtonBack", "tick 40", "play dungeon", "tick 3");
+		OpenLevel(1);
 		Assert.Equal(StoreItem.State.Available, Item("00Weapon02").currentState);
 		Assert.Equal(StoreItem.State.Owned, Item("00Weapon01").currentState);
 	}
@@ -87,7 +77,7 @@ public class StoreTests : GameTest
 		Buy("000Consumable03");
 		Buy("000Consumable03");
 		Assert.Same(Item("000Consumable03"), Get<ItemSlots>("ItemSlots").equippedItems[1]);
-		Play();
+		StartPlay();
 
 		PlayerController player = Globals.thePlayerController;
 		player.ApplyDamage(new DamageInfo(41, DamageInfo.ATTACK_TYPE.HIT));
@@ -96,11 +86,11 @@ public class StoreTests : GameTest
 		Assert.Equal(4, PlayerPrefs.GetInt("cons_potion_hp_QT"));
 		Assert.Equal("4", Text("Slot1/Qt"));
 		Run("click Slot2");
-		Assert.Equal(15, stats.GetStatValue(StatType.Damage));
+		Assert.Equal(15, Stats.GetStatValue(StatType.Damage));
 		Run("click Slot2");
 		Assert.Equal(0, Item("000Consumable03").consumableCurrentQt);
 		Run("wait 21");
-		Assert.Equal(10, stats.GetStatValue(StatType.Damage));
+		Assert.Equal(10, Stats.GetStatValue(StatType.Damage));
 	}
 
 	[Fact]
@@ -124,7 +114,7 @@ public class StoreTests : GameTest
 		Assert.Equal(1, Item("00Weapon01").itemLevel);
 		Assert.Equal(7, Profile.gem);
 		Assert.Equal(2, Profile.material[0]);
-		Assert.Equal(16, stats.GetStatValue(StatType.Damage));
+		Assert.Equal(16, Stats.GetStatValue(StatType.Damage));
 		Assert.Equal("Upgrade succeeded!", Text("ItemForge/Title"));
 		Run("click ItemForge/ButtonOk");
 		Assert.Equal("Level 2", Text("ItemForge/LevelUpgrade"));
@@ -144,7 +134,7 @@ public class StoreTests : GameTest
 	{
 		OpenStore();
 		PlayerPrefs.SetInt("statPoints", 4);
-		Play();
+		StartPlay();
 		Run("click WarriorButton", "tick 1", "click StatDamage/ButtonUp");
 		Assert.Equal("[00cc00]10", Text("StatDamage/label_stat"));
 		Run("click StatDamage/ButtonUp");
@@ -152,20 +142,20 @@ public class StoreTests : GameTest
 		Run("click ButtonReset");
 		Assert.Equal("4", Text("StatUpgrade/Points"));
 		Run("click StatDamage/ButtonUp", "click StatDamage/ButtonUp", "click StatDamage/ButtonUp", "click StatHp/ButtonUp", "click ButtonApply");
-		Assert.Equal(11, stats.GetStatValue(StatType.Damage));
-		Assert.Equal(110, stats.GetStatMaxValue(StatType.Hp));
+		Assert.Equal(11, Stats.GetStatValue(StatType.Damage));
+		Assert.Equal(110, Stats.GetStatMaxValue(StatType.Hp));
 		Assert.Equal(0, Profile.statPoints);
 		Assert.Equal(3, PlayerPrefs.GetInt("statPointSpent_Damage"));
 		Assert.False(EngineHost.Find("StatUpgrade").activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 
 		PlayerPrefs.SetInt("statPoints", 1);
-		Run("load dungeon 1", "tick 2", "click 01.levelButton_01/Button", "tick 20");
-		Play();
-		stats = Globals.thePlayer.GetComponent<StatController>();
-		Assert.Equal(11, stats.GetStatValue(StatType.Damage));
+		Run("load dungeon 1", "tick 2");
+		OpenLevel(1);
+		StartPlay();
+		Assert.Equal(11, Stats.GetStatValue(StatType.Damage));
 		Run("click WarriorButton", "tick 1", "click StatDamage/ButtonUp", "click ButtonApply");
-		Assert.Equal(12, stats.GetStatValue(StatType.Damage));
+		Assert.Equal(12, Stats.GetStatValue(StatType.Damage));
 		Assert.Equal(4, PlayerPrefs.GetInt("statPointSpent_Damage"));
 	}
 
@@ -201,7 +191,7 @@ public class StoreTests : GameTest
 	public void SkillsCastByManaHitEnemiesAndWaitWhileRespawning()
 	{
 		OpenStore();
-		Play();
+		StartPlay();
 		PlayerController player = Globals.thePlayerController;
 		Assert.True(Get<UIButtonState>("Skill1").isEnabled);
 		Run("enter SpawnRoom warrior_opt", "wait 3", "click Skill1");
@@ -216,13 +206,13 @@ public class StoreTests : GameTest
 		Run("wait 2");
 		Assert.Equal(SkillController.State.Ready, Get<SkillController>("warrior_opt").currentState);
 
-		stats.AddStatValue(StatType.Mana, -75);
+		Stats.AddStatValue(StatType.Mana, -75);
 		Run("wait 0.6");
 		Assert.False(Get<UIButtonState>("Skill1").isEnabled);
 		Run("click Skill1");
 		Assert.Equal(10, player.mana.CurrentValue);
 
-		stats.AddStatValue(StatType.Mana, 100);
+		Stats.AddStatValue(StatType.Mana, 100);
 		player.ApplyDamage(new DamageInfo(101, DamageInfo.ATTACK_TYPE.HIT));
 		Profile.SetGold(500);
 		Run("tick 60", "click ButtonRevive", "click Skill1");

@@ -7,12 +7,11 @@ public class SurvivalTests : GameTest
 {
 	SurvivalManager Survival { get { return Get<SurvivalManager>("Survival"); } }
 
-	/// <summary>Boots, chooses survival, draws the free gear and plays.</summary>
+	/// <summary>A saved player chooses survival, draws the free gear and plays.</summary>
 	void StartSurvival()
 	{
-		Boot();
-		PlayerPrefs.SetInt(Constants.TUTORIAL_KEY, 20);
-		Run("play survival", "tick 3", "click TournamentStore/ButtonPlay", "tick 2", "click DrawButton", "wait 1", "click TournamentStore/ButtonPlay", "tick 2");
+		Play("survival");
+		Run("tick 3", "click TournamentStore/ButtonPlay", "tick 2", "click DrawButton", "wait 1", "click TournamentStore/ButtonPlay", "tick 2");
 	}
 
 	/// <summary>Kills every enemy the wave sends, with the equipped weapon.</summary>

@@ -8,9 +8,7 @@ public class TournamentTests : GameTest
 
 	void OpenTournament(Constants.GAME_MODE mode)
 	{
-		Boot();
-		PlayerPrefs.SetInt(Constants.TUTORIAL_KEY, 20);
-		Run("play tournament");
+		Play("tournament");
 		Constants.gameMode = mode;
 		Run("tick 3", "click TournamentStore/ButtonPlay", "tick 2");
 	}

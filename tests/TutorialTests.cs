@@ -13,7 +13,9 @@ public class TutorialTests : GameTest
 	public void FreshSaveWalksThroughTheStepsAsPlayReachesThem()
 	{
 		Boot();
-		Run("tick 20", "click PopUp/ButtonOk", "play dungeon", "tick 3", "click 01.levelButton_01/Button", "tick 20", "click Store/ButtonNext", "tick 2", "click Store/ButtonNext", "tick 2");
+		Run("tick 20", "click PopUp/ButtonOk", "play dungeon", "tick 3");
+		Assert.False(EngineHost.Find("Store").activeSelf);
+		Assert.False(EngineHost.Find("StoreButton").activeSelf);
 		Assert.Equal(1, Shown);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal("Use the arrows to move your warrior.", Text("TutorialPanel/TextBox/Label"));
@@ -37,25 +39,24 @@ public class TutorialTests : GameTest
 		Assert.Equal(0, Shown);
 		Assert.Equal(70, Globals.thePlayerController.life.CurrentValue);
 		Assert.Equal(8, PlayerPrefs.GetInt(Constants.TUTORIAL_KEY));
+
+		Run("click Store/ButtonNext", "click StoreButton", "tick 2");
+		Assert.Equal(0, Shown);
+		Run("click Store/ButtonNext", "enter _portal warrior_opt", "wait 5", "click EndLevel/ButtonNext", "tick 40");
+		Assert.Equal(9, Shown);
+		Run("click TutorialPanel/Button", "tick 2");
+		Assert.Equal(10, Shown);
+		Assert.Equal(1, DungeonManager.indexOfDungeon);
 	}
 
 	[Fact]
-	public void OnlyTheNextStepShowsAndStepNineWaitsForTheFirstGame()
+	public void OnlyTheNextStepShows()
 	{
 		EngineHost.Build(DungeonScene.Build);
 		Tutorial.ShowTutorial(5);
 		Assert.Equal(0, Shown);
 		Tutorial.ShowTutorial(1);
 		Assert.Equal(1, Shown);
-
-		Tutorial.completedSteps = 8;
-		PlayerPrefs.SetInt(Constants.FIRST_GAME_KEY, 0);
-		Tutorial.currentStep = null;
-		Tutorial.ShowTutorial(9);
-		Assert.Null(Tutorial.currentStep);
-		PlayerPrefs.SetInt(Constants.FIRST_GAME_KEY, 1);
-		Tutorial.ShowTutorial(9);
-		Assert.Equal(9, Shown);
 	}
 
 	[Fact]

@@ -238,6 +238,7 @@ public class DungeonManager : MonoBehaviour {
 	}
 	public void setIndexOfWorld(int worldIndex) {
 		indexOfWorld = worldIndex;
+		GetComponent<coDungeonGenerator>().size = worlds[worldIndex].dungeons[indexOfDungeon].size;
 	}
 	public World findWorld(string worldId)
 	{

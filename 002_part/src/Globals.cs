@@ -322,6 +322,8 @@ public class Globals : MonoBehaviour
 	{
 		if (iap == null)
 			iap = (IAP) GameObject.Find("IABAndroidManager").GetComponent(typeof(IAP));
+		// A pack bought here credits its own gold only, not what an unfinished purchase left.
+		iap.ResetProducts();
 	}
 	
 	//Requests In App Purchase with google
@@ -329,6 +331,7 @@ public class Globals : MonoBehaviour
 	{
 		Debug.Log("PurchasePack1");
 		InitIAP();
+		iap.goldAmount = Constants.IAP_GOLD_PACK_VALUE[0];
 		iap.BuyProduct(Constants.IAP_GOLD_PACK1);
 	}
 	
@@ -336,6 +339,7 @@ public class Globals : MonoBehaviour
 	{
 		Debug.Log("PurchasePack2");
 		InitIAP();
+		iap.goldAmount = Constants.IAP_GOLD_PACK_VALUE[1];
 		iap.BuyProduct(Constants.IAP_GOLD_PACK2);
 	}
 	
@@ -343,6 +347,7 @@ public class Globals : MonoBehaviour
 	{
 		Debug.Log("PurchasePack3");
 		InitIAP();
+		iap.goldAmount = Constants.IAP_GOLD_PACK_VALUE[2];
 		iap.BuyProduct(Constants.IAP_GOLD_PACK3);
 	}
 	
@@ -580,10 +585,6 @@ Destroy(destroyWarrior);
 		
 		statUpgrade.SetActive(false);
 		itemForge.SetActive(false);
-		// The first-game key is set to 1 just before it is read, so both checks below that compare
-		// it with 0 see 1 here.
-		PlayerPrefs.SetInt(Constants.FIRST_GAME_KEY, 1);
-
 		if (PlayerPrefs.GetInt(Constants.FIRST_GAME_KEY, 0) == 0)
 		{
 			StartCoroutine(FirstPlayFakeLoading());

@@ -25,11 +25,11 @@ public class csRuntimeGenerator : MonoBehaviour
 	coDungeonImplementorDinky m_Implementor;
 	List<GameObject> m_Instances = new List<GameObject>();
 
+	/// <summary>Generates the level from the settings on this object.</summary>
 	public void Initialize()
 	{
-		m_Generator = GetComponent<coDungeonGenerator>();
-		m_Implementor = GetComponent<coDungeonImplementorDinky>();
 		Debug.Log("Dungeon generator initialized");
+		GenerateRuntimeDungeon();
 	}
 
 	/// <summary>
@@ -38,7 +38,8 @@ public class csRuntimeGenerator : MonoBehaviour
 	/// </summary>
 	public void GenerateRuntimeDungeon()
 	{
-		if (m_Generator == null || m_Implementor == null) Initialize();
+		m_Generator = GetComponent<coDungeonGenerator>();
+		m_Implementor = GetComponent<coDungeonImplementorDinky>();
 		if (m_Generator == null || m_Implementor == null)
 		{
 			Debug.LogWarning("Dungeon generator needs a coDungeonGenerator and a coDungeonImplementorDinky on " + name);

@@ -30,6 +30,15 @@ public class UIButtonMessage : MonoBehaviour
 	}
 }
 
+/// <summary>A click switches target on or off (with its children).</summary>
+public class UIButtonActivate : MonoBehaviour
+{
+	public GameObject target;
+	public bool state = true;
+
+	void OnClick() { if (target != null) NGUITools.SetActive(target, state); }
+}
+
 /// <summary>Eases its object's localPosition to a target on unscaled time, then switches itself off.</summary>
 public class SpringPanel : MonoBehaviour
 {

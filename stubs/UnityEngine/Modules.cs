@@ -173,9 +173,11 @@ namespace UnityEngine
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-		/// <summary>Registered prefabs, else text files under Resources/; a missing asset is null.</summary>
+		/// <summary>Registered assets and prefabs, else text files under Resources/; a missing asset is null.</summary>
 		public static Object Load(string path, Type type)
 		{
+			Object asset = EngineHost.Asset(path);
+			if (asset != null && type.IsInstanceOfType(asset)) return asset;
 			GameObject prefab = EngineHost.Prefab(path);
 			if (prefab != null && type.IsAssignableFrom(typeof(GameObject))) return prefab;
 			if (prefab != null && typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
@@ -287,6 +289,7 @@ namespace UnityEngine
 
 		static Dictionary<string, Func<GameObject>> s_PrefabBuilders = new Dictionary<string, Func<GameObject>>();
 		static Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
+		static Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
 
 		internal static void Write(LogType type, object message)
 		{
@@ -308,6 +311,7 @@ namespace UnityEngine
 			Engine.ResetAll();
 			s_PrefabBuilders.Clear();
 			s_Prefabs.Clear();
+			s_Assets.Clear();
 			PlayerPrefs.Reset();
 			Input.BeginFrame();
 			Input.EndFrame();
@@ -320,6 +324,7 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action build) { Engine.s_Scenes.Add(new KeyValuePair<string, Action>(name, build)); }
 		public static void RegisterPrefab(string path, Func<GameObject> build) { s_PrefabBuilders[path] = build; }
+		public static void RegisterAsset(string path, Object asset) { s_Assets[path] = asset; }
 
 		/// <summary>Builds objects as assets: outside the scene, with no lifecycle calls.</summary>
 		public static GameObject BuildAsset(Func<GameObject> build)
@@ -328,6 +333,12 @@ namespace UnityEngine
 			Engine.mode = Engine.Mode.Asset;
 			try { return build(); }
 			finally { Engine.mode = saved; }
+		}
+
+		internal static Object Asset(string path)
+		{
+			Object asset;
+			return s_Assets.TryGetValue(path, out asset) ? asset : null;
 		}
 
 		internal static GameObject Prefab(string path)
