@@ -9,9 +9,9 @@ public static class Prefabs
 {
 	public static void Register()
 	{
-		EngineHost.RegisterPrefab("Prefabs/enemy01", () => Enemy("enemy01", ENEMY_TYPE.SKELETON, 20, 2));
-		EngineHost.RegisterPrefab("Prefabs/archer01", () => Enemy("archer01", ENEMY_TYPE.GOBLIN_ARCHER, 15, 3));
-		EngineHost.RegisterPrefab("Prefabs/boss01", () => Enemy("boss01", ENEMY_TYPE.OGRE, 60, 5));
+		EngineHost.RegisterPrefab("Prefabs/enemy01", () => Enemy("enemy01", false, 20, 2));
+		EngineHost.RegisterPrefab("Prefabs/archer01", () => Enemy("archer01", true, 15, 3));
+		EngineHost.RegisterPrefab("Prefabs/boss01", () => Enemy("boss01", false, 60, 5));
 		EngineHost.RegisterPrefab("Prefabs/arrow", Arrow);
 		EngineHost.RegisterPrefab("Prefabs/chest", () => Chest("chest", 10));
 		EngineHost.RegisterPrefab("Prefabs/chest_Boss", () => Chest("chest_Boss", 100));
@@ -22,7 +22,7 @@ public static class Prefabs
 
 	public static GameObject Asset(System.Func<GameObject> build) { return EngineHost.BuildAsset(build); }
 
-	static GameObject Enemy(string name, ENEMY_TYPE type, float health, float damage)
+	static GameObject Enemy(string name, bool archer, float health, float damage)
 	{
 		GameObject go = B.Tagged(B.Go(name), "Enemy");
 		go.AddComponent<CharacterController>();
@@ -40,8 +40,11 @@ public static class Prefabs
 		behaviour.fleeSpeed = 4f;
 		behaviour.fleeTimer = 1f;
 		enemy01 enemy = go.AddComponent<enemy01>();
-		enemy.enemyType = type;
-		if (type == ENEMY_TYPE.GOBLIN_ARCHER) enemy.attackDistance = 8;
+		if (archer)
+		{
+			enemy.enemyType = ENEMY_TYPE.GOBLIN_ARCHER;
+			enemy.attackDistance = 8;
+		}
 		enemy.myAnimation = animation;
 		enemy.attacksSoundDelay = new float[] { 0.2f, 0.2f, 0.2f };
 		enemy.mainRenderer = B.Add<MeshRenderer>("body", go);

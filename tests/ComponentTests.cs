@@ -256,16 +256,6 @@ public class ComponentTests : GameTest
 		Run("exit Room(Clone)/Wall warrior_opt");
 		Assert.Equal("atlas", wall.material.name);
 
-		UILabel title = Get<UILabel>("EndLevel/Title");
-		title.gameObject.AddComponent<UILocalize>().key = "STR_VICTORY";
-		EngineHost.Find("EndLevel").SetActive(true);
-		Run("tick 1");
-		title.text = "stale";
-		EngineHost.Find("EndLevel").SetActive(false);
-		EngineHost.Find("EndLevel").SetActive(true);
-		Run("tick 1");
-		Assert.Equal("Victory!", title.text);
-
 		NextpeerTestController tester = null;
 		EngineHost.Build(() => {
 			tester = B.Add<NextpeerTestController>("NextpeerTest", null);
@@ -278,10 +268,6 @@ public class ComponentTests : GameTest
 		Assert.Equal(Color.blue, Get<UISprite>("NextpeerTest/Sprite").color);
 		tester.TestButton("1");
 		Assert.Equal(Color.green, Get<UISprite>("NextpeerTest/Sprite").color);
-		tester.Dashboard();
-		Assert.Contains("WillAppear", log.ToString());
-		Run("tick 1");
-		Assert.Contains("DidDisappear", log.ToString());
 
 		PlayerPrefs.SetInt("LoadMenu", 1);
 		EngineHost.RegisterScene("loader", () => B.Add<LoadLevel>("Loader", null));

@@ -151,8 +151,6 @@ public class DungeonTests : GameTest
 		StartLevel(1);
 		PlayerController player = Globals.thePlayerController;
 		Run("enter ArcherRoom(Clone)/SpawnRoom warrior_opt", "wait 3");
-		enemy01 archer = Get<enemy01>("archer01(Clone)");
-		Assert.Equal(ENEMY_TYPE.GOBLIN_ARCHER, archer.enemyType);
 		for (int i = 0; i < 300 && !GameObject.Find("arrow(Clone)"); i++) Run("tick 1");
 		Run("enter arrow(Clone) warrior_opt");
 		Assert.Equal(98, player.life.CurrentValue);

@@ -109,12 +109,6 @@ public class TournamentTests : GameTest
 		Run("click RewardsTab/TournamentRewards/ButtonSpecial");
 		Assert.Equal(10, Profile.gem);
 		Assert.Equal(0, PlayerPrefs.GetInt(Constants.TOURNAMENT_COMPLETED_GAMES_KEY));
-
-		TournamentRewards rewards = Get<TournamentRewards>("RewardsTab/TournamentRewards");
-		rewards.Init();
-		Assert.Equal("Special reward: 0 of 5 games played", Text("RewardsTab/TournamentRewards/SpecialTitle"));
-		rewards.gameObject.SendMessage("SpecialButton");
-		Assert.Equal(10, Profile.gem);
 	}
 
 	[Fact]

@@ -36,15 +36,12 @@ public class PopUpManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The scene's manager; a scene without one gets a manager with no panel, which only logs.
+	/// The scene's manager.
 	/// </summary>
 	public static PopUpManager GetInstance()
 	{
 		if (instance == null) {
 			instance = (PopUpManager)FindObjectOfType(typeof(PopUpManager));
-		}
-		if (instance == null) {
-			instance = new GameObject("PopUpManager").AddComponent<PopUpManager>();
 		}
 		return instance;
 	}
@@ -64,9 +61,6 @@ public class PopUpManager : MonoBehaviour
 		Debug.Log("PopUp: " + title + " | " + text);
 		okAction = actionOK;
 		cancelAction = actionCancel;
-		if (popUp == null) {
-			return;
-		}
 		inScreen = true;
 		titleLabel.text = title;
 		textLabel.text = text;
@@ -113,9 +107,7 @@ public class PopUpManager : MonoBehaviour
 	public void Dismiss()
 	{
 		inScreen = false;
-		if (popUp != null) {
-			popUp.SetActive(false);
-		}
+		popUp.SetActive(false);
 	}
 
 	void OkButton()

@@ -155,7 +155,7 @@ public class Profile
 
 	public static void RemoveStatPoints(int points)
 	{
-		PlayerPrefs.SetInt(STAT_POINTS_KEY, Mathf.Max(0, statPoints - points));
+		PlayerPrefs.SetInt(STAT_POINTS_KEY, statPoints - points);
 		PlayerPrefs.Save();
 	}
 }

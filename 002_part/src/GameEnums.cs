@@ -55,20 +55,19 @@ public enum PLAYER_TYPE
 }
 
 
+/// <summary>
+/// The callers tell archers and dragons apart; SKELETON is the default (0), a plain melee enemy.
+/// </summary>
 public enum ENEMY_TYPE
 {
 	SKELETON,
-	GOBLIN,
 	GOBLIN_ARCHER,
-	OGRE,
 	DRAGON
 }
 
 
 public enum ENEMY_ATTACK_TYPE
 {
-	MELEE,
-	RANGED
 }
 
 
@@ -82,16 +81,11 @@ public enum ENEMY_BEHAVIOUR_TYPE
 
 public enum ENEMY_ATTACK_ANIM
 {
-	ATTACK1,
-	ATTACK2,
-	ATTACK3
 }
 
 
 public enum ENEMY_IDLE_ANIM
 {
-	IDLE1,
-	IDLE2
 }
 
 
@@ -123,9 +117,6 @@ public enum CONNECT_POINT
 
 public enum ROOM_TYPE
 {
-	NORMAL,
-	EXIT,
-	BOSS
 }
 
 
@@ -151,12 +142,6 @@ public enum TUTORIAL_TEXTBOX_POS
 
 public enum TOPICS
 {
-	CONTROLS,
-	COMBAT,
-	SKILLS,
-	ITEMS,
-	STORE,
-	FORGE
 }
 
 

@@ -23,6 +23,7 @@ public class Skill : MonoBehaviour
 		SetSkillLevel(skillLevel);
 	}
 
+	/// <summary>Level 0 (a skill not bought yet) reads level 1's entry, and a level past the table its last.</summary>
 	static int Index(float[] values, int level)
 	{
 		return Mathf.Clamp(level - 1, 0, values.Length - 1);
@@ -48,7 +49,7 @@ public class Skill : MonoBehaviour
 	/// </summary>
 	public void SetSkillLevel(int level)
 	{
-		skillLevel = Mathf.Max(level, 1);
+		skillLevel = level;
 		if (magic == null) {
 			magic = GetComponent<Magic>();
 		}

@@ -13,10 +13,6 @@ public class StatModifier
 	public float Amount;
 	public float Duration;
 
-	public StatModifier()
-	{
-	}
-
 	public StatModifier(StatType statName, StatModifierType modifierType, float amount) : this(statName, modifierType, amount, 0)
 	{
 	}

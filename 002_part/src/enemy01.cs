@@ -568,7 +568,10 @@ public class enemy01 : MonoBehaviour
         // can pass through the ground.
         if (state==STATE.DYING) if ((hit.gameObject.tag==Globals.TAG_FLOOR_COLLIDER) || (hit.gameObject.tag==Globals.TAG_PLAYER)) Physics.IgnoreCollision(characterController.collider, hit.collider);
     }
-    public virtual IEnumerator Hit(float damage) { return Hit(new DamageInfo(damage, DamageInfo.ATTACK_TYPE.MAGIC)); }
+    public virtual IEnumerator Hit(float damage)
+    {
+        return Hit(new DamageInfo(damage, DamageInfo.ATTACK_TYPE.MAGIC));
+    }
     public virtual IEnumerator Hit(DamageInfo damageInfo)
     {
         if (state==STATE.DYING || state==STATE.DEAD) yield break;

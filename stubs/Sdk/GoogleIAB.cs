@@ -1,7 +1,7 @@
 // Stand-in for Google Play in-app billing (GoogleIAB, GoogleIABManager, GoogleIABEventListener): the
 // billing service answers, but nothing is ever paid. queryInventory raises queryInventoryFailedEvent
 // and purchaseProduct raises purchaseFailedEvent; init only records. Calls are kept in
-// GoogleIAB.Requests and logged. Tests raise query success, purchase success and cancel with
+// GoogleIAB.Requests and logged. Tests raise query success and purchase success with
 // GoogleIABManager.Raise*; GoogleIABEventListener forwards the events to the IAP component beside it.
 using System;
 using System.Collections.Generic;
@@ -35,14 +35,12 @@ public class GoogleIABManager : MonoBehaviour {
 	// (productId, orderId, receipt, signature)
 	public static event Action<string, string, string, string> purchaseSucceededEvent;
 	public static event Action<string> purchaseFailedEvent;
-	public static event Action purchaseCancelledEvent;
 
-	// Test hooks, one per event.
+	// Raised by the calls above, and by tests.
 	public static void RaiseQueryInventorySucceeded(Dictionary<string, string> pricesBySku) { queryInventorySucceededEvent?.Invoke(pricesBySku); }
 	public static void RaiseQueryInventoryFailed(string error) { queryInventoryFailedEvent?.Invoke(error); }
 	public static void RaisePurchaseSucceeded(string productId, string orderId, string receipt, string signature) { purchaseSucceededEvent?.Invoke(productId, orderId, receipt, signature); }
 	public static void RaisePurchaseFailed(string error) { purchaseFailedEvent?.Invoke(error); }
-	public static void RaisePurchaseCancelled() { purchaseCancelledEvent?.Invoke(); }
 }
 
 // Forwards billing events to the IAP component on its own GameObject while enabled. A failed query
@@ -52,14 +50,12 @@ public class GoogleIABEventListener : MonoBehaviour {
 		GoogleIABManager.queryInventorySucceededEvent += QueryInventorySucceeded;
 		GoogleIABManager.purchaseSucceededEvent += PurchaseSucceeded;
 		GoogleIABManager.purchaseFailedEvent += PurchaseFailed;
-		GoogleIABManager.purchaseCancelledEvent += PurchaseCancelled;
 	}
 
 	void OnDisable() {
 		GoogleIABManager.queryInventorySucceededEvent -= QueryInventorySucceeded;
 		GoogleIABManager.purchaseSucceededEvent -= PurchaseSucceeded;
 		GoogleIABManager.purchaseFailedEvent -= PurchaseFailed;
-		GoogleIABManager.purchaseCancelledEvent -= PurchaseCancelled;
 	}
 
 	void QueryInventorySucceeded(Dictionary<string, string> pricesBySku) {
@@ -70,5 +66,4 @@ public class GoogleIABEventListener : MonoBehaviour {
 
 	void PurchaseSucceeded(string productId, string orderId, string receipt, string signature) { GetComponent<IAP>().Purchased(productId, 1, orderId, receipt, signature); }
 	void PurchaseFailed(string error) { GetComponent<IAP>().Error("Purchase failed", error); }
-	void PurchaseCancelled() { GetComponent<IAP>().PurchaseCancelled(); }
 }

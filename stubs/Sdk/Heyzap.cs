@@ -42,9 +42,6 @@ public static class HZInterstitialAd {
 
 	public static void show(string tag) {
 		HeyzapAds.Record("interstitial show " + tag);
-		RaiseDisplay("failed", tag);
+		listener?.Invoke("failed", tag);
 	}
-
-	// Test hook: the display listener receives (state, tag).
-	public static void RaiseDisplay(string state, string tag) { listener?.Invoke(state, tag); }
 }

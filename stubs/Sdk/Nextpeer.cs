@@ -3,15 +3,14 @@
 // (DashboardWillDisappear, DashboardDidDisappear); no tournament starts unless a test raises one. IsCurrentlyInTournament() is
 // true from RaiseTournamentStart until ReportControlledTournamentOverWithScore,
 // ReportForfeitForCurrentTournament or RaiseTournamentResults. The local player is "local". Calls
-// other than the two queries are kept in Nextpeer.Requests and logged; scores also in ReportedScores
-// and LastReportedScore.
+// other than the two queries are kept in Nextpeer.Requests and logged; the last score also in
+// LastReportedScore.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class Nextpeer {
 	public static readonly List<string> Requests = new List<string>();
-	public static readonly List<uint> ReportedScores = new List<uint>();
 	public static uint LastReportedScore;
 	static bool inTournament;
 
@@ -66,7 +65,6 @@ public static class Nextpeer {
 
 	static void ReportScore(string call, uint score) {
 		Record(call + " " + score);
-		ReportedScores.Add(score);
 		LastReportedScore = score;
 	}
 
@@ -90,14 +88,7 @@ public static class Nextpeer {
 		DidTournamentEnd?.Invoke();
 		DidReceiveTournamentResults?.Invoke(endInfo);
 	}
-
-	public static void RaiseCustomMessage(NPTournamentCustomMessageContainer message) { DidReceiveTournamentCustomMessage?.Invoke(message); }
-	public static void RaiseDashboardDidReturnToGame() { DashboardDidReturnToGame?.Invoke(); }
 }
 
-// A message another tournament player sent.
-public struct NPTournamentCustomMessageContainer {
-	public string PlayerName;
-	public string ProfileImageUrl;
-	public byte[] Message;
-}
+// A message another tournament player sent; the game reads none of its members.
+public struct NPTournamentCustomMessageContainer { }

@@ -1,7 +1,7 @@
 // Stand-in for Prime31's Google Play Game Services plug-in (PlayGameServices, GPGManager and the
 // quest/event data): nobody is signed in (isSignedIn() is false) and no event or quest ever arrives
 // by itself; loadAllEvents() only records and is kept in PlayGameServices.Requests and logged.
-// Tests raise every GPGManager event with GPGManager.Raise*.
+// Tests raise the two quest events the jobs answer with GPGManager.Raise*.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,10 +24,8 @@ namespace Prime31 {
 		public static event Action<GPGQuest> questCompletedEvent;
 		public static event Action<GPGQuestMilestone> questClaimedRewardsForQuestMilestoneEvent;
 
-		// Test hooks, one per event.
-		public static void RaiseAllEventsLoaded(List<GPGEvent> events) { allEventsLoadedEvent?.Invoke(events); }
+		// Test hooks.
 		public static void RaiseQuestListLauncherAcceptedQuest(GPGQuest quest) { questListLauncherAcceptedQuestEvent?.Invoke(quest); }
-		public static void RaiseQuestCompleted(GPGQuest quest) { questCompletedEvent?.Invoke(quest); }
 		public static void RaiseQuestClaimedRewardsForQuestMilestone(GPGQuestMilestone milestone) { questClaimedRewardsForQuestMilestoneEvent?.Invoke(milestone); }
 	}
 

@@ -1,7 +1,7 @@
 // Stand-in for Samsung in-app purchase (IAPSamsung, IAPSamsungManager, IAPSamsungItem): the store
 // answers, but nothing is ever paid. requestProductData raises retrieveItemInfoFailureEvent and
 // purchaseProduct raises purchasedItemFailureEvent; initIAP and showProgressDialog only record. Calls
-// are kept in IAPSamsung.Requests and logged. Tests raise every event with IAPSamsungManager.Raise*.
+// are kept in IAPSamsung.Requests and logged.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -36,12 +36,8 @@ public static class IAPSamsungManager {
 	public static event Action<string> purchasedItemSuccessEvent;
 	public static event Action<string> purchasedItemFailureEvent;
 
-	// Test hooks, one per event.
-	public static void RaiseRetrieveItemInfoSuccess(List<IAPSamsungItem> items) { retrieveItemInfoSuccessEvent?.Invoke(items); }
+	// Raised by the calls above.
 	public static void RaiseRetrieveItemInfoFailure(string error) { retrieveItemInfoFailureEvent?.Invoke(error); }
-	public static void RaiseRetrievePurchasedItemInfoSuccess(List<IAPSamsungItem> items) { retrievePurchasedItemInfoSuccessEvent?.Invoke(items); }
-	public static void RaiseRetrievePurchasedItemInfoFailure(string error) { retrievePurchasedItemInfoFailureEvent?.Invoke(error); }
-	public static void RaisePurchasedItemSuccess(string productId) { purchasedItemSuccessEvent?.Invoke(productId); }
 	public static void RaisePurchasedItemFailure(string error) { purchasedItemFailureEvent?.Invoke(error); }
 }
 

@@ -9,7 +9,6 @@ namespace StartApp {
 		public interface AdDisplayListener {
 			void adHidden();
 			void adDisplayed();
-			void adClicked();
 		}
 
 		public static readonly List<string> Requests = new List<string>();

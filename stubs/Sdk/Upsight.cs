@@ -1,7 +1,7 @@
 // Stand-in for the Upsight (PlayHaven) SDK: the content server is not reachable. Every
 // sendContentRequest(placement, ...) raises UpsightManager.contentRequestFailedEvent(placement,
 // "content server not reachable"); init, requestAppOpen and trackInAppPurchase only record. Calls are
-// kept in Upsight.Requests and logged. Tests raise the other content events with UpsightManager.Raise*.
+// kept in Upsight.Requests and logged. Tests raise a dismissal and a purchase with UpsightManager.Raise*.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -34,10 +34,8 @@ public static class UpsightManager {
 	public static event Action<string, string> contentDismissedEvent;
 	public static event Action<UpsightPurchase> makePurchaseEvent;
 
-	// Test hooks, one per event.
-	public static void RaiseContentRequestLoaded(string placementId) { contentRequestLoadedEvent?.Invoke(placementId); }
+	// Raised by sendContentRequest, and by tests.
 	public static void RaiseContentRequestFailed(string placementId, string error) { contentRequestFailedEvent?.Invoke(placementId, error); }
-	public static void RaiseContentWillDisplay(string placementId) { contentWillDisplayEvent?.Invoke(placementId); }
 	public static void RaiseContentDismissed(string placementId, string dismissType) { contentDismissedEvent?.Invoke(placementId, dismissType); }
 	public static void RaiseMakePurchase(string productIdentifier) { makePurchaseEvent?.Invoke(new UpsightPurchase { productIdentifier = productIdentifier }); }
 }
