@@ -58,7 +58,6 @@ public class UIDraggablePanel : MonoBehaviour { }
 public class UIGrid : MonoBehaviour
 {
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
 	public bool repositionNow;
 
 	void Update()

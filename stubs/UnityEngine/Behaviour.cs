@@ -29,10 +29,8 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_StartQueued;
 		public bool useGUILayout = true;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-		public Coroutine StartCoroutine(string methodName) { return Engine.StartCoroutine(this, methodName, null, false); }
-		public Coroutine StartCoroutine(string methodName, object value) { return Engine.StartCoroutine(this, methodName, value, true); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -53,7 +51,6 @@ namespace UnityEngine
 		internal enum Wait { NextFrame, Seconds, FixedUpdate, EndOfFrame, Routine }
 		internal IEnumerator m_Routine;
 		internal MonoBehaviour m_Owner;
-		internal string m_MethodName;
 		internal bool m_Finished;
 		internal Wait m_Wait;
 		internal float m_ResumeTime;

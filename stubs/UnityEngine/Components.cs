@@ -24,18 +24,12 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
-		public Color color = Color.white;
-		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
 		Dictionary<string, object> m_Properties = new Dictionary<string, object>();
 
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; color = source.color; m_Properties = new Dictionary<string, object>(source.m_Properties); }
+		public Material(Shader shader) { }
 		public void SetTexture(string propertyName, Texture texture) { m_Properties[propertyName] = texture; }
 		public void SetFloat(string propertyName, float value) { m_Properties[propertyName] = value; }
-		public void SetColor(string propertyName, Color value) { m_Properties[propertyName] = value; }
-		public Texture GetTexture(string propertyName) { object v; return m_Properties.TryGetValue(propertyName, out v) ? v as Texture : null; }
 		public float GetFloat(string propertyName) { object v; return m_Properties.TryGetValue(propertyName, out v) && v is float ? (float)v : 0f; }
 	}
 
@@ -59,7 +53,6 @@ namespace UnityEngine
 		}
 
 		public int[] GetTriangles(int submesh) { return m_SubMeshes[submesh]; }
-		public void SetTriangles(int[] triangles, int submesh) { subMeshCount = Math.Max(subMeshCount, submesh + 1); m_SubMeshes[submesh] = triangles; }
 	}
 
 	public class MeshFilter : Component
@@ -74,20 +67,16 @@ namespace UnityEngine
 		public Material[] sharedMaterials = new Material[0];
 		public Material sharedMaterial { get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; } set { sharedMaterials = new Material[] { value }; } }
 		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 	public class TrailRenderer : Renderer { }
 	public class ParticleRenderer : Renderer { }
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public bool isTrigger;
-		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 	}
 
 	public class SphereCollider : Collider
@@ -96,20 +85,13 @@ namespace UnityEngine
 		public float radius = 0.5f;
 	}
 
-	public class BoxCollider : Collider
-	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
-	}
+	public class BoxCollider : Collider { }
 
 	/// <summary>Moves its transform directly; velocity is the last move per second.</summary>
 	public class CharacterController : Collider
 	{
 		public bool detectCollisions = true;
-		public float radius = 0.5f, height = 2f;
-		public Vector3 center;
 		public Vector3 velocity;
-		public bool isGrounded = true;
 
 		public void Move(Vector3 motion)
 		{
@@ -130,7 +112,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-		public Vector3 point, normal;
 	}
 
 	public class Rigidbody : Component
@@ -138,8 +119,6 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public bool detectCollisions = true;
 		public float mass = 1f;
-
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
@@ -152,7 +131,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float depth;
 		float m_Aspect = -1f;
 
 		public float aspect
@@ -201,31 +179,14 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		[NonSerialized] double m_Started = -1;
-		[NonSerialized] public AudioClip lastOneShot;
 
-		public bool isPlaying
-		{
-			get
-			{
-				if (m_Started < 0 || clip == null) return false;
-				return loop || Engine.s_Time - m_Started < clip.length;
-			}
-		}
-
-		public void Play() { m_Started = Engine.s_Time; }
-		public void Stop() { m_Started = -1; }
-		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+		public void Play() { }
+		public void Stop() { }
+		public void PlayOneShot(AudioClip clip) { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
 
-	public class AnimationClip : Object
-	{
-		public float length = 1f;
-		public WrapMode wrapMode;
-	}
+	public class AnimationClip : Object { }
 
 	public class AnimationState
 	{
@@ -237,7 +198,6 @@ namespace UnityEngine
 		public int layer;
 		public float length = 1f;
 		public bool enabled;
-		public AnimationClip clip;
 
 		internal WrapMode Wrap
 		{
@@ -344,9 +304,7 @@ namespace UnityEngine
 
 		public bool Play(string animation) { Start(this[animation]); return true; }
 		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public AnimationState CrossFadeQueued(string animation) { return CrossFadeQueued(animation, 0.3f, QueueMode.CompleteOthers); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return CrossFadeQueued(animation, fadeLength, QueueMode.CompleteOthers); }
 
 		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
 		{
@@ -362,27 +320,19 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
-		public bool enabled = true;
 		public float minSize = 0.1f, maxSize = 0.1f;
 		[NonSerialized] public int particleCount;
 		public void Emit() { particleCount++; }
 		public void ClearParticles() { particleCount = 0; }
 	}
 
-	public class ParticleAnimator : Component
-	{
-		public Color[] colorAnimation = new Color[5];
-	}
+	public class ParticleAnimator : Component { }
 
 	public class ParticleSystem : Component
 	{
 		public float duration = 1f;
-		public bool loop;
-		[NonSerialized] bool m_Playing;
-		public bool isPlaying { get { return m_Playing; } }
-		public void Play() { m_Playing = true; }
-		public void Play(bool withChildren) { m_Playing = true; }
-		public void Stop() { m_Playing = false; }
+		public void Play() { }
+		public void Stop() { }
 		public void Clear() { }
 		public void Simulate(float t, bool withChildren) { }
 	}
@@ -399,7 +349,6 @@ namespace UnityEngine
 	public class GUIText : GUIElement
 	{
 		public string text = string.Empty;
-		public Color color = Color.white;
 	}
 
 	public class GUISkin : Object { }
@@ -407,7 +356,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] m_Bytes;
-		public TextAsset() { m_Bytes = new byte[0]; }
 		internal TextAsset(byte[] bytes, string name) { m_Bytes = bytes; this.name = name; }
 		public byte[] bytes { get { return m_Bytes; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes); } }

@@ -32,13 +32,12 @@ namespace UnityEngine
 		internal static List<KeyValuePair<string, Action>> s_Scenes = new List<KeyValuePair<string, Action>>();
 		internal static string s_PendingLevel;
 		internal static string s_LoadedLevelName = string.Empty;
-		internal static int s_LoadedLevel = -1;
 
 		internal static void ResetAll()
 		{
 			foreach (GameObject go in s_Objects) MarkDestroyed(go);
 			s_Objects.Clear(); s_Behaviours.Clear(); s_StartQueue.Clear(); s_Coroutines.Clear(); s_DestroyQueue.Clear(); s_Held.Clear();
-			s_HoldDepth = 0; s_Scenes.Clear(); s_PendingLevel = null; s_LoadedLevelName = string.Empty; s_LoadedLevel = -1;
+			s_HoldDepth = 0; s_Scenes.Clear(); s_PendingLevel = null; s_LoadedLevelName = string.Empty;
 			s_Time = s_DeltaTime = s_FixedAccum = 0; s_TimeScale = 1f; s_FrameCount = 0;
 			mode = Mode.Live;
 		}
@@ -107,8 +106,7 @@ namespace UnityEngine
 			if (type == null) { Debug.LogError("AddComponent asking for invalid type"); return null; }
 			if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new Type[] { req.m_Type0, req.m_Type1 })
-					if (t != null && go.GetComponent(t) == null) AddComponent(go, t);
+				if (req.m_Type0 != null && go.GetComponent(req.m_Type0) == null) AddComponent(go, req.m_Type0);
 			Component c = CreateRaw(go, type);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && !Quiet(go) && go.activeInHierarchy)
@@ -313,7 +311,7 @@ namespace UnityEngine
 			try { result = m.Invoke(mb, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return; }
 			IEnumerator routine = result as IEnumerator;
-			if (routine != null) StartCoroutine(mb, routine, name);
+			if (routine != null) StartCoroutine(mb, routine);
 		}
 
 		internal static void SendMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
@@ -347,7 +345,7 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- coroutines
 
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (mb.m_Destroyed || !mb.gameObject.activeInHierarchy)
@@ -358,27 +356,9 @@ namespace UnityEngine
 			Coroutine c = new Coroutine();
 			c.m_Routine = routine;
 			c.m_Owner = mb;
-			c.m_MethodName = methodName;
 			s_Coroutines.Add(c);
 			Step(c);
 			return c;
-		}
-
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, string methodName, object value, bool hasValue)
-		{
-			foreach (MethodInfo m in Methods(mb.GetType(), methodName))
-			{
-				int n = m.GetParameters().Length;
-				if (n == (hasValue ? 1 : 0))
-				{
-					IEnumerator routine;
-					try { routine = m.Invoke(mb, hasValue ? new object[] { value } : new object[0]) as IEnumerator; }
-					catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
-					return StartCoroutine(mb, routine, methodName);
-				}
-			}
-			Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-			return null;
 		}
 
 		static void Step(Coroutine c)
@@ -402,7 +382,7 @@ namespace UnityEngine
 			else
 			{
 				Coroutine inner = current as Coroutine;
-				if (inner == null && current is IEnumerator && !c.m_Finished) inner = StartCoroutine(c.m_Owner, (IEnumerator)current, null);
+				if (inner == null && current is IEnumerator && !c.m_Finished) inner = StartCoroutine(c.m_Owner, (IEnumerator)current);
 				if (inner != null && !inner.m_Finished)
 				{
 					c.m_Wait = Coroutine.Wait.Routine;
@@ -582,7 +562,6 @@ namespace UnityEngine
 			foreach (GameObject go in s_Objects.ToArray())
 				if (!go.m_Destroyed && go.transform.m_Parent == null && !go.m_Persistent) DestroyNow(go);
 			s_LoadedLevelName = name;
-			s_LoadedLevel = index;
 			BeginHold();
 			try { s_Scenes[index].Value(); }
 			finally { EndHold(); }

@@ -10,20 +10,15 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public enum Space { World, Self }
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum ForceMode { Force, Impulse, VelocityChange }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
 	public enum QueueMode { CompleteOthers, PlayNow }
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
-	public enum LogType { Error, Assert, Warning, Log, Exception }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
-	public enum SystemLanguage { English, French, German, Italian, Japanese, Portuguese, Spanish, Russian, Chinese, Korean, Unknown }
-	public enum KeyCode
-	{
-		None, Backspace, Tab, Return, Escape, Space, UpArrow, DownArrow, RightArrow, LeftArrow,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, Menu
-	}
+	public enum HideFlags { HideAndDontSave = 13 }
+	public enum LogType { Error, Warning, Log, Exception }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { Android }
+	public enum SystemLanguage { English, Japanese, Portuguese }
+	public enum KeyCode { Escape, Space, UpArrow, DownArrow, RightArrow, LeftArrow, A, S }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -33,9 +28,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		internal Type m_Type0, m_Type1;
+		internal Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 
 	public static class Time
@@ -64,7 +58,6 @@ namespace UnityEngine
 		}
 
 		public static string loadedLevelName { get { return Engine.s_LoadedLevelName; } }
-		public static int loadedLevel { get { return Engine.s_LoadedLevel; } }
 		public static RuntimePlatform platform { get { return EngineHost.platform; } }
 		public static SystemLanguage systemLanguage { get { return EngineHost.systemLanguage; } }
 		public static NetworkReachability internetReachability { get { return EngineHost.internetReachability; } }
@@ -120,22 +113,14 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? string.Empty; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 
 		public static int GetInt(string key, int defaultValue)
 		{
 			object v;
 			return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
 		}
 
 		public static string GetString(string key, string defaultValue)
@@ -171,7 +156,6 @@ namespace UnityEngine
 		static readonly string[] TextExtensions = { ".txt", ".xml", ".bytes", ".json", ".csv" };
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
 		/// <summary>Registered assets and prefabs, else text files under Resources/; a missing asset is null.</summary>
 		public static Object Load(string path, Type type)
@@ -237,9 +221,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static void IgnoreCollision(Collider collider1, Collider collider2) { }
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return false; }
 	}
 
@@ -254,15 +235,12 @@ namespace UnityEngine
 	public static class Graphics
 	{
 		internal static int s_Blits;
-		public static void Blit(Texture source, RenderTexture dest) { s_Blits++; }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { s_Blits++; }
-		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { s_Blits++; }
 	}
 
 	public sealed class LightmapData
 	{
 		public Texture2D lightmapFar;
-		public Texture2D lightmapNear;
 	}
 
 	public static class LightmapSettings
@@ -389,6 +367,5 @@ namespace UnityEngine
 
 		/// <summary>Calls a script method the way the engine does (trigger contacts, clicks).</summary>
 		public static bool Call(MonoBehaviour target, string method, object value) { return Engine.Call(target, method, value, true); }
-		public static bool Call(MonoBehaviour target, string method) { return Engine.Call(target, method, null, false); }
 	}
 }
