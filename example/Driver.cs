@@ -24,8 +24,8 @@ public class Driver
 			case "wait": EngineHost.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 			case "click": Click(rest); break;
 			case "send": Send(words); break;
-			case "enter": Enter(words[1], words[2]); break;
-			case "exit": Exit(words[1], words[2]); break;
+			case "enter": Contact(words[1], words[2], "OnTriggerEnter"); break;
+			case "exit": Contact(words[1], words[2], "OnTriggerExit"); break;
 			case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); EngineHost.RunFrame(); break;
 			case "show": Show(rest); break;
 			case "prefs": Prefs(); break;
@@ -71,28 +71,20 @@ public class Driver
 	}
 
 	/// <summary>
-	/// A trigger contact: OTHER enters PATH's trigger. A root object that enters is placed at the
-	/// trigger; each side's scripts get OnTriggerEnter with the other's collider.
+	/// A trigger contact: OTHER enters (OnTriggerEnter) or leaves (OnTriggerExit) PATH's trigger. A
+	/// root object that enters is placed at the trigger; each side's scripts get the message with
+	/// the other's collider.
 	/// </summary>
-	public void Enter(string path, string other)
+	public void Contact(string path, string other, string method)
 	{
 		GameObject a = Active(path), b = Active(other);
 		if (a == null || b == null) return;
-		if (b.transform.parent == null) b.transform.position = a.transform.position;
-		Contact(a, b.GetComponent<Collider>(), "OnTriggerEnter");
-		Contact(b, a.GetComponent<Collider>(), "OnTriggerEnter");
+		if (method == "OnTriggerEnter" && b.transform.parent == null) b.transform.position = a.transform.position;
+		Deliver(a, b.GetComponent<Collider>(), method);
+		Deliver(b, a.GetComponent<Collider>(), method);
 	}
 
-	/// <summary>OTHER leaves PATH's trigger; each side's scripts get OnTriggerExit with the other's collider.</summary>
-	public void Exit(string path, string other)
-	{
-		GameObject a = Active(path), b = Active(other);
-		if (a == null || b == null) return;
-		Contact(a, b.GetComponent<Collider>(), "OnTriggerExit");
-		Contact(b, a.GetComponent<Collider>(), "OnTriggerExit");
-	}
-
-	static void Contact(GameObject go, Collider other, string method)
+	static void Deliver(GameObject go, Collider other, string method)
 	{
 		if (other == null) return;
 		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) EngineHost.Call(mb, method, other);
