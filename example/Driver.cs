@@ -18,6 +18,7 @@ public class Driver
 		string[] words = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0 || words[0].StartsWith("#")) return true;
 		string rest = line.Trim().Substring(words[0].Length).Trim();
+		if (words[0] == "click" || words[0] == "enter" || words[0] == "exit") EngineHost.RunStarts();
 		switch (words[0])
 		{
 			case "tick": EngineHost.RunFrames(words.Length > 1 ? int.Parse(words[1]) : 1); break;

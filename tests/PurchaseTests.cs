@@ -32,7 +32,7 @@ public class PurchaseTests : GameTest
 	public void TournamentStorePacksAskBillingAndAGoldPackCreditsOnlyItsValue()
 	{
 		Play("tournament");
-		Run("tick 3", "click TabGems", "tick 1", "click GemPack1/card_item_gem/Button_buy");
+		Run("tick 3", "click TabGems", "click GemPack1/card_item_gem/Button_buy");
 		Assert.Contains("purchaseProduct pvp_dd_gems_pack_01", GoogleIAB.Requests);
 		Assert.Equal("Purchase failed", Text("PopUp/Title"));
 		int gold = Profile.gold, gems = Profile.gem;

@@ -135,7 +135,7 @@ public class StoreTests : GameTest
 		OpenStore();
 		PlayerPrefs.SetInt("statPoints", 4);
 		StartPlay();
-		Run("click WarriorButton", "tick 1", "click StatDamage/ButtonUp");
+		Run("click WarriorButton", "click StatDamage/ButtonUp");
 		Assert.Equal("[00cc00]10", Text("StatDamage/label_stat"));
 		Run("click StatDamage/ButtonUp");
 		Assert.Equal("[00cc00]11", Text("StatDamage/label_stat"));
@@ -154,7 +154,7 @@ public class StoreTests : GameTest
 		OpenLevel(1);
 		StartPlay();
 		Assert.Equal(11, Stats.GetStatValue(StatType.Damage));
-		Run("click WarriorButton", "tick 1", "click StatDamage/ButtonUp", "click ButtonApply");
+		Run("click WarriorButton", "click StatDamage/ButtonUp", "click ButtonApply");
 		Assert.Equal(12, Stats.GetStatValue(StatType.Damage));
 		Assert.Equal(4, PlayerPrefs.GetInt("statPointSpent_Damage"));
 	}

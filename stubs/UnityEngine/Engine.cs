@@ -434,7 +434,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Start, before the first Update, in the order the behaviours were enabled.</summary>
-		static void RunStarts()
+		internal static void RunStarts()
 		{
 			while (s_StartQueue.Count > 0)
 			{

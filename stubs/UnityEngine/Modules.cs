@@ -303,6 +303,8 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action build) { Engine.s_Scenes.Add(new KeyValuePair<string, Action>(name, build)); }
 		public static void RegisterPrefab(string path, Func<GameObject> build) { s_PrefabBuilders[path] = build; }
 		public static void RegisterAsset(string path, Object asset) { s_Assets[path] = asset; }
+		/// <summary>The Starts a frame runs first, for a tap or contact handled between frames.</summary>
+		public static void RunStarts() { Engine.RunStarts(); }
 
 		/// <summary>Builds objects as assets: outside the scene, with no lifecycle calls.</summary>
 		public static GameObject BuildAsset(Func<GameObject> build)
