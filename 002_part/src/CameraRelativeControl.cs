@@ -9,7 +9,6 @@ public class CameraRelativeControl : MonoBehaviour
 {
 	public Button btnAttack;
 	public Button btnDefence;
-	public Transform cameraPivot;
 	public float speed = 6f;
 	public float attackTurnRadius = 6f;
 	public bool isMoving;
@@ -40,8 +39,7 @@ public class CameraRelativeControl : MonoBehaviour
 		if (Input.GetKey(KeyCode.LeftArrow)) input.x -= 1;
 		isMoving = input != Vector3.zero && !isAttacking;
 		if (isMoving) {
-			Transform view = cameraPivot != null ? cameraPivot : Camera.main.transform;
-			Vector3 direction = Quaternion.Euler(0, view.eulerAngles.y, 0) * input.normalized;
+			Vector3 direction = Quaternion.Euler(0, Camera.main.transform.eulerAngles.y, 0) * input.normalized;
 			transform.rotation = Quaternion.LookRotation(direction);
 			character.SimpleMove(direction * speed);
 		}

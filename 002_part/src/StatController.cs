@@ -173,10 +173,7 @@ public class StatController : MonoBehaviour
 		if (entry == null) {
 			return;
 		}
-		int index = entry.modifiers.IndexOf(mod);
-		if (index < 0) {
-			index = entry.modifiers.FindIndex(held => held.Matches(mod));
-		}
+		int index = entry.modifiers.FindIndex(held => held.Matches(mod));
 		if (index >= 0) {
 			entry.modifiers.RemoveAt(index);
 			entry.AddValue(0);

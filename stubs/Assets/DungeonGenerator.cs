@@ -21,8 +21,6 @@ public class coDungeonImplementorDinky : MonoBehaviour
 
 public class csRuntimeGenerator : MonoBehaviour
 {
-	coDungeonGenerator m_Generator;
-	coDungeonImplementorDinky m_Implementor;
 	List<GameObject> m_Instances = new List<GameObject>();
 
 	/// <summary>Generates the level from the settings on this object.</summary>
@@ -38,27 +36,21 @@ public class csRuntimeGenerator : MonoBehaviour
 	/// </summary>
 	public void GenerateRuntimeDungeon()
 	{
-		m_Generator = GetComponent<coDungeonGenerator>();
-		m_Implementor = GetComponent<coDungeonImplementorDinky>();
-		if (m_Generator == null || m_Implementor == null)
-		{
-			Debug.LogWarning("Dungeon generator needs a coDungeonGenerator and a coDungeonImplementorDinky on " + name);
-			return;
-		}
+		coDungeonGenerator generator = GetComponent<coDungeonGenerator>();
+		coDungeonImplementorDinky impl = GetComponent<coDungeonImplementorDinky>();
 		foreach (GameObject go in m_Instances) Object.Destroy(go);
 		m_Instances.Clear();
 
-		coDungeonImplementorDinky impl = m_Implementor;
-		int count = (int)m_Generator.size + 2;
+		int count = (int)generator.size + 2;
 		int made = 0;
 		for (int i = 0; i < count && impl.Rooms.Length > 0; i++)
 		{
 			GameObject prefab = impl.Rooms[i % impl.Rooms.Length];
 			if (prefab == null) continue;
-			Place(prefab, i);
+			Place(prefab, i * impl.RoomSpacing);
 			made++;
 		}
-		if (impl.Exit != null) Place(impl.Exit, count);
+		if (impl.Exit != null) Place(impl.Exit, count * impl.RoomSpacing);
 		if (impl.BossRoom != null)
 		{
 			impl.BossRoom.transform.position = new Vector3(0f, 0f, (count + 1) * impl.RoomSpacing);
@@ -68,9 +60,8 @@ public class csRuntimeGenerator : MonoBehaviour
 			+ ", boss room " + (impl.BossRoom != null ? impl.BossRoom.name : "none"));
 	}
 
-	void Place(GameObject prefab, int slot)
+	void Place(GameObject prefab, float z)
 	{
-		Vector3 pos = new Vector3(0f, 0f, slot * m_Implementor.RoomSpacing);
-		m_Instances.Add((GameObject)Object.Instantiate(prefab, pos, prefab.transform.rotation));
+		m_Instances.Add((GameObject)Object.Instantiate(prefab, new Vector3(0f, 0f, z), prefab.transform.rotation));
 	}
 }

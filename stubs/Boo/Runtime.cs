@@ -2,12 +2,6 @@
 // and the two RuntimeServices helpers they call.
 using System;
 
-namespace Boo.Lang
-{
-	// Only imported by the scripts; the namespace needs a type to exist.
-	internal static class Placeholder { }
-}
-
 namespace Boo.Lang.Runtime
 {
 	public static class RuntimeServices

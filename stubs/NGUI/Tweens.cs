@@ -4,20 +4,15 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, PingPong }
 
 	public float duration = 1f;
-	public float delay;
 	public Style style = Style.Once;
-	public bool ignoreTimeScale = true;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 
 	float m_Factor;
 	float m_Direction = 1f;
-	float m_Wait;
-
-	void OnEnable() { m_Wait = delay; }
 
 	/// <summary>Runs toward 1 (forward) or back toward 0.</summary>
 	public void Play(bool forward)
@@ -29,29 +24,12 @@ public abstract class UITweener : MonoBehaviour
 	public void Play() { Play(true); }
 	public void PlayReverse() { Play(false); }
 
-	/// <summary>Back to the start of the current direction, applied at once.</summary>
-	public void Reset()
-	{
-		m_Factor = m_Direction > 0f ? 0f : 1f;
-		m_Wait = delay;
-		Sample(m_Factor);
-	}
-
 	void Update()
 	{
 		// Unscaled time keeps UI tweens running while the game is paused.
-		float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		if (m_Wait > 0f)
-		{
-			m_Wait -= dt;
-			if (m_Wait > 0f) return;
-			dt = -m_Wait;
-			m_Wait = 0f;
-		}
-		m_Factor += (duration > 0f ? dt / duration : 1f) * m_Direction;
+		m_Factor += (duration > 0f ? Time.unscaledDeltaTime / duration : 1f) * m_Direction;
 		bool finished = false;
-		if (style == Style.Loop) m_Factor -= (float)System.Math.Floor(m_Factor);
-		else if (style == Style.PingPong)
+		if (style == Style.PingPong)
 		{
 			while (m_Factor > 1f || m_Factor < 0f)
 			{

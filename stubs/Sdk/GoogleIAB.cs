@@ -1,5 +1,5 @@
 // Stand-in for Google Play in-app billing (GoogleIAB, GoogleIABManager, GoogleIABEventListener): the
-// billing service answers, but nothing is ever paid. queryInventory raises queryInventoryFailedEvent
+// billing service answers, but nothing is ever paid. queryInventory gets no product list
 // and purchaseProduct raises purchaseFailedEvent; init only records. Calls are kept in
 // GoogleIAB.Requests and logged. Tests raise query success and purchase success with
 // GoogleIABManager.Raise*; GoogleIABEventListener forwards the events to the IAP component beside it.
@@ -14,7 +14,6 @@ public static class GoogleIAB {
 
 	public static void queryInventory(string[] skus) {
 		Record("queryInventory " + string.Join(",", skus));
-		GoogleIABManager.RaiseQueryInventoryFailed("billing service gave no product list");
 	}
 
 	public static void purchaseProduct(string sku) {
@@ -31,20 +30,17 @@ public static class GoogleIAB {
 public class GoogleIABManager : MonoBehaviour {
 	// Prices by sku, in the order the products were listed.
 	public static event Action<Dictionary<string, string>> queryInventorySucceededEvent;
-	public static event Action<string> queryInventoryFailedEvent;
 	// (productId, orderId, receipt, signature)
 	public static event Action<string, string, string, string> purchaseSucceededEvent;
 	public static event Action<string> purchaseFailedEvent;
 
 	// Raised by the calls above, and by tests.
 	public static void RaiseQueryInventorySucceeded(Dictionary<string, string> pricesBySku) { queryInventorySucceededEvent?.Invoke(pricesBySku); }
-	public static void RaiseQueryInventoryFailed(string error) { queryInventoryFailedEvent?.Invoke(error); }
 	public static void RaisePurchaseSucceeded(string productId, string orderId, string receipt, string signature) { purchaseSucceededEvent?.Invoke(productId, orderId, receipt, signature); }
 	public static void RaisePurchaseFailed(string error) { purchaseFailedEvent?.Invoke(error); }
 }
 
-// Forwards billing events to the IAP component on its own GameObject while enabled. A failed query
-// forwards nothing.
+// Forwards billing events to the IAP component on its own GameObject while enabled.
 public class GoogleIABEventListener : MonoBehaviour {
 	void OnEnable() {
 		GoogleIABManager.queryInventorySucceededEvent += QueryInventorySucceeded;

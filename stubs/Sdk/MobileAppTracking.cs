@@ -1,11 +1,8 @@
-// Stand-in for the MobileAppTracking (MAT) SDK: measures nothing. Every call is kept in
-// MATBinding.Requests and logged.
+// Stand-in for the MobileAppTracking (MAT) SDK: measures nothing. Every call is logged.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class MATBinding {
-	public static readonly List<string> Requests = new List<string>();
-
 	public static void Init(string advertiserId, string conversionKey) { Record("Init " + advertiserId); }
 	public static void SetExistingUser(bool existing) { Record("SetExistingUser " + existing); }
 	public static void SetPackageName(string packageName) { Record("SetPackageName " + packageName); }
@@ -19,10 +16,7 @@ public static class MATBinding {
 		Record("MeasureAction " + eventName + " [" + string.Join(", ", names) + "] ref " + referenceId + " revenue " + revenue);
 	}
 
-	static void Record(string call) {
-		Requests.Add(call);
-		Debug.Log("MAT: " + call);
-	}
+	static void Record(string call) { Debug.Log("MAT: " + call); }
 }
 
 public class MATItem {

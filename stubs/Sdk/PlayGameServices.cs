@@ -1,6 +1,6 @@
 // Stand-in for Prime31's Google Play Game Services plug-in (PlayGameServices, GPGManager and the
 // quest/event data): nobody is signed in (isSignedIn() is false) and no event or quest ever arrives
-// by itself; loadAllEvents() only records and is kept in PlayGameServices.Requests and logged.
+// by itself; loadAllEvents() only logs.
 // Tests raise the two quest events the jobs answer with GPGManager.Raise*.
 using System;
 using System.Collections.Generic;
@@ -8,14 +8,9 @@ using UnityEngine;
 
 namespace Prime31 {
 	public static class PlayGameServices {
-		public static readonly List<string> Requests = new List<string>();
-
 		public static bool isSignedIn() { return false; }
 
-		public static void loadAllEvents() {
-			Requests.Add("loadAllEvents");
-			Debug.Log("PlayGameServices: loadAllEvents");
-		}
+		public static void loadAllEvents() { Debug.Log("PlayGameServices: loadAllEvents"); }
 	}
 
 	public static class GPGManager {

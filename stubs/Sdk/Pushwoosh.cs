@@ -1,6 +1,6 @@
 // Stand-in for the Pushwoosh notifications SDK: nothing reaches the phone. The component keeps the
 // scheduled local notifications in `scheduled` (message and delay; clearLocalNotifications empties
-// it) and the tags in `intTags`, and logs each call.
+// it), and logs each call.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,7 +12,6 @@ public class PushNotificationsAndroid : MonoBehaviour {
 
 	public static PushNotificationsAndroid instance;
 	public readonly List<Notification> scheduled = new List<Notification>();
-	public readonly Dictionary<string, int> intTags = new Dictionary<string, int>();
 
 	void Awake() {
 		instance = this;
@@ -30,7 +29,6 @@ public class PushNotificationsAndroid : MonoBehaviour {
 	}
 
 	public void setIntTag(string tagName, int value) {
-		intTags[tagName] = value;
 		Debug.Log("Pushwoosh: setIntTag " + tagName + " = " + value);
 	}
 }

@@ -1,14 +1,11 @@
 // Stand-in for Samsung in-app purchase (IAPSamsung, IAPSamsungManager, IAPSamsungItem): the store
 // answers, but nothing is ever paid. requestProductData raises retrieveItemInfoFailureEvent and
-// purchaseProduct raises purchasedItemFailureEvent; initIAP and showProgressDialog only record. Calls
-// are kept in IAPSamsung.Requests and logged.
+// purchaseProduct raises purchasedItemFailureEvent; initIAP and showProgressDialog only log.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class IAPSamsung {
-	public static readonly List<string> Requests = new List<string>();
-
 	public static void initIAP(string itemGroupId, int mode, bool showSuccessDialog) { Record("initIAP " + itemGroupId + " mode " + mode); }
 	public static void showProgressDialog(bool show) { Record("showProgressDialog " + show); }
 
@@ -22,10 +19,7 @@ public static class IAPSamsung {
 		IAPSamsungManager.RaisePurchasedItemFailure("store did not take payment for " + productId);
 	}
 
-	static void Record(string call) {
-		Requests.Add(call);
-		Debug.Log("IAPSamsung: " + call);
-	}
+	static void Record(string call) { Debug.Log("IAPSamsung: " + call); }
 }
 
 public static class IAPSamsungManager {

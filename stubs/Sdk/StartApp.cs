@@ -1,7 +1,5 @@
 // Stand-in for the StartApp ads SDK: its ad is blank. showAd(listener) displays it and closes it at
-// once (listener.adDisplayed() then listener.adHidden()); loadAd() and showAd() only record. Calls
-// are kept in StartAppWrapper.Requests and logged.
-using System.Collections.Generic;
+// once (listener.adDisplayed() then listener.adHidden()); loadAd() and showAd() only log.
 using UnityEngine;
 
 namespace StartApp {
@@ -10,8 +8,6 @@ namespace StartApp {
 			void adHidden();
 			void adDisplayed();
 		}
-
-		public static readonly List<string> Requests = new List<string>();
 
 		public static void loadAd() { Record("loadAd"); }
 		public static void showAd() { Record("showAd"); }
@@ -22,9 +18,6 @@ namespace StartApp {
 			listener.adHidden();
 		}
 
-		static void Record(string call) {
-			Requests.Add(call);
-			Debug.Log("StartApp: " + call);
-		}
+		static void Record(string call) { Debug.Log("StartApp: " + call); }
 	}
 }

@@ -1,14 +1,11 @@
 // Stand-in for the Upsight (PlayHaven) SDK: the content server is not reachable. Every
 // sendContentRequest(placement, ...) raises UpsightManager.contentRequestFailedEvent(placement,
-// "content server not reachable"); init, requestAppOpen and trackInAppPurchase only record. Calls are
-// kept in Upsight.Requests and logged. Tests raise a dismissal and a purchase with UpsightManager.Raise*.
+// "content server not reachable"); init, requestAppOpen and trackInAppPurchase only log. Tests raise a dismissal and a purchase with UpsightManager.Raise*.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class Upsight {
-	public static readonly List<string> Requests = new List<string>();
-
 	public static void init(string token, string secret, string gcmProjectNumber) { Record("init " + token); }
 	public static void requestAppOpen() { Record("requestAppOpen"); }
 
@@ -21,10 +18,7 @@ public static class Upsight {
 		Record("trackInAppPurchase " + sku + " x" + quantity + " " + resolution + " " + price + " " + store);
 	}
 
-	static void Record(string call) {
-		Requests.Add(call);
-		Debug.Log("Upsight: " + call);
-	}
+	static void Record(string call) { Debug.Log("Upsight: " + call); }
 }
 
 public static class UpsightManager {
