@@ -8,13 +8,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Texture : Object { public int width = 1, height = 1; }
+	public class Texture : Object { }
 	public class Texture2D : Texture { }
 
-	public class RenderTexture : Texture
-	{
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-	}
+	public class RenderTexture : Texture { }
 
 	public class Shader : Object
 	{
@@ -40,11 +37,7 @@ namespace UnityEngine
 		public Vector2[] uv = new Vector2[0];
 		List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
 
-		public int subMeshCount
-		{
-			get { return m_SubMeshes.Count; }
-			set { while (m_SubMeshes.Count < value) m_SubMeshes.Add(new int[0]); if (m_SubMeshes.Count > value) m_SubMeshes.RemoveRange(value, m_SubMeshes.Count - value); }
-		}
+		public int subMeshCount { get { return m_SubMeshes.Count; } }
 
 		public int[] triangles
 		{
@@ -118,26 +111,16 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public bool detectCollisions = true;
-		public float mass = 1f;
 
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			if (mode == ForceMode.Impulse) velocity += force / mass;
-			else if (mode == ForceMode.VelocityChange) velocity += force;
-			else velocity += force * Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1f);
-		}
+		/// <summary>An impulse on a body of mass 1.</summary>
+		public void AddForce(Vector3 force, ForceMode mode) { velocity += force; }
 	}
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		float m_Aspect = -1f;
 
-		public float aspect
-		{
-			get { return m_Aspect > 0 ? m_Aspect : Screen.width / (float)Screen.height; }
-			set { m_Aspect = value; }
-		}
+		public float aspect { get { return Screen.width / (float)Screen.height; } }
 
 		public static Camera main
 		{
@@ -186,8 +169,6 @@ namespace UnityEngine
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
 
-	public class AnimationClip : Object { }
-
 	public class AnimationState
 	{
 		internal Animation m_Owner;
@@ -227,9 +208,8 @@ namespace UnityEngine
 		}
 	}
 
-	public class Animation : Behaviour, IEnumerable
+	public class Animation : Behaviour
 	{
-		public AnimationClip clip;
 		public WrapMode wrapMode;
 		[NonSerialized] Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 		[NonSerialized] List<AnimationState> m_Queue = new List<AnimationState>();
@@ -260,8 +240,6 @@ namespace UnityEngine
 				return s;
 			}
 		}
-
-		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_States.Values).GetEnumerator(); }
 
 		void RunQueue()
 		{
@@ -297,7 +275,6 @@ namespace UnityEngine
 
 		public bool Play()
 		{
-			if (clip != null) return Play(clip.name);
 			foreach (AnimationState s in m_States.Values) return Play(s.name);
 			return false;
 		}
@@ -309,8 +286,8 @@ namespace UnityEngine
 		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
 		{
 			AnimationState state = this[animation];
-			if (queue == QueueMode.PlayNow) Start(state);
-			else { m_Queue.Add(state); RunQueue(); }
+			m_Queue.Add(state);
+			RunQueue();
 			return state;
 		}
 

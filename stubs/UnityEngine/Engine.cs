@@ -219,7 +219,7 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb == null || mb.m_Destroyed) continue;
 				if (mb.m_Awoken && mb.m_Enabled) Call(mb, "OnDisable", null, false);
-				StopCoroutines(mb, co => true);
+				StopCoroutines(mb);
 			}
 		}
 
@@ -314,7 +314,8 @@ namespace UnityEngine
 			if (routine != null) StartCoroutine(mb, routine);
 		}
 
-		internal static void SendMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
+		/// <summary>The message to the scripts of one active object; true when one of them has the method.</summary>
+		static bool Deliver(GameObject go, string name, object value, bool hasValue)
 		{
 			bool found = false;
 			if (!go.m_Destroyed && go.activeInHierarchy)
@@ -323,7 +324,12 @@ namespace UnityEngine
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb != null && !mb.m_Destroyed && Call(mb, name, value, hasValue)) found = true;
 				}
-			if (!found && options == SendMessageOptions.RequireReceiver)
+			return found;
+		}
+
+		internal static void SendMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
+		{
+			if (!Deliver(go, name, value, hasValue) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
 
@@ -331,14 +337,7 @@ namespace UnityEngine
 		{
 			bool found = false;
 			foreach (GameObject n in Hierarchy(go))
-			{
-				if (n.m_Destroyed || !n.activeInHierarchy) continue;
-				foreach (Component c in n.m_Components.ToArray())
-				{
-					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && !mb.m_Destroyed && Call(mb, name, value, hasValue)) found = true;
-				}
-			}
+				if (Deliver(n, name, value, hasValue)) found = true;
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + name + " has no receiver!");
 		}
@@ -399,10 +398,10 @@ namespace UnityEngine
 				if (!w.m_Finished && !w.m_Owner.m_Destroyed && w.m_Owner.gameObject.activeInHierarchy) Step(w);
 		}
 
-		internal static void StopCoroutines(MonoBehaviour mb, Predicate<Coroutine> match)
+		internal static void StopCoroutines(MonoBehaviour mb)
 		{
 			foreach (Coroutine c in s_Coroutines.ToArray())
-				if (c.m_Owner == (object)mb && match(c)) { c.m_Finished = true; s_Coroutines.Remove(c); }
+				if (c.m_Owner == (object)mb) { c.m_Finished = true; s_Coroutines.Remove(c); }
 		}
 
 		static void RunCoroutines(Coroutine.Wait kind)
@@ -478,7 +477,7 @@ namespace UnityEngine
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && !mb.m_Destroyed && mb.m_Started && mb.m_Enabled)
-					CallWith(mb, "OnRenderImage", new RenderTexture(Screen.width, Screen.height, 0), new RenderTexture(Screen.width, Screen.height, 0));
+					CallWith(mb, "OnRenderImage", new RenderTexture(), new RenderTexture());
 			}
 		}
 
@@ -519,7 +518,7 @@ namespace UnityEngine
 						MonoBehaviour mb = c as MonoBehaviour;
 						if (mb == null) continue;
 						if (mb.m_Awoken) Call(mb, "OnDestroy", null, false);
-						StopCoroutines(mb, co => true);
+						StopCoroutines(mb);
 					}
 				if (go.transform.m_Parent != null) go.transform.m_Parent.m_Children.Remove(go.transform);
 				foreach (GameObject n in nodes)
@@ -543,7 +542,7 @@ namespace UnityEngine
 				{
 					if (mb.m_Awoken && mb.m_Enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable", null, false);
 					if (mb.m_Awoken) Call(mb, "OnDestroy", null, false);
-					StopCoroutines(mb, co => true);
+					StopCoroutines(mb);
 					s_Behaviours.Remove(mb);
 				}
 				comp.gameObject.m_Components.Remove(comp);
@@ -575,16 +574,7 @@ namespace UnityEngine
 		internal static Object Instantiate(Object original)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject go = original as GameObject;
-			Component comp = original as Component;
-			if (go == null && comp == null)
-			{
-				Object copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-				copy.m_InstanceID = original.m_InstanceID + 1000000;
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
-			GameObject source = go ?? comp.gameObject;
+			GameObject source = (GameObject)original;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			Mode saved = mode;
 			mode = Mode.Live;
@@ -598,7 +588,7 @@ namespace UnityEngine
 					if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
 			}
 			finally { mode = saved; EndHold(); }
-			return go != null ? (Object)root : (Object)map[comp];
+			return root;
 		}
 
 		static GameObject CloneObject(GameObject src, Transform parent, Dictionary<object, object> map)

@@ -70,12 +70,6 @@ namespace UnityEngine
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b) { return Mathf.Abs(Dot(a, b)) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-		public override bool Equals(object o) { return o is Quaternion && this == (Quaternion)o; }
-		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode() ^ w.GetHashCode(); }
-		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
@@ -100,31 +94,27 @@ namespace UnityEngine
 			{
 				// Inverse of Euler(): R = Ry * Rx * Rz.
 				Vector3 fwd = this * Vector3.forward;
-				Vector3 up = this * Vector3.up;
+				Vector3 right = this * Vector3.right;
 				float ex = (float)Math.Asin(Mathf.Clamp(-fwd.y, -1f, 1f)) * Mathf.Rad2Deg;
 				float ey, ez;
 				if (Mathf.Abs(fwd.y) < 0.9999f)
 				{
 					ey = (float)Math.Atan2(fwd.x, fwd.z) * Mathf.Rad2Deg;
-					Vector3 right = this * Vector3.right;
-					ez = (float)Math.Atan2(right.y, up.y) * Mathf.Rad2Deg;
+					ez = (float)Math.Atan2(right.y, (this * Vector3.up).y) * Mathf.Rad2Deg;
 				}
 				else
 				{
-					Vector3 right = this * Vector3.right;
 					ey = (float)Math.Atan2(-right.z, right.x) * Mathf.Rad2Deg;
 					ez = 0;
 				}
 				return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Wrap(float a) { a %= 360f; if (a < 0) a += 360f; if (a > 359.9995f) a = 0; return a; }
 
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+		/// <summary>Facing forward with the world's up: yaw and pitch, no roll.</summary>
+		public static Quaternion LookRotation(Vector3 forward)
 		{
 			Vector3 f = forward.normalized;
 			if (f.sqrMagnitude < 1e-10f) return identity;
@@ -286,7 +276,6 @@ namespace UnityEngine
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
@@ -298,13 +287,8 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random(0);
-		static int m_seed;
 
-		public static int seed
-		{
-			get { return m_seed; }
-			set { m_seed = value; rng = new System.Random(value); }
-		}
+		public static int seed { set { rng = new System.Random(value); } }
 
 		/// <summary>The maximum is excluded; an empty range gives min.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }

@@ -9,10 +9,9 @@ using System.Text;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
-	public enum ForceMode { Force, Impulse, VelocityChange }
+	public enum ForceMode { Impulse }
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
-	public enum QueueMode { CompleteOthers, PlayNow }
+	public enum QueueMode { CompleteOthers }
 	public enum HideFlags { HideAndDontSave = 13 }
 	public enum LogType { Error, Warning, Log, Exception }
 	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
@@ -36,7 +35,6 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)Engine.s_Time; } }
 		public static float deltaTime { get { return (float)Engine.s_DeltaTime; } }
-		public static float fixedDeltaTime { get { return Engine.FrameTime; } }
 		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
 		public static int frameCount { get { return Engine.s_FrameCount; } }
 
@@ -94,7 +92,6 @@ namespace UnityEngine
 				if (p.Length != 3) continue;
 				string key = Unescape(p[1]);
 				if (p[0] == "i") s_Values[key] = int.Parse(p[2]);
-				else if (p[0] == "f") s_Values[key] = float.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture);
 				else s_Values[key] = Unescape(p[2]);
 			}
 		}
@@ -140,9 +137,7 @@ namespace UnityEngine
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> e in Values)
 			{
-				string type = e.Value is int ? "i" : e.Value is float ? "f" : "s";
-				string value = e.Value is float ? ((float)e.Value).ToString("R", System.Globalization.CultureInfo.InvariantCulture) : Escape(e.Value.ToString());
-				lines.Add(type + "\t" + Escape(e.Key) + "\t" + value);
+				lines.Add((e.Value is int ? "i" : "s") + "\t" + Escape(e.Key) + "\t" + Escape(e.Value.ToString()));
 			}
 			File.WriteAllLines(file, lines);
 		}
@@ -164,7 +159,6 @@ namespace UnityEngine
 			if (asset != null && type.IsInstanceOfType(asset)) return asset;
 			GameObject prefab = EngineHost.Prefab(path);
 			if (prefab != null && type.IsAssignableFrom(typeof(GameObject))) return prefab;
-			if (prefab != null && typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
 			if (!type.IsAssignableFrom(typeof(TextAsset))) return null;
 			foreach (string ext in TextExtensions)
 			{

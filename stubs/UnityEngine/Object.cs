@@ -248,22 +248,17 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return m_Parent; }
-			set { SetParent(value, true); }
-		}
-
-
-		public void SetParent(Transform p, bool worldPositionStays)
-		{
-			Vector3 wp = position, ws = lossyScale;
-			Quaternion wr = rotation;
-			if (m_Parent != null) m_Parent.m_Children.Remove(this);
-			m_Parent = p;
-			if (p != null) p.m_Children.Add(this);
-			if (worldPositionStays)
+			set
 			{
+				// The world position, rotation and scale stay.
+				Vector3 wp = position, ws = lossyScale;
+				Quaternion wr = rotation;
+				if (m_Parent != null) m_Parent.m_Children.Remove(this);
+				m_Parent = value;
+				if (value != null) value.m_Children.Add(this);
 				position = wp;
 				rotation = wr;
-				Vector3 ps = p != null ? p.lossyScale : Vector3.one;
+				Vector3 ps = value != null ? value.lossyScale : Vector3.one;
 				localScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
 			}
 		}
@@ -297,21 +292,13 @@ namespace UnityEngine
 
 		public Vector3 lossyScale { get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(translation) : translation; }
+		public void Translate(Vector3 translation) { position += TransformDirection(translation); }
 
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
-		}
+		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
+		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
@@ -320,8 +307,7 @@ namespace UnityEngine
 			rotation = q * rotation;
 		}
 
-		public void LookAt(Transform target) { LookAt(target.position); }
-		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
+		public void LookAt(Transform target) { rotation = Quaternion.LookRotation(target.position - position); }
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
