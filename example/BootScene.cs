@@ -10,8 +10,6 @@ public static class BootScene
 	{
 		InitPlugins init = B.Add<InitPlugins>("InitPlugins", null);
 		init.intro = B.Go("Intro", init.gameObject);
-		init.introLabel = B.Label("IntroLabel", init.intro);
-		init.introTapLabel = B.Go("IntroTapLabel", init.intro);
 		init.loading = B.Off(B.Go("Loading", init.gameObject));
 
 		GameObject iap = B.Go("IABAndroidManager");

@@ -126,9 +126,9 @@ public class Driver
 
 	void Prefs()
 	{
-		List<string> keys = new List<string>(EngineHost.Prefs().Keys);
-		keys.Sort(StringComparer.Ordinal);
 		Dictionary<string, object> prefs = EngineHost.Prefs();
+		List<string> keys = new List<string>(prefs.Keys);
+		keys.Sort(StringComparer.Ordinal);
 		foreach (string key in keys) output.WriteLine(key + " = " + Convert.ToString(prefs[key], CultureInfo.InvariantCulture));
 	}
 

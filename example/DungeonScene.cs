@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -59,9 +60,9 @@ public static class DungeonScene
 		Animation animation = go.AddComponent<Animation>();
 		go.AddComponent<AudioSource>();
 		go.AddComponent<RotationFix>();
-		CameraRelativeControl control = go.AddComponent<CameraRelativeControl>();
+		go.AddComponent<CameraRelativeControl>();
 		PlayerController player = go.AddComponent<PlayerController>();
-		go.AddComponent<SkillController>();
+		SkillController caster = go.AddComponent<SkillController>();
 		player.myAnimation = animation;
 		player.respawnCost = new ItemCost(100, ItemCost.CURRENCY_TYPE.GOLD);
 		player.audioAttack = new AudioClip[] { B.Clip("attack_1"), B.Clip("attack_2") };
@@ -72,7 +73,6 @@ public static class DungeonScene
 		GameObject body = B.Go("barbarian_01", go);
 		B.Add<MeshRenderer>("barbarian", body);
 		B.Add<MeshRenderer>("barbarian_hair", body);
-		player.Body = body;
 		B.Tagged(B.Go("ArrowTarget", go), "ArrowTarget").transform.localPosition = new Vector3(0, 1, 0);
 		B.Go("SkillEffectTarget", go).transform.localPosition = new Vector3(0, 1, 0);
 		GameObject hand = B.Go("Hand", go);
@@ -94,12 +94,10 @@ public static class DungeonScene
 		player.shieldCollider = new Collider[] { shield.AddComponent<BoxCollider>() };
 		player.shieldSparksLaunch = B.Emitter("ShieldSparks", go).gameObject;
 		player.getHitEffect = B.Particles("HitEffect", go);
-		player.hitEffect = player.getHitEffect.gameObject;
 		player.trail = B.Add<TrailRenderer>("Trail", go);
 		player.trail.enabled = false;
 
 		GameObject skills = B.Go("Skills");
-		SkillController caster = go.GetComponent<SkillController>();
 		caster.skillButtons = new UIButtonState[Constants.MAX_EQUIPPABLE_SKILLS];
 		caster.skillButtonIcons = new UISprite[Constants.MAX_EQUIPPABLE_SKILLS];
 		StoreScene.skillObjects = new GameObject[] {
@@ -157,15 +155,16 @@ public static class DungeonScene
 		magic.magicID = id;
 		magic.yOffset = 0.5f;
 		foreach (string field in new string[] { "core", "smoke", "sparks" })
-			if (typeof(T).GetField(field) != null && typeof(T).GetField(field).FieldType == typeof(GameObject))
-			{
-				GameObject fx = B.Emitter(field, go).gameObject;
-				fx.AddComponent<AudioSource>().clip = B.Clip(id + "_" + field);
-				B.Set(magic, field, fx);
-			}
-		if (magic is MagicMeteors)
 		{
-			MagicMeteors meteors = (MagicMeteors)(object)magic;
+			FieldInfo info = typeof(T).GetField(field);
+			if (info == null || info.FieldType != typeof(GameObject)) continue;
+			GameObject fx = B.Emitter(field, go).gameObject;
+			fx.AddComponent<AudioSource>().clip = B.Clip(id + "_" + field);
+			info.SetValue(magic, fx);
+		}
+		MagicMeteors meteors = magic as MagicMeteors;
+		if (meteors != null)
+		{
 			meteors.emitterFloor = B.Emitter("floor", go);
 			meteors.emitterSky = B.Emitter("sky", go);
 			meteors.sparks = B.Emitter("sparks", go);
@@ -195,7 +194,6 @@ public static class DungeonScene
 			ButtonCallFunc special = B.Add<ButtonCallFunc>("Special" + (i + 1), hud);
 			special.gameObject.AddComponent<GUITexture>();
 			special.isClickReceiverPlayer = true;
-			special.clickReceiverMethod = "ChangeSpecial" + (i + 1);
 			player.specialButtons[i] = special.gameObject;
 		}
 		CameraRelativeControl control = player.GetComponent<CameraRelativeControl>();
@@ -253,11 +251,7 @@ public static class DungeonScene
 		GameObject boss = B.Off(B.Go("BossRoom"));
 		B.Go("PlayerSpawnPoint", boss);
 		B.Add<MeshRenderer>("_map", boss);
-		GameObject bossSpawn = B.Go("BossSpawn", boss);
-		SphereCollider sphere = bossSpawn.AddComponent<SphereCollider>();
-		sphere.isTrigger = true;
-		sphere.radius = 8f;
-		EnemySpawnPoint spawn = bossSpawn.AddComponent<EnemySpawnPoint>();
+		EnemySpawnPoint spawn = Prefabs.SpawnTrigger("BossSpawn", boss);
 		spawn.enemyQt = 1;
 		spawn.enemyType1 = true;
 		GameObject portal = B.Go("_portal", boss);

@@ -36,8 +36,7 @@ public static class ModesScene
 		survival.EndSurvivalScoreRec = B.Label("ScoreRecord", end);
 		survival.EndSurvivalGold = B.Label("Gold", end);
 		survival.EndSurvivalGem = B.Label("Gem", end);
-		survival.EndSurvivalFreeGold = B.Button("ButtonFreeGold", end, null, "FreeGoldVungleInGame");
-		survival.EndSurvivalFreeGold.AddComponent<FreeGoldButton>();
+		B.Button("ButtonFreeGold", end, null, "FreeGoldVungleInGame").AddComponent<FreeGoldButton>();
 		survival.reviveBtnState = B.StateButton("ButtonRevive", end, go, "ReviveButton");
 		survival.reviveIcon = B.Sprite("Currency", survival.reviveBtnState.gameObject);
 		survival.reviveCostLabel = B.Label("Cost", survival.reviveBtnState.gameObject);
@@ -97,14 +96,12 @@ public static class ModesScene
 			StoreScene.Potion(pool, "DrawPotion02", "cons_potion_mana", new StatModifier(StatType.Mana, StatModifierType.Instant, 30), 0, true)
 		};
 		draw.skills = StoreScene.skillCards.ToArray();
-		GameObject drawButton = B.Button("DrawButton", drawTab, drawTab, "DrawButton");
+		draw.drawButton = B.StateButton("DrawButton", drawTab, drawTab, "DrawButton");
+		GameObject drawButton = draw.drawButton.gameObject;
 		store.drawButton = drawButton.transform;
-		draw.drawButton = drawButton.AddComponent<UIButtonState>();
 		draw.drawButtonTween = drawButton.AddComponent<TweenScale>();
 		draw.drawButtonTween.style = UITweener.Style.PingPong;
-		draw.drawButtonBackground = B.Sprite("Background", drawButton);
 		draw.drawButtonLabel = B.Label("Label", drawButton);
-		draw.drawButtonLabelAgain = B.Label("LabelAgain", drawButton);
 		draw.drawButtonCost = B.Label("Cost", drawButton);
 		draw.drawButtonCurrency = B.Sprite("Currency", drawButton);
 		draw.fade = B.Sprite("Fade", drawTab).gameObject.AddComponent<TweenColor>();
@@ -121,8 +118,8 @@ public static class ModesScene
 			card.itemNameLabel = B.Label("Name", c);
 			card.questionLabel = B.Label("Question", c, "?");
 			card.itemSprite = B.Sprite("Sprite", card.itemCard);
-			GameObject up = B.Button("ButtonUpgrade", c, drawTab, "Upgrade" + kinds[i] + "Button");
-			card.upgradeButton = up.AddComponent<UIButtonState>();
+			card.upgradeButton = B.StateButton("ButtonUpgrade", c, drawTab, "Upgrade" + kinds[i] + "Button");
+			GameObject up = card.upgradeButton.gameObject;
 			card.upgradeButtonLabel = B.Label("Label", up);
 			card.upgradeButtonCost = B.Label("Cost", up);
 			card.upgradeButtonCurrency = B.Sprite("Currency", up);

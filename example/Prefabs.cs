@@ -103,17 +103,23 @@ public static class Prefabs
 		return go;
 	}
 
+	/// <summary>An enemy spawn point on a trigger the player walks into.</summary>
+	public static EnemySpawnPoint SpawnTrigger(string name, GameObject parent)
+	{
+		SphereCollider sphere = B.Add<SphereCollider>(name, parent);
+		sphere.isTrigger = true;
+		sphere.radius = 8f;
+		return sphere.gameObject.AddComponent<EnemySpawnPoint>();
+	}
+
 	/// <summary>A room with its map tile, a spawn room trigger with two spawn points (skeletons, or
 	/// archers), and a waypoint.</summary>
 	public static GameObject Room(string name, int enemies, bool archers)
 	{
 		GameObject room = B.Go(name);
 		B.Add<MeshRenderer>("_map", room);
-		GameObject trigger = B.Go("SpawnRoom", room);
-		SphereCollider sphere = trigger.AddComponent<SphereCollider>();
-		sphere.isTrigger = true;
-		sphere.radius = 8f;
-		EnemySpawnPoint spawn = trigger.AddComponent<EnemySpawnPoint>();
+		EnemySpawnPoint spawn = SpawnTrigger("SpawnRoom", room);
+		GameObject trigger = spawn.gameObject;
 		spawn.enemyQt = enemies;
 		spawn.enemyType1 = !archers;
 		spawn.enemyType2 = archers;

@@ -10,12 +10,11 @@ public static class StoreScene
 {
 	public static GameObject[] skillObjects;
 	public static List<GameObject> weaponCards = new List<GameObject>(), armorCards = new List<GameObject>();
-	public static List<GameObject> potionCards = new List<GameObject>(), skillCards = new List<GameObject>();
-	public static StoreItem[] stones = new StoreItem[3];
+	public static List<GameObject> skillCards = new List<GameObject>();
 
 	public static void Build(Globals globals)
 	{
-		weaponCards.Clear(); armorCards.Clear(); potionCards.Clear(); skillCards.Clear();
+		weaponCards.Clear(); armorCards.Clear(); skillCards.Clear();
 		GameObject go = B.Go("Store", DungeonScene.ui);
 		Store store = go.AddComponent<Store>();
 		globals.store = go;
@@ -55,6 +54,8 @@ public static class StoreScene
 		weaponCards.Add(Equipment(cards, "00Weapon02", StoreItem.ItemType.Weapon, "dwarf_axe_02", 2, weapons[2], 800, 6));
 		armorCards.Add(Equipment(cards, "01Armor01", StoreItem.ItemType.Armor, "barbarian_set_02", 1, armors[1], 400, 3));
 		armorCards.Add(Equipment(cards, "01Armor02", StoreItem.ItemType.Armor, "barbarian_set_03", 2, armors[2], 900, 9));
+		List<GameObject> potionCards = new List<GameObject>();
+		StoreItem[] stones = new StoreItem[3];
 		potionCards.Add(Potion(cards, "000Consumable01", "cons_potion_hp", new StatModifier(StatType.Hp, StatModifierType.Instant, 30), 0, true));
 		potionCards.Add(Potion(cards, "000Consumable02", "cons_potion_mana", new StatModifier(StatType.Mana, StatModifierType.Instant, 30), 0, true));
 		potionCards.Add(Potion(cards, "000Consumable03", "cons_potion_damage", new StatModifier(StatType.Damage, StatModifierType.Additive, 5), 20, false));
@@ -78,10 +79,7 @@ public static class StoreScene
 	{
 		GameObject card = B.Go(name, parent);
 		GameObject inner = B.Go(container, card);
-		GameObject button = B.Go("Button_buy", inner);
-		button.AddComponent<BoxCollider>();
-		button.AddComponent<UIButton>();
-		button.AddComponent<UIButtonMessage>().functionName = type == StoreItem.ItemType.Gold || type == StoreItem.ItemType.Gem ? "BuyIAPItem" : "BuyItem";
+		GameObject button = B.Button("Button_buy", inner, null, type == StoreItem.ItemType.Gold || type == StoreItem.ItemType.Gem ? "BuyIAPItem" : "BuyItem");
 		item = button.AddComponent<StoreItem>();
 		item.type = type;
 		item.itemID = id;

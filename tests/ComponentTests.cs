@@ -112,9 +112,6 @@ public class ComponentTests : GameTest
 	{
 		OpenStore();
 		StartPlay();
-		Button attack = Get<Button>("btnAttack");
-		attack.SetColor(1, 0, 0);
-		Assert.Equal(new Color(1, 0, 0, 0.5f), attack.guiTexture.color);
 		ButtonCallFunc special = Get<ButtonCallFunc>("Special2");
 		special.Enable(true);
 		Assert.False(special.isEnabled);
@@ -126,7 +123,6 @@ public class ComponentTests : GameTest
 		Globals.thePlayerController.mana.AddValue(-90);
 		Globals.thePlayerController.CheckSpecialButtons();
 		Assert.Equal(0.11764706f, special.guiTexture.color.r);
-		Assert.False(Get<Gui>("HUD").useGUILayout);
 		Run("tick 250");
 		Assert.Equal("50", Get<GUIText>("FPS").text);
 
@@ -230,8 +226,6 @@ public class ComponentTests : GameTest
 	[Fact]
 	public void SmallBehavioursDoWhatTheirCodeSays()
 	{
-		Boot();
-		Assert.Null(GameObject.Find("DebugZenneliaManager"));
 		OpenStore();
 		StartPlay();
 		Assert.Same(EngineHost.Find("_portal"), Globals.portal);

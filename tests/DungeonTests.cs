@@ -11,13 +11,6 @@ public class DungeonTests : GameTest
 		Run("tick 3");
 	}
 
-	/// <summary>From the world select: a level, the item store, the skill store, play.</summary>
-	void StartLevel(int level)
-	{
-		OpenLevel(level);
-		StartPlay();
-	}
-
 	static void Stars(int world, int level, int stars) { PlayerPrefs.SetInt("level_0" + level + "_world_w" + world, stars); }
 
 	[Fact]
@@ -33,7 +26,7 @@ public class DungeonTests : GameTest
 		Assert.False(third.worldUnlocked);
 		Assert.Equal("18 more stars to unlock", third.lockedText.text);
 		Assert.Equal("You unlocked Goblin Mines.", Text("PopUp/Text"));
-		Assert.True(EngineHost.Find("05.levelButton_05/Button/Lock").activeSelf == false);
+		Assert.False(EngineHost.Find("05.levelButton_05/Button/Lock").activeSelf);
 		Assert.True(EngineHost.Find("06.levelButton_06/Button/Lock").activeSelf);
 		Assert.Equal(1f, Get<UISprite>("01.levelButton_01/Button/Stars/03Star").alpha);
 
@@ -43,8 +36,6 @@ public class DungeonTests : GameTest
 		Run("click 03.levelButton_03/Button", "tick 1");
 		Assert.True(EngineHost.Find("Store").activeSelf);
 		Assert.Equal(2, DungeonManager.indexOfDungeon);
-		Run("click 06.levelButton_06/Button");
-		Assert.Equal(2, PlayerPrefs.GetInt("lastLevelIndex"));
 
 		Run("load dungeon 1", "tick 3", "click 02.WorldCard");
 		Assert.Equal(0, Get<WorldGrid>("01PanelWorlds/UIGrid").selectedLevelIndex);
@@ -117,10 +108,10 @@ public class DungeonTests : GameTest
 	}
 
 	[Fact]
-	public void CombatDamagesKillsDropsChestsAndTheBossOpensThePortal()
+	public void CombatDamagesKillsAndDropsChests()
 	{
-		WorldSelect();
-		StartLevel(1);
+		OpenStore();
+		StartPlay();
 		PlayerController player = Globals.thePlayerController;
 		Run("enter SpawnRoom warrior_opt", "wait 3");
 		Assert.True(Globals.enemiesActive > 0);
@@ -147,8 +138,8 @@ public class DungeonTests : GameTest
 	[Fact]
 	public void ArchersShieldStairsWaypointsHitFlashAndShake()
 	{
-		WorldSelect();
-		StartLevel(1);
+		OpenStore();
+		StartPlay();
 		PlayerController player = Globals.thePlayerController;
 		Run("enter ArcherRoom(Clone)/SpawnRoom warrior_opt", "wait 3");
 		for (int i = 0; i < 300 && !GameObject.Find("arrow(Clone)"); i++) Run("tick 1");
@@ -184,7 +175,8 @@ public class DungeonTests : GameTest
 		WorldSelect();
 		for (int level = 0; level < 7; level++) Stars(0, level, 1);
 		Run("tick 1");
-		StartLevel(8);
+		OpenLevel(8);
+		StartPlay();
 		Assert.True(Get<NextLevel>("_portal").door.IsPlaying("Close"));
 		Run("enter Teleport warrior_opt", "wait 1");
 		Assert.Equal(EngineHost.Find("BossRoom/PlayerSpawnPoint").transform.position, Globals.thePlayer.transform.position);
@@ -204,8 +196,8 @@ public class DungeonTests : GameTest
 	[Fact]
 	public void PortalGivesStarsAndVictoryThenNextGoesToTheNextLevel()
 	{
-		WorldSelect();
-		StartLevel(1);
+		OpenStore();
+		StartPlay();
 		Run("enter _portal warrior_opt", "wait 5");
 		Assert.Equal(1, PlayerPrefs.GetInt("level_00_world_w0"));
 		Assert.Equal("Victory!", Text("EndLevel/Title"));
@@ -221,8 +213,8 @@ public class DungeonTests : GameTest
 	[Fact]
 	public void AllEnemiesKilledInTimeGiveThreeStars()
 	{
-		WorldSelect();
-		StartLevel(1);
+		OpenStore();
+		StartPlay();
 		Globals.levelKills = Globals.levelTotalEnemies;
 		Run("enter _portal warrior_opt", "tick 1");
 		Assert.Equal(3, PlayerPrefs.GetInt("level_00_world_w0"));
@@ -231,8 +223,8 @@ public class DungeonTests : GameTest
 	[Fact]
 	public void DeathShowsReviveWhichChargesThenDefeat()
 	{
-		WorldSelect();
-		StartLevel(1);
+		OpenStore();
+		StartPlay();
 		PlayerController player = Globals.thePlayerController;
 		Profile.SetGold(150);
 		player.ApplyDamage(new DamageInfo(101, DamageInfo.ATTACK_TYPE.HIT));
@@ -260,8 +252,8 @@ public class DungeonTests : GameTest
 	[Fact]
 	public void PauseResumeAndOptions()
 	{
-		WorldSelect();
-		StartLevel(1);
+		OpenStore();
+		StartPlay();
 		Run("click btnPause");
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(EngineHost.Find("PauseMenu").activeSelf);

@@ -86,6 +86,24 @@ public abstract class GameTest
 		Run("tick 1", "enter " + Globals.thePlayerController.activeWeapon.name + " " + target, "wait 0.6");
 	}
 
+	/// <summary>Damage past any life, then the frames the death takes.</summary>
+	protected void Die()
+	{
+		Globals.thePlayerController.ApplyDamage(new DamageInfo(200, DamageInfo.ATTACK_TYPE.HIT));
+		Run("tick 60");
+	}
+
+	/// <summary>Two strikes on a melee enemy or an archer, if one is out; false when none is.</summary>
+	protected bool KillOne()
+	{
+		GameObject enemy = GameObject.Find("enemy01(Clone)") ?? GameObject.Find("archer01(Clone)");
+		if (enemy == null) return false;
+		Strike(enemy.name);
+		Strike(enemy.name);
+		Run("wait 1");
+		return true;
+	}
+
 	protected T Get<T>(string path) where T : Component { return EngineHost.Find(path).GetComponent<T>(); }
 
 	protected string Text(string path) { return Get<UILabel>(path).text; }

@@ -44,7 +44,7 @@ public class StoreTests : GameTest
 
 		PlayerPrefs.SetInt("level_00_world_w0", 3);
 		PlayerPrefs.SetInt("level_01_world_w0", 3);
-		Run("click WorldSelect/ButtonBack", "tick 40", "play dungeon", "tick 3");
+		Run("play dungeon", "tick 3");
 		OpenLevel(1);
 		Assert.Equal(StoreItem.State.Available, Item("00Weapon02").currentState);
 		Assert.Equal(StoreItem.State.Owned, Item("00Weapon01").currentState);
@@ -121,7 +121,7 @@ public class StoreTests : GameTest
 
 		Item("00Weapon01").forgeUpgradeCost[1].goldSuccessChance = 0;
 		Item("00Weapon01").forgeUpgradeCost[1].material = ItemForgeCost.UPGRADE_MATERIAL.Red;
-		Run("click ItemForge/ButtonOk", "click ItemForge/ButtonGold");
+		Run("click ItemForge/ButtonGold");
 		Assert.Equal(1, Item("00Weapon01").itemLevel);
 		Assert.Equal(300, Profile.gold);
 		Assert.Equal(0, Profile.material[0]);
@@ -213,9 +213,9 @@ public class StoreTests : GameTest
 		Assert.Equal(10, player.mana.CurrentValue);
 
 		Stats.AddStatValue(StatType.Mana, 100);
-		player.ApplyDamage(new DamageInfo(101, DamageInfo.ATTACK_TYPE.HIT));
 		Profile.SetGold(500);
-		Run("tick 60", "click ButtonRevive", "click Skill1");
+		Die();
+		Run("click ButtonRevive", "click Skill1");
 		Assert.Equal(100, player.mana.CurrentValue);
 		Assert.Equal(SkillController.State.Blocked, Get<SkillController>("warrior_opt").currentState);
 		Run("wait 3", "click Skill1");

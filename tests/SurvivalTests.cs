@@ -19,11 +19,7 @@ public class SurvivalTests : GameTest
 	{
 		for (int i = 0; i < 40 && Survival.state != SurvivalManager.SURVIVAL_STATE.POSTWAVE; i++)
 		{
-			GameObject enemy = GameObject.Find("enemy01(Clone)") ?? GameObject.Find("archer01(Clone)");
-			if (enemy == null) { Run("wait 0.5"); continue; }
-			Strike(enemy.name);
-			Strike(enemy.name);
-			Run("wait 1");
+			if (!KillOne()) Run("wait 0.5");
 		}
 	}
 
@@ -61,8 +57,7 @@ public class SurvivalTests : GameTest
 		Profile.SetGem(12);
 		for (int revive = 0; revive < 2; revive++)
 		{
-			player.ApplyDamage(new DamageInfo(200, DamageInfo.ATTACK_TYPE.HIT));
-			Run("tick 60");
+			Die();
 			Assert.True(EngineHost.Find("EndSurvivalScreen").activeSelf);
 			Assert.Equal("You reached wave 1", Text("EndSurvivalScreen/Title"));
 			Run("click EndSurvivalScreen/ButtonRevive");
@@ -72,8 +67,8 @@ public class SurvivalTests : GameTest
 		}
 		Assert.Equal(2, Profile.gem);
 		Assert.Equal(1, Survival.remainingRevives);
-		player.ApplyDamage(new DamageInfo(200, DamageInfo.ATTACK_TYPE.HIT));
-		Run("tick 60", "click EndSurvivalScreen/ButtonRevive");
+		Die();
+		Run("click EndSurvivalScreen/ButtonRevive");
 		Assert.Equal(2, Profile.gem);
 		Assert.True(EngineHost.Find("EndSurvivalScreen").activeSelf);
 		Assert.Equal("x 1", Text("EndSurvivalScreen/ButtonRevive/Remaining"));

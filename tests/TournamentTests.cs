@@ -13,12 +13,6 @@ public class TournamentTests : GameTest
 		Run("tick 3", "click TournamentStore/ButtonPlay", "tick 2");
 	}
 
-	void Die()
-	{
-		Globals.thePlayerController.ApplyDamage(new DamageInfo(200, DamageInfo.ATTACK_TYPE.HIT));
-		Run("tick 60");
-	}
-
 	[Fact]
 	public void OfflineTournamentDrawsPlaysWavesAndPaysAtTheEnd()
 	{
@@ -43,12 +37,9 @@ public class TournamentTests : GameTest
 		SurvivalManager survival = Get<SurvivalManager>("Survival");
 		Assert.False(EngineHost.Find("TournamentStore").activeSelf);
 		Assert.Equal(Constants.TOURNAMENT_STARTING_WAVE, survival.currentWaveIndex);
-		Assert.Equal(Draw.itemCards[0].itemNameLabel.text, Localization.instance.Get(Globals.thePlayerController.activeWeapon.name == "weapons.001" ? "STR_ITEM_WEAPONS.001" : "STR_ITEM_" + Globals.thePlayerController.activeWeapon.name.ToUpper()));
+		Assert.Equal(Draw.itemCards[0].itemNameLabel.text, Localization.instance.Get("STR_ITEM_" + Globals.thePlayerController.activeWeapon.name.ToUpper()));
 		Run("wait 6");
-		GameObject enemy = GameObject.Find("enemy01(Clone)") ?? GameObject.Find("archer01(Clone)");
-		Strike(enemy.name);
-		Strike(enemy.name);
-		Run("wait 1");
+		Assert.True(KillOne());
 		Assert.Equal(10, survival.totalEnemiesKilled);
 		Die();
 		Assert.Equal("Tournament over. You received 100 gold.", Text("PopUp/Text"));
@@ -139,10 +130,7 @@ public class TournamentTests : GameTest
 		Run("wait 1");
 		Assert.False(EngineHost.Find("TournamentStore").activeSelf);
 		Run("wait 5");
-		GameObject enemy = GameObject.Find("enemy01(Clone)") ?? GameObject.Find("archer01(Clone)");
-		Strike(enemy.name);
-		Strike(enemy.name);
-		Run("wait 1");
+		Assert.True(KillOne());
 		Assert.Equal(10u, Nextpeer.LastReportedScore);
 	}
 }
