@@ -84,6 +84,7 @@ public class PurchaseTests : GameTest
 	public void ContentRequestsFallBackAndQuitWaitsForTheAd()
 	{
 		Boot();
+		Run("load boot", "tick 3");
 		int interstitials = HeyzapAds.Requests.FindAll(r => r == "interstitial show default").Count;
 		PlayHavenPlugin.instance.Request(Constants.PLAYHAVEN_PROMO_WIN);
 		Assert.Equal(interstitials, HeyzapAds.Requests.FindAll(r => r == "interstitial show default").Count);

@@ -53,7 +53,7 @@ public class NextpeerGameManager : MonoBehaviour
     private void DashboardWillDisappear()
     {
         // Reset only when the dashboard closes outside a running tournament.
-        if (!Nextpeer.IsCurrentlyInTournament())
+        if (!Nextpeer.IsCurrentlyInTournament() && GameObject.Find("Tournament") != null)
         {
             GameObject.Find("Tournament").SendMessage("TournamentReset");
         }
@@ -94,7 +94,7 @@ public class NextpeerGameManager : MonoBehaviour
             NPTournamentPlayerResults result = results[i];
             // Only the first player in the sorted results who did not forfeit becomes the winner,
             // and found stops later entries from overwriting it. If every player forfeited,
-            // m_winnerId keeps its earlier value.
+            // m_winnerId keeps the value an earlier status of this tournament gave it.
             if(!found && !result.DidForfeit) {
                 m_winnerId = result.Player.PlayerId;
                 found = true;
@@ -108,6 +108,9 @@ public class NextpeerGameManager : MonoBehaviour
         // Everyone else, including the case where no status arrived and m_winnerId is null, gets
         // rank 2.
         int playerRank = m_winnerId == Nextpeer.GetCurrentPlayerDetails().PlayerId ? 1 : 2;
+
+		// The winner belongs to this tournament only.
+		m_winnerId = null;
 
 		if (GameObject.Find ("Tournament") != null) {
 			GameObject.Find ("Tournament").SendMessage ("GiveRewards", playerRank);

@@ -45,8 +45,10 @@ public class PlayHavenPlugin : MonoBehaviour {
 	#region GameObject-related callbacks
 	
 	void Awake(){
+		// A second copy from a reloaded scene leaves, so only the kept instance hears events.
 		if(instance != null){
-			instance = this;
+			Destroy(gameObject);
+			return;
 		}
 		DontDestroyOnLoad(gameObject);
 		instance = this;
@@ -70,7 +72,7 @@ public class PlayHavenPlugin : MonoBehaviour {
 	/// nothing.
 	/// </summary>
 	void OnApplicationPause(bool pauseStatus) {
-		if(!pauseStatus){
+		if(!pauseStatus && ableToUse){
 			Upsight.requestAppOpen();
 		}
 	}
