@@ -212,7 +212,7 @@ public class ComponentTests : GameTest
 
 		Assert.True(rain.Init(Globals.thePlayer));
 		Run("wait 10");
-		Assert.Equal(31, rain.particleEmitter.particleCount);
+		Assert.Equal(30, rain.particleEmitter.particleCount);
 		Assert.False(rain.gameObject.activeSelf);
 
 		float y = mover.transform.position.y;

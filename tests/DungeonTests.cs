@@ -68,11 +68,10 @@ public class DungeonTests : GameTest
 			card.AddComponent<WorldCard>();
 			card.transform.parent.parent.gameObject.AddComponent<WorldScreen>();
 		});
+		Stars(0, 0, 2);
 		Run("tick 1");
 		Assert.Equal("Forgotten Crypt", Text("W1.WorldCardOld/Card/label_world_name"));
 		Assert.Equal(6, Get<WorldScreen>("OldWorlds").worldCount);
-		Stars(0, 0, 2);
-		Run("tick 1");
 		Assert.Equal("02/24", Text("W1.WorldCardOld/Card/label_level_stars"));
 		Assert.False(EngineHost.Find("W1.WorldCardOld/Card/Grid_level/02.levelButton_02/Lock").activeSelf);
 		Assert.True(EngineHost.Find("W1.WorldCardOld/Card/Grid_level/03.levelButton_03/Lock").activeSelf);
@@ -83,7 +82,9 @@ public class DungeonTests : GameTest
 	[Fact]
 	public void LevelStartGeneratesPoolsAndOpensTheStores()
 	{
+		PlayerPrefs.SetInt(Profile.PLAYERPREF_WEAPON, 1);
 		WorldSelect();
+		Assert.Same(Globals.thePlayerController.Weapons[1].GetComponent<Weapon>(), Globals.thePlayerController.activeWeapon);
 		for (int level = 0; level < 7; level++) Stars(0, level, 1);
 		Run("tick 1", "click 08.levelButton_08/Button", "tick 1", "click 08.levelButton_08/Button", "tick 1");
 		Globals globals = Globals.m_instance;
@@ -123,6 +124,11 @@ public class DungeonTests : GameTest
 		Assert.Equal(99, player.life.CurrentValue);
 		Run("enter Weapon warrior_opt");
 		Assert.Equal(99, player.life.CurrentValue);
+		for (int i = 0; i < 300 && !enemy.attackStarted; i++) Run("tick 1");
+		enemy.gameObject.active = false;
+		enemy.gameObject.active = true;
+		enemy.Init();
+		Assert.Equal(STATE.SPAWN2, enemy.state);
 
 		int gold = Profile.gold;
 		for (int i = 0; i < 2; i++) Strike("enemy01(Clone)");
@@ -141,7 +147,10 @@ public class DungeonTests : GameTest
 		OpenStore();
 		StartPlay();
 		PlayerController player = Globals.thePlayerController;
+		EnemySpawnPoint archers = Get<EnemySpawnPoint>("ArcherRoom(Clone)/SpawnRoom");
+		archers.spawnPoints = new GameObject[0];
 		Run("enter ArcherRoom(Clone)/SpawnRoom warrior_opt", "wait 3");
+		Assert.InRange((GameObject.Find("archer01(Clone)").transform.position - archers.transform.position).magnitude, 0, 9);
 		for (int i = 0; i < 300 && !GameObject.Find("arrow(Clone)"); i++) Run("tick 1");
 		Run("enter arrow(Clone) warrior_opt");
 		Assert.Equal(98, player.life.CurrentValue);
@@ -158,6 +167,8 @@ public class DungeonTests : GameTest
 		Run("enter Weapon Shield");
 		Assert.Equal(STATE.ATTACK_DEFENDED, player.state);
 		Assert.Equal(98, player.life.CurrentValue);
+		Run("tick 2");
+		Assert.False(EngineHost.Find("Shield").activeSelf);
 
 		Run("enter WayPoint warrior_opt");
 		Assert.True(enemy.goingToWayPoint);
@@ -235,6 +246,7 @@ public class DungeonTests : GameTest
 		Assert.Equal(50, Profile.gold);
 		Assert.Equal(100, player.life.CurrentValue);
 		Assert.Equal(STATE.RESPAWN, player.state);
+		Assert.True(player.GetComponent<CharacterController>().detectCollisions);
 		Run("wait 3");
 		Assert.Equal(STATE.IDLE, player.state);
 
@@ -276,6 +288,12 @@ public class DungeonTests : GameTest
 		Assert.True(EngineHost.Find("Store").activeSelf);
 		Assert.False(EngineHost.Find("Store/ButtonBack").activeSelf);
 		Run("click Store/ButtonNext");
+		Assert.Equal(1f, Time.timeScale);
+		Globals.m_instance.ActivateStore(true);
+		Assert.True(EngineHost.Find("Store").activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+		Globals.m_instance.ActivateStore(false);
+		Assert.False(EngineHost.Find("Store").activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		Run("click btnPause", "click PauseMenu/ButtonMainMenu", "tick 40");
 		Assert.Equal("menu_new", Application.loadedLevelName);

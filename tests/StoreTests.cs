@@ -26,6 +26,13 @@ public class StoreTests : GameTest
 		Buy("00Weapon00");
 		Assert.Equal(10, Stats.GetStatValue(StatType.Damage));
 		Assert.Equal(StoreItem.State.Owned, Item("00Weapon01").currentState);
+		Globals.thePlayerController.Armors[0].GetComponent<ItemBuffs>().buffsByLevel = new StatModifierByLevel[] { B.Buff(StatType.MaxHitpoints, StatModifierType.Percent, 10) };
+		float max = Stats.GetStatMaxValue(StatType.MaxHitpoints);
+		for (int i = 0; i < 2; i++) { Globals.thePlayerController.ActivateArmorStatMods(0); Globals.thePlayerController.DeactivateArmorStatMods(0); }
+		Assert.Equal(max, Stats.GetStatMaxValue(StatType.MaxHitpoints));
+		Item("00Weapon01").itemObject.GetComponent<ItemBuffs>().buffsByLevel[0].Amount[0] = 120;
+		Item("00Weapon01").SetItemLevel(0);
+		Assert.Equal("[3ce900]+120", Text("00Weapon01/card_item_armor/label01"));
 
 		Assert.Equal(StoreItem.State.Locked, Item("00Weapon02").currentState);
 		Assert.Equal("6 more stars to unlock", Text("00Weapon02/panel_locked(Clone)/label_level_required"));
@@ -89,8 +96,13 @@ public class StoreTests : GameTest
 		Assert.Equal(15, Stats.GetStatValue(StatType.Damage));
 		Run("click Slot2");
 		Assert.Equal(0, Item("000Consumable03").consumableCurrentQt);
+		Run("click btnPause", "tick 1");
+		Get<ItemSlots>("ItemSlots").SelectConsumable(Item("000Consumable03"));
+		Run("click Slot3", "click ButtonResume");
+		Assert.Same(Item("000Consumable03"), Get<ItemSlots>("ItemSlots").equippedItems[2]);
 		Run("wait 21");
 		Assert.Equal(10, Stats.GetStatValue(StatType.Damage));
+		Assert.Empty(EngineHost.errors);
 	}
 
 	[Fact]
@@ -210,6 +222,9 @@ public class StoreTests : GameTest
 		Run("wait 0.6");
 		Assert.False(Get<UIButtonState>("Skill1").isEnabled);
 		Run("click Skill1");
+		Assert.Equal(10, player.mana.CurrentValue);
+		Assert.False(Get<MagicBolts>("SKILL_BOLTS").Init(Vector3.zero, Quaternion.identity, player, Stats));
+		Assert.False(Get<MagicImplosion>("SKILL_IMPLOSION").Init(Vector3.zero, Quaternion.identity, player, Stats));
 		Assert.Equal(10, player.mana.CurrentValue);
 
 		Stats.AddStatValue(StatType.Mana, 100);

@@ -46,6 +46,9 @@ public class SurvivalTests : GameTest
 		Run("click ButtonContinue", "wait 3.5");
 		Assert.Equal(2, Survival.currentWaveIndex);
 		Assert.Equal("Wave 2", Text("OverlayLabel"));
+		Run("wait 5");
+		Die();
+		Assert.Equal(Survival.lastCompletedWaveTime, PlayerPrefs.GetInt(Constants.SURVIVAL_BESTTIME_KEY));
 	}
 
 	[Fact]

@@ -48,6 +48,21 @@ public class TournamentTests : GameTest
 		Assert.Equal(0, PlayerPrefs.GetInt(Constants.TOURNAMENT_DRAW_LOCKED_KEY));
 		Assert.True(EngineHost.Find("RewardsTab").activeInHierarchy);
 		Assert.Equal("Special reward: 1 of 5 games played", Text("RewardsTab/TournamentRewards/SpecialTitle"));
+
+		TournamentItemCard card = Draw.itemCards[0], skillCard = Draw.itemCards[3];
+		StoreItem weapon = Draw.weapons[0].transform.Find("card_item_armor/Button_buy").GetComponent<StoreItem>(), skill = Draw.skills[0].GetComponent<StoreItem>();
+		ItemUpgrade.UpgradeType[] skillStats = skill.statsToShow;
+		skill.statsToShow = new ItemUpgrade.UpgradeType[] { skillStats[0] };
+		card.UpdateCard(weapon, false);
+		skillCard.UpdateCard(skill, false);
+		weapon.itemObject.GetComponent<ItemBuffs>().buffsByLevel = new StatModifierByLevel[] { B.Buff(StatType.Damage, StatModifierType.Additive, 120), B.Buff(StatType.Armor, StatModifierType.Additive, 2.5f) };
+		skill.statsToShow = skillStats;
+		card.UpdateCard(weapon, false);
+		skillCard.UpdateCard(skill, false);
+		Assert.Equal("[3ce900]+120", card.statList.GetChild(0).Find("StatLabel").GetComponent<UILabel>().text);
+		Assert.Equal("[3ce900]+02.5", card.statList.GetChild(1).Find("StatLabel").GetComponent<UILabel>().text);
+		Assert.True(card.statList.GetChild(1).gameObject.activeSelf);
+		Assert.True(skillCard.statList.GetChild(2).gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -82,6 +97,12 @@ public class TournamentTests : GameTest
 		Assert.True(EngineHost.Find("TournamentStore/ButtonPlay").activeSelf);
 		Assert.Equal(Text("CardArmor/Name"), Draw.itemCards[1].itemNameLabel.text);
 		Assert.Equal(100, Profile.gold);
+		Assert.False(Draw.upgrades[1]);
+
+		Run("click CardWeapon/ButtonUpgrade", "click TournamentStore/ButtonPlay", "tick 2", "click btnPause", "click PauseMenu/ButtonMainMenu", "tick 40");
+		Run("play tournament", "tick 3", "click TournamentStore/ButtonPlay", "tick 2");
+		Assert.True(Draw.upgrades[0]);
+		Assert.False(Get<UIButton>("DrawButton").isEnabled);
 	}
 
 	[Fact]

@@ -73,6 +73,7 @@ public class Constants
 	public const string SURVIVAL_HIGHSCORE_KEY = "SurvivalHighscore";
 	public const string TOURNAMENT_DRAW_LOCKED_KEY = "TournamentDrawLocked";
 	public const string TOURNAMENT_DRAWN_ITEM_BASE_KEY = "TournamentDrawnItem";
+	public const string TOURNAMENT_UPGRADED_ITEM_BASE_KEY = "TournamentUpgradedItem";
 	public const string TOURNAMENT_COMPLETED_GAMES_KEY = "TournamentCompletedGames";
 
 	// Store

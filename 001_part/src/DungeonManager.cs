@@ -15,6 +15,8 @@ public class DungeonManager : MonoBehaviour {
 		
 		public struct Dungeon {
 			public string bossPrefabName;
+			public string exitPrefab;
+			public string bossRoom;
 			public coDungeonGenerator.enDungeonSize size;
 			public int rooms;
 			public int lightmap;
@@ -102,6 +104,8 @@ public class DungeonManager : MonoBehaviour {
 				dungeon.rooms = int.Parse(elem.Attribute("rooms").Value);
 				dungeon.lightmap = int.Parse(elem.Attribute("lightmap").Value);
 				dungeon.chests = int.Parse(elem.Attribute("chests").Value);
+				dungeon.exitPrefab = elem.Attribute("exitPrefab").Value;
+				dungeon.bossRoom = elem.Attribute("bossRoom").Value;
 				
 				//get which exit room this dungeon uses
 				for (int ii = 0; ii < exitRooms.Length; ii++) {
@@ -238,7 +242,13 @@ public class DungeonManager : MonoBehaviour {
 	}
 	public void setIndexOfWorld(int worldIndex) {
 		indexOfWorld = worldIndex;
-		GetComponent<coDungeonGenerator>().size = worlds[worldIndex].dungeons[indexOfDungeon].size;
+		World.Dungeon dungeon = worlds[worldIndex].dungeons[indexOfDungeon];
+		GetComponent<coDungeonGenerator>().size = dungeon.size;
+		//match exit and boss rooms to the chosen dungeon; LoadWorldsXML leaves the last parsed one's
+		foreach (GameObject room in exitRooms) if (room.name == dungeon.exitPrefab) exitRoom = room;
+		foreach (GameObject room in bossRooms) if (room.name == dungeon.bossRoom) bossRoom = room;
+		GetComponent<coDungeonImplementorDinky>().Exit = exitRoom;
+		if(bossRoom != null) GetComponent<coDungeonImplementorDinky>().BossRoom = bossRoom;
 	}
 	public World findWorld(string worldId)
 	{

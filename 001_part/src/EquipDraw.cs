@@ -57,7 +57,7 @@ public class EquipDraw : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// This resets the in-memory state only. The saved lock and indexes stay for Init to read.
+	/// This resets the in-memory state only. The saved lock, indexes and upgrades stay for Init to read.
 	/// </summary>
 	public void PrepareDraw() {
 		hasDrawn = false;
@@ -78,6 +78,8 @@ public class EquipDraw : MonoBehaviour {
 			int[] results = new int[4];
 			for (int i=0; i<4; i++){
 				results[i] = PlayerPrefs.GetInt(Constants.TOURNAMENT_DRAWN_ITEM_BASE_KEY+i);
+				upgrades[i] = PlayerPrefs.GetInt(Constants.TOURNAMENT_UPGRADED_ITEM_BASE_KEY+i) == 1;
+				hasUpgraded = hasUpgraded || upgrades[i];
 			}
 			SetDrawnItems(results);
 			hasDrawn = true;
@@ -113,11 +115,12 @@ public class EquipDraw : MonoBehaviour {
 			
 			drawResults = RandomizeDrawNumbers();
 			
-			// The lock flag and the four indexes are saved so that Init restores the same items
-			// after a restart. TournamentEnd clears the lock.
+			// The lock flag, the four indexes and their upgrades are saved so that Init restores
+			// the same items after a restart. TournamentEnd clears the lock.
 			PlayerPrefs.SetInt(Constants.TOURNAMENT_DRAW_LOCKED_KEY, 1);
 			for (int i=0; i<4; i++){
 				PlayerPrefs.SetInt(Constants.TOURNAMENT_DRAWN_ITEM_BASE_KEY+i, drawResults[i]);
+				PlayerPrefs.SetInt(Constants.TOURNAMENT_UPGRADED_ITEM_BASE_KEY+i, 0);
 			}
 			
 			
@@ -168,6 +171,7 @@ public class EquipDraw : MonoBehaviour {
 		if (Profile.Charge(Constants.TOURNAMENT_UPGRADE_COST)) {
 			upgrades[itemIndex] = true;
 			hasUpgraded = true;
+			PlayerPrefs.SetInt(Constants.TOURNAMENT_UPGRADED_ITEM_BASE_KEY+itemIndex, 1);
 			UpdateDrawButton();
 			UpdateItemCards();
 			itemCards[itemIndex].UpdateUpgradeButton(true);

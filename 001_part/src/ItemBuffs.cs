@@ -46,9 +46,10 @@ public class ItemBuffs : MonoBehaviour {
 	
 	public void DeactivateStatMods(int level) {
 		foreach(StatModifierByLevel mod in buffsByLevel) {
-			// Only the per-level modifiers are removed, not the extra fixed max-hitpoint modifier
-			// added on activation.
 			statController.RemoveModifier(mod.TransformToStatModifier(level).Clone() as StatModifier);
+			// The extra fixed max-hitpoint modifier that activation may have added goes as well.
+			if(mod.ModifierType == StatModifierType.Percent && mod.StatName == StatType.MaxHitpoints)
+				statController.RemoveModifier(new StatModifier( StatType.MaxHitpoints, StatModifierType.Fixed, mod.TransformToStatModifier(level).Amount ,0));
 		}
 	}
 }

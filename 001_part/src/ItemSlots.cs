@@ -142,6 +142,9 @@ public class ItemSlots : MonoBehaviour {
 		for(int i = 0; i < ITEM_MAX_SLOTS; i++) {
 			if(equippedItems[i] == item) {
 				UnequipConsumable(i);
+				//an item in use keeps its in-use flag in its new slot
+				itemInUse[slot] = itemInUse[i];
+				itemInUse[i] = false;
 			}
 		}
 		equippedItems[slot] = item;

@@ -726,10 +726,10 @@ public class StoreItem : MonoBehaviour {
 						// The colour codes use NGUI's [rrggbb] markup. Each case also shifts the
 						// label left by its own offset. That shift is relative, so every call
 						// moves the label again unless its position has been reset first.
-						label.text = "[3ce900]+"+ amount.ToString("[3ce900]00");
+						label.text = "[3ce900]+"+ amount.ToString("00.##");
 						label.transform.localPosition = new Vector3(label.transform.localPosition.x - OFFSET_LABEL_ADDITIVE, label.transform.localPosition.y, label.transform.localPosition.z);
 					} else {
-						label.text = "[e90000]"+amount.ToString("[e90000]00");
+						label.text = "[e90000]"+amount.ToString("00.##");
 						label.transform.localPosition = new Vector3(label.transform.localPosition.x - OFFSET_LABEL_ADDITIVE, label.transform.localPosition.y, label.transform.localPosition.z);
 					}
 					break;

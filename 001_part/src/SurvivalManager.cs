@@ -294,8 +294,8 @@ public class SurvivalManager : MonoBehaviour
 				if (!isTournament)
 				{
 					// The wave being fought was not cleared, so the previous wave counts as
-					// reached.
-					SaveHighscore(currentWave.waveNumber - 1, totalEnemiesKilled, totalTime);
+					// reached, with the time at which it was cleared.
+					SaveHighscore(currentWave.waveNumber - 1, totalEnemiesKilled, lastCompletedWaveTime);
 					EasyAnalytics.Instance.sendEventWith(Constants.ANALYTICS_CAT_SURVIVAL, Constants.ANALYTICS_ACT_SURVIVAL_COMPLETED, null, currentWave.waveNumber - 1, true);
 					ShowEndSurvivalScreen(false);
 				}

@@ -91,6 +91,7 @@ public class TournamentItemCard : MonoBehaviour {
 			
 			// Rows beyond the item's stat count are hidden. Rows within it are filled in place.
 			if (i < statCount) {
+				stat.gameObject.SetActive(true);
 				statIcon.spriteName = IconDictionary.statName_IconsDct[buffs.buffsByLevel[i].StatName];
 			
 				// Amount index 0 is the base value and index 1 is the upgraded value.
@@ -98,8 +99,8 @@ public class TournamentItemCard : MonoBehaviour {
 				switch (buffs.buffsByLevel[i].ModifierType) {
 					case StatModifierType.FlatBonus :
 						// Positive values are colored green with a plus sign and others red. The
-						// "00" format pads whole values to two digits, so 5 shows as 05.
-						statLabel.text = modifierAmount > 0 ? "[3ce900]+" + modifierAmount.ToString("[3ce900]00") : "[e90000]" + modifierAmount.ToString("[e90000]00");
+						// "00.##" format pads whole values to two digits, so 5 shows as 05 and 2.5 as 02.5.
+						statLabel.text = modifierAmount > 0 ? "[3ce900]+" + modifierAmount.ToString("00.##") : "[e90000]" + modifierAmount.ToString("00.##");
 						break;
 					case StatModifierType.Permanent :
 						statLabel.text = modifierAmount > 0 ? "[3ce900]" + Localization.instance.Get("STR_MAX_LEVEL") + " +" + modifierAmount.ToString() : "[e90000]" + Localization.instance.Get("STR_MAX_LEVEL") + modifierAmount.ToString();
@@ -124,6 +125,7 @@ public class TournamentItemCard : MonoBehaviour {
 			UILabel statLabel = stat.FindChild("StatLabel").GetComponent<UILabel>();
 			
 			if (i < statCount) {
+				stat.gameObject.SetActive(true);
 				statIcon.spriteName = ItemUpgrade.statIconsDct[storeItem.statsToShow[i]];
 				// Skill stats are read at level 2 when upgraded and level 1 otherwise, matching
 				// SetSkillLevel in EquipDraw.

@@ -203,11 +203,12 @@ public class TournamentStore : MonoBehaviour
 		// Return gold used on upgrades
 		int goldUsed = 0;
 		// Each true entry refunds one upgrade cost as gold, e.g. 2 upgrades at a cost of 50 return
-		// 100. Only the cost field is read.
+		// 100. Only the cost field is read. A refunded upgrade is no longer saved with the draw.
 		for (int i = 0; i < equipDraw.upgrades.Length; i++) {
 			if (equipDraw.upgrades [i]) {
 				goldUsed += Constants.TOURNAMENT_UPGRADE_COST.cost;
 			}
+			PlayerPrefs.SetInt(Constants.TOURNAMENT_UPGRADED_ITEM_BASE_KEY + i, 0);
 		}
 		if (goldUsed > 0) {
 			Profile.AddGold (goldUsed, true); 

@@ -21,9 +21,6 @@ public class WorldCard : MonoBehaviour
 
     private void Start()
     {
-        // This clears every PlayerPrefs key, including the ones that PopulateGrid writes on every
-        // frame.
-        PlayerPrefs.DeleteAll();
         draggablePanel = gameObject.transform.parent.parent.GetComponent<UIDraggablePanel>();
         dungeon = GameObject.Find("Dungeon");
         dungeonMgr = dungeon.GetComponent<DungeonManager>();

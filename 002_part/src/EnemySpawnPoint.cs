@@ -127,8 +127,8 @@ public class EnemySpawnPoint : MonoBehaviour
 			
 			if (spawnPoints.Length == 0)
 			{
-				// Collider center is in local space, not a world position.
-				pos = objColliderSphere.center;
+				// Collider center is in local space, so it is turned into a world position.
+				pos = transform.TransformPoint(objColliderSphere.center);
 			}
 			else
 			{

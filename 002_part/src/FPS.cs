@@ -30,10 +30,11 @@ public class FPS : MonoBehaviour
 
     public virtual void Update()
     {
-        // Samples only every fourth frame. accum averages the rates of those sampled frames.
+        // Every frame counts down; only every fourth frame is sampled. accum averages the rates of
+        // those sampled frames.
+        timeleft -= Time.deltaTime;
         if (Time.frameCount % 4 != 0)
             return;
-        timeleft -= Time.deltaTime;
         // Frames per second scaled by timeScale: timeScale 0.5 with deltaTime 0.02 adds 25.
         accum += Time.timeScale / Time.deltaTime;
         frames++;

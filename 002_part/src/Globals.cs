@@ -280,12 +280,12 @@ public class Globals : MonoBehaviour
 	{
 		store.SetActive(flag);
 		
-		// Activating the store resumes the game and hiding it pauses the game, the reverse of what
-		// ShowStore does with timeScale.
+		// Activating the store pauses the game and hiding it resumes the game, as ShowStore does
+		// with timeScale.
 		if (flag)
-			ResumeGame();
-		else
 			PauseGame();
+		else
+			ResumeGame();
 	}
 	
 	public void OnApplicationPause(bool status)

@@ -45,9 +45,9 @@ public IEnumerator Emit(){
 		transform.position = position;
 		gameObject.particleEmitter.Emit();
 		boltsCount++;
-		// The check follows the increment, so totalBolts 30 emits 31 bolts; the last one skips the
+		// The check follows the increment, so totalBolts 30 emits 30 bolts; the last one skips the
 		// wait and the object hides at once.
-		if (boltsCount > totalBolts) on = false;
+		if (boltsCount >= totalBolts) on = false;
 		else yield return new WaitForSeconds(interval);
 	}
 	gameObject.active = false;

@@ -33,11 +33,10 @@ public void OnTriggerEnter (Collider other) {
 }
 
 public override bool Init(Vector3 pos, Quaternion rot, PlayerController thePlayer, StatController playerSats){
-	if (gameObject.active) return false;
+	if (gameObject.active || thePlayer.mana.CurrentValue < GetManaCost()) return false;
 
 	playerController = thePlayer;
 	magicAnimation = Globals.ANIM_MAGIC;
-	// Mana is deducted here without checking it first.
 	thePlayer.SubtractMana( (int) GetManaCost());
 	target = thePlayer.gameObject;
 	transform.position = thePlayer.transform.position;

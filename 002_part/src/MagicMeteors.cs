@@ -11,9 +11,11 @@ public class MagicMeteors : Magic
     public ParticleEmitter emitterFloor;
     public ParticleEmitter emitterSky;
     public ParticleEmitter sparks;
+    private Vector3 startScale;
 
     public void Start()
     {
+        startScale = transform.localScale;
         emitterFloor.emit = false;
         emitterSky.emit = false;
         gameObject.active = false;
@@ -65,6 +67,8 @@ public class MagicMeteors : Magic
             position.y = transform.position.y - yOffset;
             transform.position = position;
             transform.rotation = rot;
+            // Each cast grows again from the starting size.
+            transform.localScale = startScale;
             gameObject.active = true;
             magicStart = Time.time;
             return true;

@@ -270,14 +270,11 @@ public virtual void ChangeArmor (int index) {
 
 		attackSound = audio;
 		
-		// The weapon is reequipped only when the saved index is 0, so this ChangeWeapon call hides
-		// and shows the same weapon 0 and sets activeWeapon.
-		Profile.currentWeapon = PlayerPrefs.GetInt("Current Weapon", 0);
-		if (Profile.currentWeapon == 0) {
-			ItemInfo item = new ItemInfo();
-			item.itemIndex = 0;
-			ChangeWeapon(item);
-		}
+		// The saved weapon is reequipped: this ChangeWeapon call hides the weapon shown so far,
+		// shows the saved one, sets Profile.currentWeapon to it and sets activeWeapon.
+		ItemInfo item = new ItemInfo();
+		item.itemIndex = PlayerPrefs.GetInt("Current Weapon", 0);
+		ChangeWeapon(item);
 		
 		survival = GameObject.Find("Survival");
 		
@@ -578,6 +575,7 @@ public virtual void ChangeArmor (int index) {
 				StartCoroutine(Die());
 				break;
 			case STATE.RESPAWN:
+				characterController.detectCollisions = true;
 				myAnimation.Rewind(Globals.ANIM_MAGIC);
 				myAnimation.CrossFade(Globals.ANIM_MAGIC);
 				break;
@@ -617,7 +615,7 @@ public virtual void ChangeArmor (int index) {
 			yield return null;
 		
 		for (int i = 0; i < shieldCollider.Length; i++) 
-			if (shieldCollider[i].active != active)
+			if (shieldCollider[i].active == active)
 				shieldCollider[i].active = false;
 		ChangeState(STATE.IDLE);
 	}
@@ -636,9 +634,7 @@ public virtual void ChangeArmor (int index) {
 	
 	public virtual void SubtractMana(int amount) {
 		statController.AddStatValue(mana, -amount);
-		// The mana bar is drawn here against a fixed 100, while UpdateUIBars divides by the real
-		// maximum, so the two agree only when maximum mana is 100.
-		manaBar.sliderValue = mana.CurrentValue / 100.0f;
+		manaBar.sliderValue = mana.CurrentValue / mana.CurrentMaxValue;
 	}
 	
 	/// <summary>

@@ -203,6 +203,10 @@ public class enemy01 : MonoBehaviour
         if (isBoss) maxLife *= 1.1f; else maxLife *= 0.6f;
         life = maxLife;
         goingToWayPoint = false;
+        // A swing cut off when the object was deactivated must not block the new life.
+        isAttacking = false;
+        attackStarted = false;
+        afterAttackDelayed = false;
         // Armor is always 0.5 above the configured value, and Hit subtracts it from every incoming
         // damage value.
         armor = conf.armor + 0.5f;

@@ -310,6 +310,7 @@ namespace UnityEngine
 		public void LookAt(Transform target) { rotation = Quaternion.LookRotation(target.position - position); }
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
+		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
 
 		public int childCount { get { return m_Children.Count; } }
