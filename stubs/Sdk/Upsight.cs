@@ -1,6 +1,7 @@
 // Stand-in for the Upsight (PlayHaven) SDK: the content server is not reachable. Every
 // sendContentRequest(placement, ...) raises UpsightManager.contentRequestFailedEvent(placement,
-// "content server not reachable"); init, requestAppOpen and trackInAppPurchase only log. Tests raise a dismissal and a purchase with UpsightManager.Raise*.
+// "content server not reachable"); init, requestAppOpen and trackInAppPurchase only log. Tests
+// raise a dismissal and a purchase with UpsightManager.Raise*.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
