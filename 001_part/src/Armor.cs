@@ -27,14 +27,14 @@ public class Armor : MonoBehaviour {
 		thePlayer = GameObject.FindWithTag("Player");
 		statController = thePlayer.GetComponent<StatController>();
 		
-		Transform t = thePlayer.transform.Find("barbarian_01/barbarian");
+		Transform bodyTransform = thePlayer.transform.Find("barbarian_01/barbarian");
 		
-		Transform h = thePlayer.transform.Find("barbarian_01/barbarian_hair");
+		Transform hairTransform = thePlayer.transform.Find("barbarian_01/barbarian_hair");
 		
-		if(t != null) {
-			heroBody = t.gameObject;
+		if(bodyTransform != null) {
+			heroBody = bodyTransform.gameObject;
 			// Assumes the hair object exists whenever the body does; hair is not null-checked.
-			heroHair = h.gameObject;
+			heroHair = hairTransform.gameObject;
 			hairMaterial = heroHair.renderer.material;
 		}
 		else

@@ -49,9 +49,9 @@ public class BackButtonHandler : MonoBehaviour {
 			} 
 			
 			
-			GameObject buttonObj = GameObject.FindWithTag("BackButton");
-			if(buttonObj != null) {
-				SendClick(buttonObj);
+			GameObject backButton = GameObject.FindWithTag("BackButton");
+			if(backButton != null) {
+				SendClick(backButton);
 				return;
 			}
 			

@@ -43,7 +43,7 @@ public class DungeonManager : MonoBehaviour {
 	public static List<World> worlds = new List<World>();
 	public static int indexOfWorld=0;
 	public static int indexOfDungeon = 0;
-	public int[] dungeonsStars = new int[8];
+	public int[] dungeonsStars = new int[Constants.MAX_LEVELS];
 	public TextAsset[] worldsTextAsset;
 
 	public bool setExitRoom = false;
@@ -197,14 +197,14 @@ public class DungeonManager : MonoBehaviour {
 		DungeonLevelInfo.enemiesPrefabs = new List<GameObject[]>();
 		
 		foreach(List<World.Dungeon.Enemy> enemiesInType in worlds[indexOfWorld].dungeons[indexOfDungeon].enemiesType){
-			GameObject[] go = new GameObject[enemiesInType.Count];
+			GameObject[] prefabs = new GameObject[enemiesInType.Count];
 			
 			
 				for(int j = 0; j < enemiesInType.Count; j++){
-					go[j] = Resources.Load("Prefabs/" + enemiesInType[j].prefab, typeof(GameObject)) as GameObject;
+					prefabs[j] = Resources.Load("Prefabs/" + enemiesInType[j].prefab, typeof(GameObject)) as GameObject;
 				}
 			
-			DungeonLevelInfo.enemiesPrefabs.Add(go);
+			DungeonLevelInfo.enemiesPrefabs.Add(prefabs);
 		}
 		//preload boss and setFlag
 		Camera.main.SendMessage ("PreloadBoss", worlds[indexOfWorld].dungeons[indexOfDungeon].bossPrefabName);
@@ -274,14 +274,11 @@ public class DungeonManager : MonoBehaviour {
 	/// becomes "level_010_...".
 	/// </summary>
 	public int GetLevelSave(int level , int worldNumber) {
-		int result =  PlayerPrefs.GetInt("level_0"+level+"_world_"+worlds[worldNumber].id);
-		
-		return result;
+		return PlayerPrefs.GetInt("level_0"+level+"_world_"+worlds[worldNumber].id);
 	}
 	
 	public int GetLevelSave(int level , string worldID) {
-		int result =  PlayerPrefs.GetInt("level_0" + level +"_world_" + worldID);
-		return result;
+		return PlayerPrefs.GetInt("level_0" + level +"_world_" + worldID);
 	}
 	
 	public void GetLevelCompletionTime () {
@@ -300,16 +297,16 @@ public class DungeonManager : MonoBehaviour {
 	
 	public void SaveLevelStars(int stars) {
 		
-		int starsToUpdate = GetLevelSave(indexOfDungeon,getWorldId());
+		int savedStars = GetLevelSave(indexOfDungeon,getWorldId());
 		// Only an improvement is saved; replaying with fewer or equal stars changes nothing.
-		if (starsToUpdate >= stars) return;
+		if (savedStars >= stars) return;
 		
 		Profile.AddLevelStatPoints(indexOfDungeon,getWorldId(),stars);
 		if (Constants.OI_VERSION)
 		{
 			// Gems are granted only for the newly earned tiers, e.g. going from 1 to 3 stars
 			// grants entries 1 and 2.
-			for (int i=starsToUpdate; i<stars; i++)
+			for (int i=savedStars; i<stars; i++)
 			{
 				Profile.AddGem(Constants.OI_VERSION_STAR_GEM_VALUE[i]);
 			}

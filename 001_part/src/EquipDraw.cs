@@ -267,7 +267,7 @@ public class EquipDraw : MonoBehaviour {
 			drawButtonTween.enabled = false;
 		} else {
 			// Draw again
-			if ((drawButton != null)) {
+			if (drawButton != null) {
 				drawButton.SetEnable(true);
 			}
 			drawButtonCost.text = Constants.TOURNAMENT_REDRAW_COST.cost.ToString();

@@ -15,8 +15,8 @@ public class FreeGoldButton : MonoBehaviour {
 	public void FreeGoldVungle() {
 		actionOK = new ButtonAction();
 		// Throws if no object with this exact name is in the scene.
-		GameObject obj = GameObject.Find("ButtonFreeGoldVungle");
-		actionOK.Init(obj, "ShowVideo" , null);
+		GameObject videoButton = GameObject.Find("ButtonFreeGoldVungle");
+		actionOK.Init(videoButton, "ShowVideo" , null);
 		// The localized string must contain a {0} slot for the reward amount.
 		string msg = string.Format(Localization.instance.Get("STR_MAT_WATCH_VIDEO_QUESTION"), Constants.VUNGLE_GOLD_REWARD);
 		PopUpManager.GetInstance().Show(Localization.instance.Get("STR_MAT_WATCH_VIDEO_TITLE"), msg, PopUpManager.PopUpButtons.OkCancel, actionOK);

@@ -50,12 +50,12 @@ public class InitPlugins : MonoBehaviour {
         HeyzapAds.start("YOUR_HEYZAP_PUBLISHER_ID", HeyzapAds.FLAG_DISABLE_AUTOMATIC_FETCHING);
 		
 		HZVideoAd.fetch ("default");
-		HZVideoAd.setDisplayListener((s, t) => {
-			if (s == "failed" || s == "show") {
+		HZVideoAd.setDisplayListener((adState, adTag) => {
+			if (adState == "failed" || adState == "show") {
 				HZVideoAd.fetch ("default");
 			}
 			
-			if(s == "failed") {
+			if(adState == "failed") {
 				if(AdsManager.type == AdsManager.Type.itemForge) {
 					HZInterstitialAd.show ("default");
 				}
@@ -65,13 +65,13 @@ public class InitPlugins : MonoBehaviour {
 				}
 			}
 			
-			if(s == "audio_starting") {
+			if(adState == "audio_starting") {
 				AudioListener.pause = true;
 			}
-			if(s =="audio_finished") {
+			if(adState =="audio_finished") {
 				AudioListener.pause = false;
 			}	
-			if(s == "hide" && AdsManager.type == AdsManager.Type.freegold) {
+			if(adState == "hide" && AdsManager.type == AdsManager.Type.freegold) {
 				Profile.AddGold(Constants.VUNGLE_GOLD_REWARD);
 				PopUpManager.GetInstance().Show(Localization.instance.Get("STR_MAT_WATCH_VIDEO_TITLE"), 
 				                                string.Format(Localization.instance.Get("STR_GOLD_RECIEVED"), Constants.VUNGLE_GOLD_REWARD), PopUpManager.PopUpButtons.Ok);
@@ -84,19 +84,19 @@ public class InitPlugins : MonoBehaviour {
 		});
 		
 		HZInterstitialAd.fetch ("default");
-		HZInterstitialAd.setDisplayListener((s, t) => {
-			if (s == "failed") {
+		HZInterstitialAd.setDisplayListener((adState, adTag) => {
+			if (adState == "failed") {
 				AdsManager.ShowAdMob ();
 				HZInterstitialAd.fetch ("default");
 			}
-			if (s == "audio_starting") {
+			if (adState == "audio_starting") {
 				AudioListener.pause = true;
 			}
-			if (s =="audio_finished") {
+			if (adState =="audio_finished") {
 				AudioListener.pause = false;
 			}		
-			if (s == "show") {
-				HZInterstitialAd.fetch (t);
+			if (adState == "show") {
+				HZInterstitialAd.fetch (adTag);
 			}
 		});
 

@@ -261,38 +261,38 @@ public class ItemForge : MonoBehaviour {
 
 		for (int i = 0; i < numberOfModifiers; i++)
 		{	
-			int j = i + offset;
+			int row = i + offset;
 
-			forgeStatsList[j].gameObject.SetActive(true);
+			forgeStatsList[row].gameObject.SetActive(true);
 			
-			forgeStatIcon[j].spriteName = ItemUpgrade.statIconsDct[selectedItem.statsToUpgrade[i]];
+			forgeStatIcon[row].spriteName = ItemUpgrade.statIconsDct[selectedItem.statsToUpgrade[i]];
 			
 			if (selectedItem.type == StoreItem.ItemType.Weapon || selectedItem.type == StoreItem.ItemType.Armor)
 			{
 				// buffsByLevel is read by position i, so its order must match statsToUpgrade, and
 				// Amount is indexed by itemLevel directly, so it needs MAX_ITEM_LEVEL + 1 entries.
-				forgeCurrentStats[j].text = selectedItemBuffs.buffsByLevel[i].Amount[selectedItem.itemLevel].ToString();
+				forgeCurrentStats[row].text = selectedItemBuffs.buffsByLevel[i].Amount[selectedItem.itemLevel].ToString();
 				if (selectedItem.itemLevel == Constants.MAX_ITEM_LEVEL)
 				{
-					forgeUpgradeStats[j].text = Localization.instance.Get("STR_MAX_LEVEL");
+					forgeUpgradeStats[row].text = Localization.instance.Get("STR_MAX_LEVEL");
 				}
 				else
 				{
-					forgeUpgradeStats[j].text = selectedItemBuffs.buffsByLevel[i].Amount[selectedItem.itemLevel + 1].ToString();
+					forgeUpgradeStats[row].text = selectedItemBuffs.buffsByLevel[i].Amount[selectedItem.itemLevel + 1].ToString();
 				}
 			}
 			else if (selectedItem.type == StoreItem.ItemType.Accessory)
 			{
 				// Accessories have one modifier array, so every accessory row shows the same
 				// values.
-				forgeCurrentStats[j].text = accessoryBuffs.Amount[selectedItem.itemLevel].ToString();
+				forgeCurrentStats[row].text = accessoryBuffs.Amount[selectedItem.itemLevel].ToString();
 				if (selectedItem.itemLevel == Constants.MAX_ITEM_LEVEL)
 				{
-					forgeUpgradeStats[j].text = Localization.instance.Get("STR_MAX_LEVEL");
+					forgeUpgradeStats[row].text = Localization.instance.Get("STR_MAX_LEVEL");
 				}
 				else
 				{
-					forgeUpgradeStats[j].text = accessoryBuffs.Amount[selectedItem.itemLevel + 1].ToString();
+					forgeUpgradeStats[row].text = accessoryBuffs.Amount[selectedItem.itemLevel + 1].ToString();
 				}
 			}
 		}

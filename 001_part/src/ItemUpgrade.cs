@@ -210,6 +210,6 @@ public class ItemUpgrade : MonoBehaviour {
 	/// </summary>
 	public bool StatAmountChanges(UpgradeType type, Skill skill)
 	{
-		return (GetAmountByType(type, skill, 1) != GetAmountByType(type, skill, 5)); 
+		return (GetAmountByType(type, skill, 1) != GetAmountByType(type, skill, Constants.MAX_ITEM_LEVEL)); 
 	}
 }

@@ -61,23 +61,23 @@ public class QuestsManager : MonoBehaviour {
 		RemoveEventListener();
 	}
 	
-	void allEventsLoadedEvent(List<GPGEvent> el) {
-		var eventCount = el.Count;
+	void allEventsLoadedEvent(List<GPGEvent> events) {
+		var eventCount = events.Count;
 		var message = string.Empty;
 		for(var i = 0; i < eventCount; i++) {
-			var e = el[i];
-			message += "  |_" + e.name + " " + e.eventId + " " + e.count + "\n";
+			var gpgEvent = events[i];
+			message += "  |_" + gpgEvent.name + " " + gpgEvent.eventId + " " + gpgEvent.count + "\n";
 		}
 		if(debug) {
 			print("event: allEventsLoadedEvent " + eventCount + "\n" + message);
 		}
 	}
 	
-	void HandlequestClaimedRewardsForQuestMilestoneEvent(GPGQuestMilestone obj) {
+	void HandlequestClaimedRewardsForQuestMilestoneEvent(GPGQuestMilestone milestone) {
 
 		// A reward that does not convert to an int throws here, before any gold is added or the
 		// pop-up is shown.
-		var reward = Convert.ToInt32(obj.rewardData);
+		var reward = Convert.ToInt32(milestone.rewardData);
 		Profile.AddGold(reward);
 		if(debug) {
 			print("event: claimed reward: \n" + 
@@ -87,19 +87,19 @@ public class QuestsManager : MonoBehaviour {
 		Popup("STR_QUEST_COMPLETE", reward);
 	}
 	
-	void HandlequestCompletedEvent(GPGQuest obj) {
-		var rewardData = obj.currentMilestone.rewardData;
+	void HandlequestCompletedEvent(GPGQuest quest) {
+		var rewardData = quest.currentMilestone.rewardData;
 		if(debug) {
 			print("event: completed quest:\n" + 
-			      "    |_" + obj.name + " " + obj.questId + "\n" + 
+			      "    |_" + quest.name + " " + quest.questId + "\n" + 
 			      "    |_Reward: " + rewardData);
 		}
 	}
 
-	void acceptedQuestEvent(GPGQuest obj) {
+	void acceptedQuestEvent(GPGQuest quest) {
 		if(debug) {
 			print("event: aceepted quest:\n" + 
-			      "    |_" + obj.name + " " + obj.questId);
+			      "    |_" + quest.name + " " + quest.questId);
 		}
 
 		Popup("STR_QUEST_ACCEPT", 0);
@@ -108,18 +108,18 @@ public class QuestsManager : MonoBehaviour {
 	public void Popup(string text, int value) {
 		var loc = Localization.instance;
 		var popup = PopUpManager.GetInstance();
-		var lt = string.Empty;
+		var shownText = string.Empty;
 		
 		// Zero skips formatting, so the text is shown as it is. A value of 50 fills the localized
 		// text's {0} with 50.
 		if(value != 0) {
-			lt = string.Format(loc.Get(text), value);
+			shownText = string.Format(loc.Get(text), value);
 		}
 		else {
-			lt = loc.Get(text);
+			shownText = loc.Get(text);
 		}
 		
-		popup.Show(string.Empty, lt, PopUpManager.PopUpButtons.OK, null, null, 0.0f);
+		popup.Show(string.Empty, shownText, PopUpManager.PopUpButtons.OK, null, null, 0.0f);
 	}
 	
 	public void AddEventListener() {

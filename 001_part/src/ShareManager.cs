@@ -19,10 +19,10 @@ public class ShareManager : MonoBehaviour {
 	public void ListFiles() {
 		Debug.Log ("ListFiles - start");
 		var dir = new DirectoryInfo(Application.streamingAssetsPath);
-		var fi = dir.GetFiles("*.*");
-		foreach (var f in fi)
+		var files = dir.GetFiles("*.*");
+		foreach (var file in files)
 		{
-			Debug.Log(string.Format("size: {0} , file: {1}",f.Length,f.FullName));
+			Debug.Log(string.Format("size: {0} , file: {1}",file.Length,file.FullName));
 		}
 		
 		Debug.Log ("ListFiles - end");

@@ -171,7 +171,6 @@ public class StatUpgrade : MonoBehaviour {
 	
 	void DrawStatUpLabels(){
 		for(int i = 0; i < statUpLabels.Length; i++){
-			string text = string.Empty;
 			string textColor = "[ffffff]";
 			
 			float startingStatValue = 0;
@@ -183,11 +182,11 @@ public class StatUpgrade : MonoBehaviour {
 			
 			// Preview is the starting value plus the applications the staged points would
 			// complete. Green marks stats with staged points.
-			text = (startingStatValue + CalculateTimesToApply(toUpdatePoints[i], i) * baseBuffs[i].Amount).ToString();
+			string valueText = (startingStatValue + CalculateTimesToApply(toUpdatePoints[i], i) * baseBuffs[i].Amount).ToString();
 			
 			if(toUpdatePoints[i] > 0){textColor = "[00cc00]";}
 			
-			statUpLabels[i].text = textColor + text;
+			statUpLabels[i].text = textColor + valueText;
 		}
 	}
 	

@@ -87,9 +87,9 @@ public class Store : MonoBehaviour
         // is repositioned so the remaining items close up.
         if(Constants.IAP_VERSION == Constants.IAP_VERSIONS.LORDARIO)
         {
-            foreach(GameObject teste in notInLordario)
+            foreach(GameObject offer in notInLordario)
             {
-                DestroyImmediate(teste);
+                DestroyImmediate(offer);
             }
             itemsGrid.Reposition();
         }
@@ -114,8 +114,8 @@ public class Store : MonoBehaviour
     {
         // The clip range is read into a copy and changed there, so the panel's own clip range is
         // left as it was.
-        UnityEngine.Vector4 test = GameObject.Find("01PanelItems").GetComponent<UIPanel>().clipRange;
-        test.Set(GameObject.Find("01PanelItems").GetComponent<UIPanel>().clipRange.x, 0, GameObject.Find("01PanelItems").GetComponent<UIPanel>().clipRange.z, GameObject.Find("01PanelItems").GetComponent<UIPanel>().clipRange.w);
+        UnityEngine.Vector4 clipRange = GameObject.Find("01PanelItems").GetComponent<UIPanel>().clipRange;
+        clipRange.Set(GameObject.Find("01PanelItems").GetComponent<UIPanel>().clipRange.x, 0, GameObject.Find("01PanelItems").GetComponent<UIPanel>().clipRange.z, GameObject.Find("01PanelItems").GetComponent<UIPanel>().clipRange.w);
         
         float aspect = GameObject.Find("_Main Camera").GetComponent<Camera>().aspect;
 

@@ -579,11 +579,11 @@ public class StoreItem : MonoBehaviour {
 		// price.
 		if ((useForgeUpgrade && Profile.Charge(itemForgeCost)) || (!useForgeUpgrade && Profile.Charge(upgradeCost[itemLevel]))) {
 			globalsTarget.SendMessage("UpdateGoldUI");
-			float random = useForgeUpgrade ? itemForgeCost.successChance : 100.0f;
+			float successChance = useForgeUpgrade ? itemForgeCost.successChance : 100.0f;
 
 			// successChance is a percentage. Example: 30 passes when Random.Range(0,100) returns
 			// 30 or less, about 30% of the time. The non-forge path uses 100, which always passes.
-			if (random >= Random.Range(0.0f, 100.0f)) {
+			if (successChance >= Random.Range(0.0f, 100.0f)) {
 				SetItemLevel(GetItemLevel()+1);
 				if (type == ItemType.Weapon || type == ItemType.Armor) {
 					// The old level's mods are removed and the new level's mods are added.
@@ -853,7 +853,7 @@ public class StoreItem : MonoBehaviour {
 						} else if (type == ItemType.Skill) {
 							// A skill's button looks locked when the player's SkillController is
 							// not in state 0.
-							if (playerSkillCtrl.currentState != 0) { //If not equipped skill
+							if (playerSkillCtrl.currentState != SkillController.State.Ready) { //If not equipped skill
 								BuyButtonUnlocked(Constants.STORE_STATE_LOCKED);
 							}
 						} else if (type == ItemType.Weapon || type == ItemType.Armor || type == ItemType.Accessory) {
@@ -871,7 +871,7 @@ public class StoreItem : MonoBehaviour {
 							coinSprite.GetComponent<UISprite>().alpha = 0f;
 						}
 						if (type == ItemType.Skill) {
-							if (playerSkillCtrl.currentState != 0) { //If not equipped skill
+							if (playerSkillCtrl.currentState != SkillController.State.Ready) { //If not equipped skill
 								BuyButtonUnlocked(Constants.STORE_STATE_LOCKED);
 							}
 						}
@@ -974,7 +974,7 @@ public class StoreItem : MonoBehaviour {
 	}
 
 	private void UpdateLockedOverlay() {
-		string text;
+		string overlayText;
 		// This can be zero or negative once enough stars are held. Only the singular/plural choice
 		// depends on it being exactly 1.
 		int starsNeeded = starsToUnlock-PlayerPrefs.GetInt("totalStars");
@@ -983,7 +983,7 @@ public class StoreItem : MonoBehaviour {
 			if (lockedOverlaySprites != null) {
 				lockedOverlaySprites = panelLocked.GetComponentsInChildren<UISprite>();
 			}
-			text = starsToUnlock+"";
+			overlayText = starsToUnlock+"";
 			lockedOverlayLabel = panelLocked.transform.Find("label_level_required").GetComponent<UILabel>();
 			switch (currentState) {
 				case State.Available:
@@ -1006,10 +1006,10 @@ public class StoreItem : MonoBehaviour {
 				starsGrid = transform.parent.Find("grid_star_slots").gameObject;
 				starsGrid.transform.localScale = new Vector3(0f, 0f, 0f);
 			}
-			text = string.Format(Localization.instance.Get(starsNeeded == 1 ? "STR_LOCKED_STAR" : "STR_LOCKED_STARS"), starsNeeded);
+			overlayText = string.Format(Localization.instance.Get(starsNeeded == 1 ? "STR_LOCKED_STAR" : "STR_LOCKED_STARS"), starsNeeded);
 			lockedOverlayLabel = panelLocked.transform.Find("label_level_required").GetComponent<UILabel>();
 		}
-		lockedOverlayLabel.text = text;
+		lockedOverlayLabel.text = overlayText;
 	}
 
 	private void LockedOverlayActive(bool b){

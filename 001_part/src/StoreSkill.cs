@@ -324,14 +324,13 @@ public class StoreSkill : MonoBehaviour {
 		// Unbought skills (level 0) show their level 1 stats.
 		int skillLevel = selectedSkillLevel < 1? 1 : selectedSkillLevel;
 		int statCounter = 0;
-		string temp;
 		foreach(ItemUpgrade.UpgradeType statType in selectedStoreItem.statsToShow){
-			temp = itemUpgrade.GetAmountByType(selectedStoreItem.statsToShow[statCounter], selectedSkill, skillLevel).ToString();
+			string statText = itemUpgrade.GetAmountByType(selectedStoreItem.statsToShow[statCounter], selectedSkill, skillLevel).ToString();
 			// A duration of 0 is shown as the localized "instant" text.
-			if(statType == ItemUpgrade.UpgradeType.SkillDuration && temp == "0"){
-				temp = Localization.instance.Get("STR_STAT_DURATION_INSTANT");
+			if(statType == ItemUpgrade.UpgradeType.SkillDuration && statText == "0"){
+				statText = Localization.instance.Get("STR_STAT_DURATION_INSTANT");
 			}
-			detailsSkillStatsLabel[statCounter].text = temp;
+			detailsSkillStatsLabel[statCounter].text = statText;
 			detailsSkillStatsIcon[statCounter].alpha = 1f;
 			detailsSkillStatsIcon[statCounter].spriteName = ItemUpgrade.statIconsDct[statType];
 			statCounter++;

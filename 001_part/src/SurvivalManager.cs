@@ -71,7 +71,7 @@ public class SurvivalManager : MonoBehaviour
 	[HideInInspector]
 	public UILabel reviveCostLabel, reviveRemaining;
 	DungeonManager dungeonMgr;
-	Color recordColor = new Color(0, (float)170, 0);
+	Color recordColor = new Color(0, 170, 0);
 	GameObject player;
 	GameObject globals;
 	ItemSlots itemSlots;
@@ -388,11 +388,11 @@ public class SurvivalManager : MonoBehaviour
 
 		survivalRoom = Instantiate(roomPrefab) as GameObject;
 		// Enemies spawn points
-		Transform es = survivalRoom.transform.FindChild("EnemySpawn");
-		spawnPoints = new Transform[es.childCount];
-		for (int i = 0; i < es.childCount; i++)
+		Transform enemySpawn = survivalRoom.transform.FindChild("EnemySpawn");
+		spawnPoints = new Transform[enemySpawn.childCount];
+		for (int i = 0; i < enemySpawn.childCount; i++)
 		{
-			spawnPoints[i] = es.GetChild(i);
+			spawnPoints[i] = enemySpawn.GetChild(i);
 		}
 		// Boss and player spawn points
 		bossSpawnPoint = survivalRoom.transform.FindChild("BossSpawnPoint");
@@ -423,14 +423,14 @@ public class SurvivalManager : MonoBehaviour
 		{
 			// Ten instances per enemy type are made inactive and parked far below the room until
 			// needed.
-			GameObject[] enemies = new GameObject[10];
-			for (int j = 0; j < enemies.Length; j++)
+			GameObject[] instances = new GameObject[10];
+			for (int j = 0; j < instances.Length; j++)
 			{
-				enemies[j] = Instantiate (enemiesPrefabs[i]) as GameObject;
-				enemies[j].SetActive (false);
-				enemies[j].transform.position = new Vector3(enemies[j].transform.position.x, -10000, enemies[j].transform.position.z);
+				instances[j] = Instantiate (enemiesPrefabs[i]) as GameObject;
+				instances[j].SetActive (false);
+				instances[j].transform.position = new Vector3(instances[j].transform.position.x, -10000, instances[j].transform.position.z);
 			}
-			enemiesPool.Add (enemies);
+			enemiesPool.Add (instances);
 		}
 	}
 

@@ -59,10 +59,10 @@ public class TournamentStore : MonoBehaviour
 		globals = GameObject.FindWithTag ("MainCamera");
 		tournamentMgr = GameObject.Find ("Tournament").GetComponent<TournamentManager> ();
 		// Assumes storeTabs[0] is the rewards tab and storeTabs[1] is the equipment draw tab.
-		rewardsScreen = storeTabs [0].GetComponent<RewardsScreen> ();
+		rewardsScreen = storeTabs [(int)TOURNAMENT_STORE_TABS.Rewards].GetComponent<RewardsScreen> ();
 		
 		survivalMgr = GameObject.Find ("Survival").GetComponent<SurvivalManager> ();
-		equipDraw = storeTabs [1].GetComponent<EquipDraw> ();
+		equipDraw = storeTabs [(int)TOURNAMENT_STORE_TABS.EquipDraw].GetComponent<EquipDraw> ();
 		
 		if (Constants.OI_VERSION) {
 			for (int i = 0; i < IAPButtons.Length; i++) {

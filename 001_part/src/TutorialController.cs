@@ -278,9 +278,9 @@ public class TutorialController : MonoBehaviour
 		if(currentStep.requireButtonPressToFinish){
 			// Forwards the click to the target's own UIButtonMessage, so the underlying button
 			// still acts.
-			UIButtonMessage button = currentStep.arrowTarget.gameObject.GetComponent<UIButtonMessage>();
-			if(button != null)
-				button.Send();
+			UIButtonMessage targetButton = currentStep.arrowTarget.gameObject.GetComponent<UIButtonMessage>();
+			if(targetButton != null)
+				targetButton.Send();
 		}
 		
 		//when the player is coming back from objectives screen, it begins from step 3, because all other steps have occurred
@@ -318,26 +318,26 @@ public class TutorialController : MonoBehaviour
 	/// leaves 0. The current x and y angles are kept.
 	/// </summary>
 	Vector3 ArrowDirection(ARROW_DIRECTION arrowDir){
-        float val = 0;
+        float zAngle = 0;
         switch (arrowDir)
         {
             case ARROW_DIRECTION.UP:
-                val = 0;
+                zAngle = 0;
                 break;
             case ARROW_DIRECTION.LEFT:
-                val = 90;
+                zAngle = 90;
                 break;
             case ARROW_DIRECTION.DOWN:
-                val = 180;
+                zAngle = 180;
                 break;
             case ARROW_DIRECTION.RIGHT:
-                val = 270;
+                zAngle = 270;
                 break;
             default:
                 //arrow = up
                 break;
         }
         
-        return new Vector3(arrow.transform.localEulerAngles.x, arrow.transform.localEulerAngles.y, val);
+        return new Vector3(arrow.transform.localEulerAngles.x, arrow.transform.localEulerAngles.y, zAngle);
     }
 }

@@ -88,9 +88,9 @@ public class WorldCard2 : MonoBehaviour
             int starsMissing = dungeon.GetComponent<DungeonManager>().GetStarsNeeded(worldIndex) - worldGrid.totalStars;
             // The singular message is used for exactly one missing star and the plural for more,
             // so 3 needed stars with 1 owned gives "2" in the plural form.
-            string s = Localization.instance.Get(starsMissing > 1 ? "STR_LOCKED_STARS" : "STR_LOCKED_STAR");
+            string lockedFormat = Localization.instance.Get(starsMissing > 1 ? "STR_LOCKED_STARS" : "STR_LOCKED_STAR");
 
-            lockedText.text = string.Format(s, starsMissing);
+            lockedText.text = string.Format(lockedFormat, starsMissing);
             totalStarsLabel.text = string.Empty;
             starSprite.depth = 0;
             // Locked cards are darkened and lose their press-scale effect so they give no sign of
@@ -234,9 +234,9 @@ public class WorldCard2 : MonoBehaviour
 
             // The localization key uses the zero-based index, so world 1 reads
             // "STR_WORLD_NAME_00".
-            string s = Localization.instance.Get("STR_WORLD_NAME_0" + worldIndex);
+            string localizedWorldName = Localization.instance.Get("STR_WORLD_NAME_0" + worldIndex);
 
-            worldGrid.selectedWorldName.text = s;
+            worldGrid.selectedWorldName.text = localizedWorldName;
 
             PopulateGrid();
 

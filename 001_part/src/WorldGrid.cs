@@ -149,9 +149,9 @@ public class WorldGrid : MonoBehaviour
         grid.GetComponent<UIGrid>().Reposition();
 
         // Puts the parent back at x = 0 after the cards are added.
-        Vector3 newpos = base.transform.parent.transform.localPosition;
-        newpos.x = 0;
-        base.transform.parent.transform.localPosition = newpos;
+        Vector3 parentPosition = transform.parent.transform.localPosition;
+        parentPosition.x = 0;
+        transform.parent.transform.localPosition = parentPosition;
     }
 
     private void SetHighestUnlockedWorld()
@@ -177,9 +177,9 @@ public class WorldGrid : MonoBehaviour
             Localization localization = Localization.instance;
             PopUpManager popup = PopUpManager.GetInstance();
 
-            string text = string.Format(localization.Get("STR_UNLOCKED_WORLD_TOOLTIP"), localization.Get("STR_WORLD_NAME_0" + highestUnlockedWorld));
+            string message = string.Format(localization.Get("STR_UNLOCKED_WORLD_TOOLTIP"), localization.Get("STR_WORLD_NAME_0" + highestUnlockedWorld));
 
-            popup.Show(localization.Get("STR_UNLOCKED_WORLD_TITLE"), text, PopUpManager.PopUpButtons.Ok, null, null, 0);
+            popup.Show(localization.Get("STR_UNLOCKED_WORLD_TITLE"), message, PopUpManager.PopUpButtons.Ok, null, null, 0);
         }
 
         // No PlayerPrefs.Save here; the value is written to disk at the next save.
@@ -221,16 +221,16 @@ public class WorldGrid : MonoBehaviour
 
     public void LoadLevel()
     {
-        GameObject d = GameObject.Find("Dungeon");		
+        GameObject dungeonObject = GameObject.Find("Dungeon");		
 
-        d.GetComponent<DungeonManager>().setIndexOfDungeon(selectedLevelIndex);
-        d.GetComponent<DungeonManager>().setIndexOfWorld(selectedWorldIndex);
-        d.GetComponent<csRuntimeGenerator>().GenerateRuntimeDungeon();
+        dungeonObject.GetComponent<DungeonManager>().setIndexOfDungeon(selectedLevelIndex);
+        dungeonObject.GetComponent<DungeonManager>().setIndexOfWorld(selectedWorldIndex);
+        dungeonObject.GetComponent<csRuntimeGenerator>().GenerateRuntimeDungeon();
         
         target.SendMessage("DungeonSetEnemiesPrefabs");
         target.SendMessage("ResetLevelMetrics");
         
-        d.GetComponent<DungeonManager>().SetChests();
+        dungeonObject.GetComponent<DungeonManager>().SetChests();
         GameObject.Find("ItemSlots").GetComponent<ItemSlots>().NewGameStarted();
 
         EasyAnalytics.Instance.sendEventWith(Constants.ANALYTICS_CAT_LEVEL, Constants.ANALYTICS_ACT_LEVEL_CHOSEN, 
