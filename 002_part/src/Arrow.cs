@@ -48,7 +48,7 @@ public class Arrow : MonoBehaviour
 			}
 			else
 			{
-				transform.Translate(Vector3.forward * (float)10 * Time.deltaTime);
+				transform.Translate(Vector3.forward * 10 * Time.deltaTime);
 			}
 		}
 	}

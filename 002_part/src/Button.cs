@@ -21,11 +21,7 @@ public class Button : MonoBehaviour
     {
         Color color = gui.color;
         color.r = r;
-        gui.color = color;
-        color = gui.color;
         color.g = g;
-        gui.color = color;
-        color = gui.color;
         color.b = b;
         gui.color = color;
     }

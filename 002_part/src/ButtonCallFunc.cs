@@ -41,11 +41,7 @@ public class ButtonCallFunc : MonoBehaviour
         isUnlocked = true;
         Color color = guiTexture.color;
         color.r = 0.49803922f;
-        guiTexture.color = color;
-        color = guiTexture.color;
         color.g = 0.49803922f;
-        guiTexture.color = color;
-        color = guiTexture.color;
         color.b = 0.49803922f;
         guiTexture.color = color;
     }
@@ -62,11 +58,7 @@ public class ButtonCallFunc : MonoBehaviour
             {
                 color = guiTexture.color;
                 color.r = 0.49803922f;
-                guiTexture.color = color;
-                color = guiTexture.color;
                 color.g = 0.49803922f;
-                guiTexture.color = color;
-                color = guiTexture.color;
                 color.b = 0.49803922f;
                 guiTexture.color = color;
             }
@@ -75,11 +67,7 @@ public class ButtonCallFunc : MonoBehaviour
                 // Disabled buttons get a darker grey. Alpha is left untouched.
                 color = guiTexture.color;
                 color.r = 0.11764706f;
-                guiTexture.color = color;
-                color = guiTexture.color;
                 color.g = 0.11764706f;
-                guiTexture.color = color;
-                color = guiTexture.color;
                 color.b = 0.11764706f;
                 guiTexture.color = color;
             }

@@ -29,9 +29,9 @@ public class EndLevelScreen : MonoBehaviour
         // stars, starGlows and starEffects are indexed in parallel, so they must have equal
         // lengths.
         summaryGlows = new UISprite[2];
-        stars = new UISprite[3];
-        starGlows = new UISprite[3];
-        starEffects = new ParticleSystem[3];
+        stars = new UISprite[Constants.MAX_STARS];
+        starGlows = new UISprite[Constants.MAX_STARS];
+        starEffects = new ParticleSystem[Constants.MAX_STARS];
     }
 
     public virtual void Start()

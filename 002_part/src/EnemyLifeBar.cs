@@ -45,8 +45,7 @@ public class EnemyLifeBar : MonoBehaviour
 		
 		// Percentage is a 0..1 fraction: 0.5 with the default 50 gives a 25-pixel bar.
 		float barWidth = enemyEnergyPercentage * defaultBarWidth;
-		Rect newPixelInset;
-		newPixelInset = gameObject.guiTexture.pixelInset;
+		Rect newPixelInset = gameObject.guiTexture.pixelInset;
 		newPixelInset.width = barWidth;
 		gameObject.guiTexture.pixelInset = newPixelInset;
 		

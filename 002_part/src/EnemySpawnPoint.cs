@@ -46,8 +46,8 @@ public class EnemySpawnPoint : MonoBehaviour
 		
 		objColliderSphere = (SphereCollider)GetComponent(typeof(SphereCollider));
 		
-		var neighRoomTrans = transform.parent.Find("_map");
-		mapIndicator = neighRoomTrans.gameObject;
+		var mapTransform = transform.parent.Find("_map");
+		mapIndicator = mapTransform.gameObject;
 		
 		alternateMaterial = (Material)Resources.Load(ALTERNATE_MATERIAL, typeof(Material));
 		
@@ -116,8 +116,8 @@ public class EnemySpawnPoint : MonoBehaviour
 		while (inRange && enemyQt > 0)
 		{
 			// Integer milliseconds, so the delay ranges from 0.125 to 1.249 seconds.
-			int r = UnityEngine.Random.Range(125, 1250);
-			yield return new WaitForSeconds(r / 1000f);
+			int delayMilliseconds = UnityEngine.Random.Range(125, 1250);
+			yield return new WaitForSeconds(delayMilliseconds / 1000f);
 			
 			// Recheck after the wait, because another loop may have used up the count meanwhile.
 			if (enemyQt <= 0)

@@ -44,7 +44,7 @@ public class Fireball1 : MonoBehaviour
 			}
 			else
 			{
-				transform.Translate(Vector3.forward * (float)10 * Time.deltaTime);
+				transform.Translate(Vector3.forward * 10 * Time.deltaTime);
 			}
 		}
 	}

@@ -229,9 +229,9 @@ public class GenerateLevel : MonoBehaviour {
 	/// </summary>
 	public virtual void ConnectTurn (GameObject corridor, CONNECT_POINT where, int times) {
 		
-		int roomIndex = 0 ;
+		int linkIndex = 0 ;
 
-		GameObject room = null;
+		GameObject link = null;
 		
 		Transform connectionOld = null;
 		Transform connectionNew = null;
@@ -241,56 +241,56 @@ public class GenerateLevel : MonoBehaviour {
 		if (times<1) return;
 		
 		// Up and down keep this 0 or 1; left and right redraw 0..2.
-		roomIndex =  UnityEngine.Random.Range(0, 9)/5;
+		linkIndex =  UnityEngine.Random.Range(0, 9)/5;
 
 
 		switch (where) {
 			case CONNECT_POINT.LEFT:
-				roomIndex =  UnityEngine.Random.Range(0, 14)/5;
+				linkIndex =  UnityEngine.Random.Range(0, 14)/5;
 				connectionType = CONNECT_POINT.RIGHT;
 				
-				room = (GameObject)Instantiate(corridorsLinkRight[roomIndex]);
-				room.name = times + "_" + room.name;
+				link = (GameObject)Instantiate(corridorsLinkRight[linkIndex]);
+				link.name = times + "_" + link.name;
 				
 				connectionOld = corridor.transform.Find("_connectionLeft");
-				connectionNew = room.transform.Find("_connectionRight");
+				connectionNew = link.transform.Find("_connectionRight");
 			break;
 			
 			case CONNECT_POINT.RIGHT:
-				roomIndex =  UnityEngine.Random.Range(0, 14)/5;
+				linkIndex =  UnityEngine.Random.Range(0, 14)/5;
 				connectionType = CONNECT_POINT.LEFT;
 				
-				room = (GameObject)Instantiate(corridorsLinkLeft[roomIndex]);
-				room.name = times + "_" + room.name;
+				link = (GameObject)Instantiate(corridorsLinkLeft[linkIndex]);
+				link.name = times + "_" + link.name;
 				
 				connectionOld = corridor.transform.Find("_connectionRight");
-				connectionNew = room.transform.Find("_connectionLeft");
+				connectionNew = link.transform.Find("_connectionLeft");
 			break;
 			case CONNECT_POINT.UP:
 				connectionType = CONNECT_POINT.DOWN;
 
-				room = (GameObject)Instantiate(corridorsLinkDown[roomIndex]);
-				room.name = times + "_" + room.name;
+				link = (GameObject)Instantiate(corridorsLinkDown[linkIndex]);
+				link.name = times + "_" + link.name;
 				
 				connectionOld = corridor.transform.Find("_connectionUp");
-				connectionNew = room.transform.Find("_connectionDown");
+				connectionNew = link.transform.Find("_connectionDown");
 			break;
 			
 			case CONNECT_POINT.DOWN:
 				connectionType = CONNECT_POINT.UP;
 
-				room = (GameObject)Instantiate(corridorsLinkUp[roomIndex]);
-				room.name = times + "_" + room.name;
+				link = (GameObject)Instantiate(corridorsLinkUp[linkIndex]);
+				link.name = times + "_" + link.name;
 				
 				connectionOld = corridor.transform.Find("_connectionDown");
-				connectionNew = room.transform.Find("_connectionUp");
+				connectionNew = link.transform.Find("_connectionUp");
 			break;
 			
 		}
 		
-		room.transform.position = connectionOld.position - connectionNew.localPosition;
+		link.transform.position = connectionOld.position - connectionNew.localPosition;
 		
-		ConnectCorridor(room, connectionType, times-1);
+		ConnectCorridor(link, connectionType, times-1);
 		
 	}
 

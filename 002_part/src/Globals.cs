@@ -276,13 +276,13 @@ public class Globals : MonoBehaviour
     [System.NonSerialized]
 	public static int WEAPONS_TOTAL = 4;
 	
-	public void ActivateStore(bool flag)
+	public void ActivateStore(bool active)
 	{
-		store.SetActive(flag);
+		store.SetActive(active);
 		
 		// Activating the store pauses the game and hiding it resumes the game, as ShowStore does
 		// with timeScale.
-		if (flag)
+		if (active)
 			PauseGame();
 		else
 			ResumeGame();
@@ -720,20 +720,20 @@ Destroy(destroyWarrior);
 			List<GameObject[]> enemiesPerPrefab = new List<GameObject[]>();
 			for(int j=0; j<DungeonLevelInfo.enemiesPrefabs[i].Length; j++)
 			{
-				GameObject[] enemies = new GameObject[maxTotalEnemies];
-				for( int k=0; k<enemies.Length; k++)
+				GameObject[] instances = new GameObject[maxTotalEnemies];
+				for( int k=0; k<instances.Length; k++)
 				{
-					enemies[k] = (GameObject) Instantiate(DungeonLevelInfo.enemiesPrefabs[i][j]);	
-					enemies[k].SetActiveRecursively(false);
+					instances[k] = (GameObject) Instantiate(DungeonLevelInfo.enemiesPrefabs[i][j]);	
+					instances[k].SetActiveRecursively(false);
 					// Pooled enemies are also moved far below the level so that any inactive copy
 					// stays out of view.
 					int unknownHiddenArea = -10000;
-					Vector3 pos = enemies[k].transform.position;
+					Vector3 pos = instances[k].transform.position;
 					pos.y = unknownHiddenArea;	
-					enemies[k].transform.position = pos;
+					instances[k].transform.position = pos;
 				}
 				
-				enemiesPerPrefab.Add(enemies);
+				enemiesPerPrefab.Add(instances);
 			}
 			
 			enemiesPool.Add(enemiesPerPrefab);

@@ -28,20 +28,12 @@ public class Magic01 : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		float num;
-		Vector3 vector;
-		float num2;
-		Vector3 vector2;
 		if (!(transform.localScale.x >= 6))
 		{
-			num = transform.localScale.x + 0.5f;
-			vector = transform.localScale;
-			vector.x = num;
-			transform.localScale = vector;
-			num2 = transform.localScale.z + 0.5f;
-			vector2 = transform.localScale;
-			vector2.z = num2;
-			transform.localScale = vector2;
+			Vector3 scale = transform.localScale;
+			scale.x += 0.5f;
+			scale.z += 0.5f;
+			transform.localScale = scale;
 		}
 		// magicDuration is set only in the inspector.
 		if (!(Time.time - magicStart <= magicDuration))
@@ -71,22 +63,14 @@ public class Magic01 : MonoBehaviour
 		else
 		{
 			transform.position = pos;
-			float num;
-			float num2;
-			float num3;
-			num = transform.position.y - yOffset;
-			Vector3 vector = transform.position;
-			vector.y = num;
-			transform.position = vector;
+			Vector3 position = transform.position;
+			position.y -= yOffset;
+			transform.position = position;
 			transform.rotation = rot;
-			num2 = 1;
-			Vector3 vector2 = transform.localScale;
-			vector2.x = num2;
-			transform.localScale = vector2;
-			num3 = 1;
-			Vector3 vector3 = transform.localScale;
-			vector3.z = num3;
-			transform.localScale = vector3;
+			Vector3 scale = transform.localScale;
+			scale.x = 1;
+			scale.z = 1;
+			transform.localScale = scale;
 			gameObject.active = true;
 			magicStart = Time.time;
 			gameObject.particleEmitter.Emit();

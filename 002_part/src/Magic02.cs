@@ -10,18 +10,10 @@ public class Magic02 : MonoBehaviour
 	public virtual void Start()
 	{
 		transform.position = target.position;
-		float num;
-		Vector3 vector;
-		float num2;
-		Vector3 vector2;
-		num = transform.position.x + 2;
-		vector = transform.position;
-		vector.x = num;
-		transform.position = vector;
-		num2 = transform.position.y + 1.5f;
-		vector2 = transform.position;
-		vector2.y = num2;
-		transform.position = vector2;
+		Vector3 position = transform.position;
+		position.x += 2;
+		position.y += 1.5f;
+		transform.position = position;
 	}
 
 	public virtual void Update()

@@ -36,19 +36,11 @@ public class Magic04 : MonoBehaviour
 		else
 		{
 			transform.position = pos;
-			float num;
-			Vector3 vector;
-			float num2;
-			Vector3 vector2;
 			// These offsets are along world axes, because the rotation is applied afterwards.
-			num = transform.position.y + 1;
-			vector = transform.position;
-			vector.y = num;
-			transform.position = vector;
-			num2 = transform.position.z + 1;
-			vector2 = transform.position;
-			vector2.z = num2;
-			transform.position = vector2;
+			Vector3 position = transform.position;
+			position.y += 1;
+			position.z += 1;
+			transform.position = position;
 			transform.rotation = rot;
 			gameObject.active = true;
 			magicStart = Time.time;
@@ -63,7 +55,7 @@ public class Magic04 : MonoBehaviour
 
 	public virtual void Update()
 	{
-		transform.Translate(Vector3.forward * (float)10 * Time.deltaTime);
+		transform.Translate(Vector3.forward * 10 * Time.deltaTime);
 		if (!(Time.time - lastFloor <= floorInterval))
 		{
 			magicFloor.particleEmitter.Emit();
@@ -89,12 +81,9 @@ public class Magic04 : MonoBehaviour
 			other.SendMessage("Hit", magiclHit, SendMessageOptions.DontRequireReceiver);
 			// One shared impact effect jumps to the latest enemy hit, 1 unit above it.
 			magicImpact.transform.position = other.transform.position;
-			float num;
-			Vector3 vector;
-			num = magicImpact.transform.position.y + 1;
-			vector = magicImpact.transform.position;
-			vector.y = num;
-			magicImpact.transform.position = vector;
+			Vector3 impactPosition = magicImpact.transform.position;
+			impactPosition.y += 1;
+			magicImpact.transform.position = impactPosition;
 			magicImpact.particleEmitter.Emit();
 		}
 	}

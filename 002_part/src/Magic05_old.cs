@@ -36,11 +36,7 @@ public IEnumerator Emit(){
 		transform.position = target.transform.position;
 		Vector3 position = transform.position;
 		position.z = position.z + UnityEngine.Random.Range(-2f, 2f);
-		transform.position = position;
-		position = transform.position;
 		position.x = position.x + UnityEngine.Random.Range(-2f, 2f);
-		transform.position = position;
-		position = transform.position;
 		position.y = position.y + 2;
 		transform.position = position;
 		gameObject.particleEmitter.Emit();

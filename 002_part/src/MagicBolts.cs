@@ -56,8 +56,7 @@ public override float GetPreDoWaitTime() {
 }
 public override float GetPostDoWaitTime() {
 	// Waits two thirds of the cast animation, e.g. 0.66 seconds for a 1-second clip.
-	float waitTime = playerController.myAnimation[magicAnimation].length*(0.66f);
-	return waitTime;
+	return playerController.myAnimation[magicAnimation].length*(0.66f);
 }
 public override void DoMagic(){
 	StartCoroutine(Emit());

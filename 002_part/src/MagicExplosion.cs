@@ -20,8 +20,6 @@ public void Update(){
 	if (transform.localScale.x< 6) {
 		Vector3 scale = transform.localScale;
 		scale.x = scale.x + 0.5f;
-		transform.localScale = scale;
-		scale = transform.localScale;
 		scale.z = scale.z + 0.5f;
 		transform.localScale = scale;
 	}
@@ -49,8 +47,6 @@ public override bool Init(Vector3 pos, Quaternion rot, PlayerController thePlaye
 	// Only x and z are reset to 1; y keeps its value from the previous cast.
 	Vector3 scale = transform.localScale;
 	scale.x = 1;
-	transform.localScale = scale;
-	scale = transform.localScale;
 	scale.z = 1;
 	transform.localScale = scale;
 	gameObject.active = true;
@@ -66,8 +62,7 @@ public override float GetPreDoWaitTime() {
 	return waitTime;
 }
 public override float GetPostDoWaitTime() {
-	float waitTime = playerController.myAnimation[magicAnimation].length*(0.66f);
-	return waitTime;
+	return playerController.myAnimation[magicAnimation].length*(0.66f);
 }
 public override void DoMagic(){
 	gameObject.particleEmitter.Emit();

@@ -53,8 +53,7 @@ public override float GetPreDoWaitTime() {
 	return waitTime;
 }
 public override float GetPostDoWaitTime() {
-	float waitTime = playerController.myAnimation[magicAnimation].length*(0.66f);
-	return waitTime;
+	return playerController.myAnimation[magicAnimation].length*(0.66f);
 }
 public override void DoMagic(){
 	StartCoroutine(Emit());

@@ -29,8 +29,6 @@ public class MagicMeteors : Magic
         {
             Vector3 scale = transform.localScale;
             scale.x = transform.localScale.x + 0.5f;
-            transform.localScale = scale;
-            scale = transform.localScale;
             scale.z = transform.localScale.z + 0.5f;
             transform.localScale = scale;
         }

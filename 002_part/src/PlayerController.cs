@@ -441,11 +441,11 @@ public virtual void ChangeArmor (int index) {
 		
 		audio.PlayOneShot(audioDefended);
 		
-		float t = Time.time;
+		float startTime = Time.time;
 		Vector3 back = transform.TransformDirection (-Vector3.forward);
 		// While blocking, the player slides backwards for half the length of the hit animation
 		// before returning to defend.
-		while (Time.time - t < myAnimation[Globals.ANIM_HIT1].length/2) {
+		while (Time.time - startTime < myAnimation[Globals.ANIM_HIT1].length/2) {
 			characterController.SimpleMove(back * 2);
 			yield return null;
 		}

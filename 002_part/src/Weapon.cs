@@ -28,12 +28,12 @@ public class Weapon : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		thePlayer = (GameObject)GameObject.FindWithTag("Player");
+		thePlayer = GameObject.FindWithTag("Player");
 		playerController = (PlayerController)thePlayer.GetComponent(typeof(PlayerController));
 		weaponAudio = transform.parent.audio;
 		statController = (StatController)thePlayer.GetComponent(typeof(StatController));
-		enemyHitFX = (GameObject)GameObject.Find("Enemies_HitEffect");
-		warriorCenter = (Transform)GameObject.Find("SkillEffectTarget").transform;
+		enemyHitFX = GameObject.Find("Enemies_HitEffect");
+		warriorCenter = GameObject.Find("SkillEffectTarget").transform;
 	}
 
 	/// <summary>
@@ -48,24 +48,24 @@ public class Weapon : MonoBehaviour
 		}
 		if (other.gameObject.tag == "Enemy")
 		{
-			// MAX_ENEMIES_ON_SCREEN is the "no free slot" marker. The loop leaves count at the
+			// MAX_ENEMIES_ON_SCREEN is the "no free slot" marker. The loop leaves freeSlot at the
 			// first empty index. When every slot is taken the enemy is still damaged but not
 			// recorded.
-			int count = Constants.MAX_ENEMIES_ON_SCREEN;
+			int freeSlot = Constants.MAX_ENEMIES_ON_SCREEN;
 			for (int i = 0; i < Constants.MAX_ENEMIES_ON_SCREEN; i++)
 			{
 				if (enemiesHit[i] == other.gameObject)
 				{
 					return;
 				}
-				if (count == Constants.MAX_ENEMIES_ON_SCREEN && enemiesHit[i] == null)
+				if (freeSlot == Constants.MAX_ENEMIES_ON_SCREEN && enemiesHit[i] == null)
 				{
-					count = i;
+					freeSlot = i;
 				}
 			}
-			if (count < Constants.MAX_ENEMIES_ON_SCREEN)
+			if (freeSlot < Constants.MAX_ENEMIES_ON_SCREEN)
 			{
-				enemiesHit[count] = other.gameObject;
+				enemiesHit[freeSlot] = other.gameObject;
 			}
 			weaponAudio.Play();
 			if (pSystem == null)

@@ -35,26 +35,26 @@ public class enemy01 : MonoBehaviour
     public EnemySpawnPoint enemySpawnPoint = default(EnemySpawnPoint);
     public LaunchPoint launchPoint = default(LaunchPoint);
     public Transform projectileLaunchPoint = default(Transform);
-    public float maxLife = (float)40;
+    public float maxLife = 40f;
     public float life = default(float);
     public STATE state = STATE.IDLE;
     public STATE previousState = STATE.IDLE;
-    public float visionRadius = (float)5;
-    public float rotateSpeed = (float)120;
-    public float extraRunTime = (float)2;
-    public float damage = (float)1;
+    public float visionRadius = 5f;
+    public float rotateSpeed = 120f;
+    public float extraRunTime = 2f;
+    public float damage = 1f;
     public float armor = default(float);
     public int attackTargetAngleMin = 177;
     public int attackTargetAngleMax = 178;
     public float attackStart = default(float);
-    public float attackDistanceGap = (float)5;
-    public float attackDistance = (float)2;
+    public float attackDistanceGap = 5f;
+    public float attackDistance = 2f;
     public float attackTurnTime = 0.7f;
     public int attackAngleMax = 40;
-    public float attackSpeed = (float)1.5;
-    public float attackRotateSpeed = (float)20;
-    public float attackHitTime = (float)2;
-    public float attackTime = (float)1;
+    public float attackSpeed = 1.5f;
+    public float attackRotateSpeed = 20f;
+    public float attackHitTime = 2f;
+    public float attackTime = 1f;
     public float halfAttackTime = default(float);
     public float preAttackTime = 0.4f;
     private bool afterAttackDelayed = default(bool);
@@ -106,7 +106,7 @@ public class enemy01 : MonoBehaviour
         // Arena-style modes raise vision to 40 so enemies find the player anywhere on the map.
         if (((Globals.gameMode == GAME_MODE.SURVIVAL) || (Globals.gameMode == GAME_MODE.TOURNAMENT)) || (Globals.gameMode == GAME_MODE.CASH_TOURNAMENT))
         {
-            visionRadius = (float)40;
+            visionRadius = 40f;
         }
     }
     public virtual void SetSpawnPoint(EnemySpawnPoint spawnPoint)
@@ -130,22 +130,22 @@ public class enemy01 : MonoBehaviour
     public enemy01() : base()
     {
         visionRadius = 5f;
-        rotateSpeed = (float)120;
-        extraRunTime = (float)2;
-        damage = (float)1;
+        rotateSpeed = 120f;
+        extraRunTime = 2f;
+        damage = 1f;
         attackTargetAngleMin = 177;
         attackTargetAngleMax = 178;
-        attackDistanceGap = (float)5;
-        attackDistance = (float)2;
+        attackDistanceGap = 5f;
+        attackDistance = 2f;
         attackTurnTime = 0.7f;
         attackAngleMax = 40;
-        attackSpeed = (float)1.5;
-        attackRotateSpeed = (float)20;
-        attackHitTime = (float)2;
-        attackTime = (float)1;
+        attackSpeed = 1.5f;
+        attackRotateSpeed = 20f;
+        attackHitTime = 2f;
+        attackTime = 1f;
         preAttackTime = 0.4f;
         wayPoints = new System.Collections.ArrayList(10);
-        maxLife = (float)40;
+        maxLife = 40f;
         state = STATE.IDLE;
         previousState = STATE.IDLE;
         damInfoAttackType = DamageInfo.ATTACK_TYPE.HIT;
@@ -306,7 +306,7 @@ public class enemy01 : MonoBehaviour
     {
         // The length check uses >= together with the index attackType-1, so attackType must be at
         // least 1 or the index goes out of range.
-        if ((((Array)attacksSoundDelay).Length>=attackType) && !(attacksSoundDelay[attackType-1]<=0)) yield return new WaitForSeconds(attacksSoundDelay[attackType-1]);
+        if ((attacksSoundDelay.Length>=attackType) && !(attacksSoundDelay[attackType-1]<=0)) yield return new WaitForSeconds(attacksSoundDelay[attackType-1]);
         while (state==STATE.ATTACK)
         {
             if (audioWeapon!=null) audioSource.PlayOneShot(audioWeapon);
@@ -512,15 +512,15 @@ public class enemy01 : MonoBehaviour
                 string attackAnim = null;
                 // Range(0, 14) yields 0 to 13, and integer division by 5 maps 0-4 to 0, 5-9 to 1
                 // and 10-13 to 2, so ATTACK3 is picked slightly less often than the other two.
-                int i = UnityEngine.Random.Range(0, 14)/5;
+                int attackIndex = UnityEngine.Random.Range(0, 14)/5;
                 // Dragons always use ATTACK1, because ATTACK3 is never configured for them in
                 // Init.
-                if (i==0 || enemyType==ENEMY_TYPE.DRAGON) attackAnim = Globals.ANIM_ATTACK1; else if (i==1) attackAnim = Globals.ANIM_ATTACK2; else attackAnim = Globals.ANIM_ATTACK3;
+                if (attackIndex==0 || enemyType==ENEMY_TYPE.DRAGON) attackAnim = Globals.ANIM_ATTACK1; else if (attackIndex==1) attackAnim = Globals.ANIM_ATTACK2; else attackAnim = Globals.ANIM_ATTACK3;
                 CrossFadeAnimation(attackAnim);
                 myAnimation.CrossFadeQueued(Globals.ANIM_IDLE1);
-                for (int w = 0; w < ((Array)weapons).Length; w++)
+                for (int w = 0; w < weapons.Length; w++)
                 {
-                    ((EnemyWeaponCollision)((UnityEngine.Component)weapons[w]).GetComponent(typeof(EnemyWeaponCollision))).AllowWeaponHit(myAnimation[attackAnim].length/myAnimation[attackAnim].speed);
+                    ((EnemyWeaponCollision)weapons[w].GetComponent(typeof(EnemyWeaponCollision))).AllowWeaponHit(myAnimation[attackAnim].length/myAnimation[attackAnim].speed);
                 }
                 lastAttack = 0;
                 if ((enemyType==ENEMY_TYPE.GOBLIN_ARCHER) || (enemyType==ENEMY_TYPE.DRAGON))
@@ -532,7 +532,7 @@ public class enemy01 : MonoBehaviour
                     launchPoint.rot = projectileLaunchPoint.rotation;
                     Globals.ActivateArrow(launchPoint, characterController, new DamageInfo(conf.damage, damInfoAttackType), audioWeaponHit);
                 }
-                else if ((((Array)attacksSoundDelay).Length>i) && (!(attacksSoundDelay[i]<=0))) yield return new UnityEngine.WaitForSeconds(attacksSoundDelay[i]);
+                else if ((attacksSoundDelay.Length>attackIndex) && (!(attacksSoundDelay[attackIndex]<=0))) yield return new UnityEngine.WaitForSeconds(attacksSoundDelay[attackIndex]);
                 if (audioWeapon!=null && state==STATE.ATTACK) audioSource.PlayOneShot(audioWeapon);
                 attackStarted = false;
                 // If a hit landed during the swing, ATTACK_IDLE is skipped so the HIT reaction is
@@ -583,9 +583,9 @@ public class enemy01 : MonoBehaviour
         float damage = damageInfo.damage;
         // Damage after armor is kept between 0 and 1000, so a hit weaker than the armor does
         // nothing and never heals.
-        damage = Mathf.Clamp(damage-armor, (float)0, (float)1000);
+        damage = Mathf.Clamp(damage-armor, 0f, 1000f);
         life = life-damage;
-        if (!(life>=0)) life = (float)0;
+        if (!(life>=0)) life = 0f;
         // Bosses are never pushed back; for everyone else, any positive pushBackForce is enough to
         // allow it, even when the hit does not ask for push-back.
         allowPushBack = (((damageInfo.pushBack || (conf.pushBackForce>0)) && !isBoss)?true:false);
@@ -616,10 +616,10 @@ public class enemy01 : MonoBehaviour
     public virtual IEnumerator HitFlash()
     {
         mainRenderer.material = mainHitMat;
-        for (int i = 0; i<((Array)extraRenderers).Length; i++) extraRenderers[i].material = extraHitMats[i];
+        for (int i = 0; i<extraRenderers.Length; i++) extraRenderers[i].material = extraHitMats[i];
         yield return new UnityEngine.WaitForSeconds(Constants.HIT_FLASH_DURATION);
         mainRenderer.material = mainMat;
-        for (int j = 0; j<((Array)extraRenderers).Length; j++) extraRenderers[j].material = extraMats[j];
+        for (int j = 0; j<extraRenderers.Length; j++) extraRenderers[j].material = extraMats[j];
     }
     public virtual void Walk()
     {
@@ -660,7 +660,7 @@ public class enemy01 : MonoBehaviour
     }
     public virtual void Flee()
     {
-        angleWalk = RotateTowardsPosition(target.position, (float)240, true);
+        angleWalk = RotateTowardsPosition(target.position, 240f, true);
         direction = myTransform.TransformDirection(Vector3.forward*behaviour.fleeSpeed);
         characterController.SimpleMove(direction);
         tmpTimer += Time.deltaTime;
@@ -694,7 +694,7 @@ public class enemy01 : MonoBehaviour
         clampedAngle = Mathf.Clamp(angle, -maxRotation, maxRotation);
         // Inverse turns away from the target, which Flee relies on to run from the player.
         if (inverse) clampedAngle = -clampedAngle;
-        myTransform.Rotate((float)0, clampedAngle, (float)0);
+        myTransform.Rotate(0f, clampedAngle, 0f);
         return angle;
     }
     public virtual void PlayerWayPoint(Transform pos)

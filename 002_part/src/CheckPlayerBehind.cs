@@ -22,8 +22,8 @@ public class CheckPlayerBehind : MonoBehaviour
 
 	public virtual void Start()
 	{
-		renderers = (Component[])GetComponentsInChildren(typeof(Renderer));
-		thePlayer = (GameObject)GameObject.FindWithTag("Player");
+		renderers = GetComponentsInChildren(typeof(Renderer));
+		thePlayer = GameObject.FindWithTag("Player");
 		// The materials are static, so all instances share them, and each Start loads them again.
 		transMaterial = (Material)Resources.Load("Artwork/dungeon/Materials/atlas_transparent", typeof(Material));
 		regMaterial = (Material)Resources.Load("Artwork/dungeon/Materials/atlas", typeof(Material));
