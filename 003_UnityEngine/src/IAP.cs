@@ -211,10 +211,10 @@ public class IAP : MonoBehaviour
 			this.analytics.SendData(Constants.FLURRY_PURCHASE);
 		}
 		this.SendPurchaseToMAT(productID, orderId, receipt, 1, signature);
-		GameObject gameObject = GameObject.Find("Pushwoosh");
-		if (gameObject != null)
+		GameObject pushwoosh = GameObject.Find("Pushwoosh");
+		if (pushwoosh != null)
 		{
-			gameObject.GetComponent<PushNotificationsAndroid>().setIntTag("payer", 1);
+			pushwoosh.GetComponent<PushNotificationsAndroid>().setIntTag("payer", 1);
 		}
 		Upsight.trackInAppPurchase(productID, 1, UpsightAndroidPurchaseResolution.Bought, 1.0, receipt, "Google");
 		if (this.goldAmount != 0)
@@ -233,26 +233,26 @@ public class IAP : MonoBehaviour
 		{
 			foreach (PromoProduct current in this.consumables)
 			{
-				int @int = PlayerPrefs.GetInt(current.id + "_QT", 0);
-				PlayerPrefs.SetInt(current.id + "_QT", @int + current.qt);
+				int owned = PlayerPrefs.GetInt(current.id + "_QT", 0);
+				PlayerPrefs.SetInt(current.id + "_QT", owned + current.qt);
 				PlayerPrefs.Save();
 				EasyAnalytics.Instance.sendEventWith(Constants.ANALYTICS_CAT_IAP, Constants.ANALYTICS_ACT_BUY_CONSUMABLE, productID, (long)current.qt, true);
 				EasyAnalytics.Instance.sendTransaction(productID, 0L, string.Empty, 0L, 0L, string.Empty, productID, current.id, 0L, current.qt, "IAP_CONSUMABLE", true);
 			}
 			if (Application.loadedLevelName == "dungeon 1")
 			{
-				GameObject gameObject2 = GameObject.Find("01PanelItems");
-				if (gameObject2 != null)
+				GameObject itemsPanel = GameObject.Find("01PanelItems");
+				if (itemsPanel != null)
 				{
-					Transform transform = gameObject2.transform.FindChild("UIGrid");
-					if (transform != null)
+					Transform grid = itemsPanel.transform.FindChild("UIGrid");
+					if (grid != null)
 					{
-						for (int i = 0; i < transform.childCount; i++)
+						for (int i = 0; i < grid.childCount; i++)
 						{
-							Transform transform2 = transform.GetChild(i).FindChild("card_item_potion");
-							if (transform2 != null)
+							Transform potionCard = grid.GetChild(i).FindChild("card_item_potion");
+							if (potionCard != null)
 							{
-								transform2.FindChild("Button_buy").SendMessage("UpdateQtLabels");
+								potionCard.FindChild("Button_buy").SendMessage("UpdateQtLabels");
 							}
 						}
 					}
