@@ -28,8 +28,8 @@ public class MagicMeteors : Magic
         if (!(transform.localScale.x >= 6))
         {
             Vector3 scale = transform.localScale;
-            scale.x = transform.localScale.x + 0.5f;
-            scale.z = transform.localScale.z + 0.5f;
+            scale.x = scale.x + 0.5f;
+            scale.z = scale.z + 0.5f;
             transform.localScale = scale;
         }
 
